@@ -983,5 +983,43 @@ namespace Pocket_Seller
 				ExecuteSql(sql);
 			}
 		}
+		/// <summary>
+		/// Typy dokumentów kasowych (wartości kolumny Doc.DocTyp).
+		/// </summary>
+		public enum DOCUMENT_TYPE
+		{
+			DT_WKP = 5,
+			DT_RKP = 6
+		}
+
+		/// <summary>
+		/// Rodzaje wydruku (COptions.PrintType).
+		/// </summary>
+		public enum PRINT_TYPE
+		{
+			PT_BITMAP = 2
+		}
+
+		/// <summary>
+		/// Zestawienia w kolejności listy w FZst.
+		/// </summary>
+		public enum STATISTIC
+		{
+			ST_DAY = 0,
+			ST_MONTH = 1,
+			ST_YEAR = 2,
+			ST_PERIOD = 3,
+			ST_CST = 4,
+			ST_ART = 5,
+			ST_ARTGRP = 6,
+			ST_RAPORTKASOWY = 7,
+			ST_ARTMAGAZYN = 8,
+			ST_VAT = 9,
+			ST_DOC = 10,
+			ST_DOCKSIEGOWY = 11,
+			ST_CENNIK = 12,
+			ST_NALEZNOSCI = 13,
+			ST_REMANENT = 14
+		}
 	}
 }

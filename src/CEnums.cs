@@ -34,4 +34,15 @@ namespace Pocket_Seller
 			BRUTTO=1
 		}
 	}
+	/// <summary>
+	/// Typy dokumentów sprzedaży i zakupu (wartości kolumny Doc.DocTyp).
+	/// </summary>
+	public enum DocType
+	{
+		dtGFVA = 0,
+		dtWZ = 1,
+		dtZS = 2,
+		dtGFVS = 3,
+		dtPZ = 4
+	}
 }

@@ -94,7 +94,7 @@ namespace Pocket_Seller
 			    short nrCopy = 1;
 				// An export run always prints one copy. Otherwise the copy count comes from the
 				// options.
-				if (!flgExport) nrCopy = COptions.PrintCopy;    
+				if (!flgExport) nrCopy = (short)COptions.PrintCopy;    
 				
 				string txt		= "";
 				double lineHeight	= 0;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Data.SqlServerCe;
 using FieldSoftware;
+using PrinterCE_NetCF = FieldSoftware.PrinterCE_NetCF;
 
 namespace Pocket_Seller
 {

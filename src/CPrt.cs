@@ -11,7 +11,7 @@ namespace Pocket_Seller
     /// Prints KP/KW cash vouchers either as raw text commands through AsciiCE or drawn on a graphic
     /// printer, and can mirror the text output into an RTF document held in sbExport.
     /// </summary>
-    public class CPrt
+    public partial class CPrt
     {
         private AsciiCE prt = null;
         private bool flgExport = false;
@@ -820,6 +820,9 @@ namespace Pocket_Seller
                 }
         }
         #endregion
+        public void PrintDocTxt(string nrDoc)
+        {
+        }
         #region PrintKpwGfx
         /// <summary>
         /// Graphic version of the voucher. It uses a separate PrinterCE object with positions in

@@ -506,7 +506,7 @@ namespace Pocket_Seller
 
 		public static string GetExePath()
 		{
-			return Path.GetDirectoryName ( Assembly.GetExecutingAssembly().GetName().CodeBase );
+			return Path.GetDirectoryName ( new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath );
 		}
 	}
 }

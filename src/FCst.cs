@@ -6,7 +6,6 @@ using System.Data.SqlServerCe;
 using System.Text;
 using Resco.Controls.AdvancedList;
 using Resco.Controls.SmartGrid;
-using PrinterCE;
 using System.Drawing.Printing;
 
 namespace Pocket_Seller
