@@ -26,6 +26,7 @@ namespace Pocket_Seller
 			byte[] si, 
 			ProcessInfo pi);
 
+		[StructLayout(LayoutKind.Sequential)]
 		public class ProcessInfo
 		{
 			public IntPtr hProcess = IntPtr.Zero;

@@ -615,9 +615,9 @@ namespace Pocket_Seller
                 default: break;
             }
             bu = new StringBuilder();
-            // Code page 0 means the system ANSI code page. The Decoder writes into the array sized
+            // Code page 1250 is the device's ANSI code page. The Decoder writes into the array sized
             // from the character count.
-            d = Encoding.GetEncoding(0).GetDecoder();
+            d = Encoding.GetEncoding(1250).GetDecoder();
             d.GetChars(inter, 0, inter.Length, chars, 0);
             bu.Append(chars);
             return bu.ToString();
