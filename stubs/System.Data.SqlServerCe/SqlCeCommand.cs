@@ -24,7 +24,9 @@ namespace System.Data.SqlServerCe
 		public override CommandType CommandType { get { return CommandType.Text; } set { } }
 		public override bool DesignTimeVisible { get; set; }
 		public override UpdateRowSource UpdatedRowSource { get; set; }
-		protected override DbParameterCollection DbParameterCollection { get { throw new NotSupportedException(); } }
+		readonly SqlCeParameterCollection parameters = new SqlCeParameterCollection();
+		public new SqlCeParameterCollection Parameters { get { return parameters; } }
+		protected override DbParameterCollection DbParameterCollection { get { return parameters; } }
 		protected override DbTransaction DbTransaction { get; set; }
 
 		SqlCeConnection Cnn
@@ -38,7 +40,7 @@ namespace System.Data.SqlServerCe
 		}
 
 		public override int ExecuteNonQuery()
-		{ return Cnn.Execute(text); }
+		{ return Cnn.Execute(text, parameters); }
 
 		public override object ExecuteScalar()
 		{
@@ -47,14 +49,14 @@ namespace System.Data.SqlServerCe
 		}
 
 		public new SqlCeDataReader ExecuteReader()
-		{ return Cnn.Query(text); }
+		{ return Cnn.Query(text, parameters); }
 		protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior)
-		{ return Cnn.Query(text); }
+		{ return Cnn.Query(text, parameters); }
 
 		public override void Cancel() { }
 		public override void Prepare() { }
 		protected override DbParameter CreateDbParameter()
-		{ throw new NotSupportedException(); }
+		{ return new SqlCeParameter(); }
 	}
 
 	public class SqlCeDataAdapter

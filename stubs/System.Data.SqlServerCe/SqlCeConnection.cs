@@ -131,10 +131,18 @@ namespace System.Data.SqlServerCe
 		protected override DbCommand CreateDbCommand()
 		{ return new SqlCeCommand(null, this); }
 
-		static int Raw(SqliteConnection c, string sql)
+		static int Raw(SqliteConnection c, string sql, SqlCeParameterCollection ps = null)
 		{
-			using (SqliteCommand k = new SqliteCommand(sql, c))
+			using (SqliteCommand k = Bind(new SqliteCommand(sql, c), ps))
 				return k.ExecuteNonQuery();
+		}
+
+		static SqliteCommand Bind(SqliteCommand k, SqlCeParameterCollection ps)
+		{
+			if (ps != null)
+				foreach (SqlCeParameter p in ps)
+					k.Parameters.Add(new SqliteParameter(p.ParameterName, p.SqliteValue));
+			return k;
 		}
 
 		internal void Forget(SqlCeDataReader r)
@@ -176,11 +184,11 @@ namespace System.Data.SqlServerCe
 				throw new InvalidOperationException("The connection is not open.");
 		}
 
-		internal SqlCeDataReader Query(string sql)
+		internal SqlCeDataReader Query(string sql, SqlCeParameterCollection ps = null)
 		{
 			CheckOpen();
 			List<string> select;
-			SqliteCommand k = new SqliteCommand(Dialect.Rewrite(sql, Columns(), out select), db);
+			SqliteCommand k = Bind(new SqliteCommand(Dialect.Rewrite(sql, Columns(), out select), db), ps);
 			try
 			{
 				SqlCeDataReader r = new SqlCeDataReader(this, k, k.ExecuteReader(), select);
@@ -194,7 +202,7 @@ namespace System.Data.SqlServerCe
 			}
 		}
 
-		internal int Execute(string sql)
+		internal int Execute(string sql, SqlCeParameterCollection ps = null)
 		{
 			CheckOpen();
 			try
@@ -206,7 +214,7 @@ namespace System.Data.SqlServerCe
 					return 0;
 				}
 				List<string> select;
-				int n = Raw(db, Dialect.Rewrite(sql, Columns(), out select));
+				int n = Raw(db, Dialect.Rewrite(sql, Columns(), out select), ps);
 				m = Regex.Match(sql, @"^\s*(CREATE|ALTER|DROP)\s+TABLE\s+\[?(\w+)", RegexOptions.IgnoreCase);
 				if (m.Success)
 				{
