@@ -687,17 +687,36 @@ namespace Pocket_Seller
 								break; 
 						}			
 						break;
-					case 2: switch (this.cmbZst.SelectedIndex) 
+					case 2: 
+						// Margin of the sales documents: net sales less the purchase value (Art.Zakup times
+						// the quantity sold), and the margin as a percentage of net sales as FArt shows it.
+						// For example, 100.00 net with a purchase value of 80.00 gives 20.00 and 20%.
+						// {0} is the row label, and the grouping of the article and group reports.
+						strTmp = new string[4];
+						strTmp[0] = "SELECT {0} AS Pozycja,ROUND(SUM(ROUND(Pos.Netto*(1-Pos.Rabat/100),2)*Pos.Ilosc),2) AS Netto,ROUND(SUM(Art.Zakup*Pos.Ilosc),2) AS Zakup,";
+						strTmp[1] = "ROUND(SUM(ROUND(Pos.Netto*(1-Pos.Rabat/100),2)*Pos.Ilosc)-SUM(Art.Zakup*Pos.Ilosc),2) AS Marża,";
+						strTmp[2] = "CASE WHEN SUM(ROUND(Pos.Netto*(1-Pos.Rabat/100),2)*Pos.Ilosc)=0 THEN 0 ELSE ROUND((SUM(ROUND(Pos.Netto*(1-Pos.Rabat/100),2)*Pos.Ilosc)-SUM(Art.Zakup*Pos.Ilosc))*100/SUM(ROUND(Pos.Netto*(1-Pos.Rabat/100),2)*Pos.Ilosc),2) END AS [Marża %] ";
+						strTmp[3] = "FROM Pos INNER JOIN Art ON Art.Kod=Pos.Kod INNER JOIN Doc ON Pos.DocNr=Doc.DocNr WHERE Doc.DocDta BETWEEN @Data1 AND @Data2 AND Doc.DocTyp IN(0,1,3)";
+						strSql = String.Concat(strTmp);
+						switch (this.cmbZst.SelectedIndex) 
 						{
-							// The margin reports do nothing yet. The grid keeps whatever it showed
-							// before.
 							case 0: //Marża w okresie
+								strSql = String.Format(strSql, "'Razem'");
 								break;
 							case 1: //Marża wg artykułów							
+								strSql = String.Format(strSql + " GROUP BY {0} ORDER BY {0}", "Pos.[Nazwa]");
 								break;
 							case 2: //Marża wg grup artykułów							
+								strSql = String.Format(strSql + " GROUP BY {0} ORDER BY {0}", "Art.[Grupa]");
 								break;
 						}
+						// The dates go in as parameters, the end date up to the last second of its day as
+						// in CTools.GetBetweenDate.
+						SqlCeCommand cmdMarza = CBase.GetSqlCmd(strSql);
+						cmdMarza.Parameters.AddWithValue("@Data1", this.dtpData1.Value.Date);
+						cmdMarza.Parameters.AddWithValue("@Data2", this.dtpData2.Value.Date.AddDays(1).AddSeconds(-1));
+						this.smartMain.DbConnector.Command = cmdMarza;
+						this.SmartLoad();
 						break;
 				}	
 			}else
