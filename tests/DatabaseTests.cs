@@ -150,6 +150,7 @@ namespace Pocket_Seller.Tests
 		[Fact]
 		public void SavedOptionsComeBackFromLoadOptions()
 		{
+			COptions.LoadOptions();
 			string usrName = COptions.UsrName;
 			int nrFV = COptions.NrFV;
 			try
