@@ -221,6 +221,10 @@ namespace Pocket_Seller
         private void PopulateList()
         {
             Cursor.Current = Cursors.WaitCursor;
+            // The contacts are the customers that have an e-mail address, under the column names
+            // the cells and the OK button read.
+            advMain.DbConnector.Command = CBase.GetSqlCmd("SELECT Nazwa AS FileAs, Email AS Email1Address FROM Cst WHERE Email <> '' ORDER BY Nazwa");
+            advMain.Reload();
             Cursor.Current = Cursors.Default;
         }
 

@@ -100,8 +100,9 @@ namespace Pocket_Seller
                 return false;
             }
 
-            // Authentication is always attempted, even when the user name or password is empty, so
-            // a server that refuses AUTH makes every send fail.
+            // Authentication runs only with a user name and password, as for the call above.
+            if (usrName.Length > 0 && password.Length > 0)
+            {
             Senddata(socket, "AUTH LOGIN\r\n");
             if (!Check_Response(socket, RESPONSE.AUTH_SUCCESS))
             {
@@ -121,6 +122,7 @@ namespace Pocket_Seller
             {
                 socket.Close();
                 return false;
+            }
             }
 
             Senddata(socket, string.Format("MAIL From: {0}\r\n", message.From));
