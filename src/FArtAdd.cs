@@ -840,9 +840,14 @@ namespace Pocket_Seller
         /// </summary>
         private void btnGrp_Click(object sender, EventArgs e)
         {
-            // Saves the article first, ignoring the result, then opens the group form.
+            // Saves the article first, then opens the group form. Once saved, a new article exists,
+            // so OK afterwards updates it instead of inserting the same code again.
             Cursor.Current = Cursors.WaitCursor;
-            SaveArt();
+            if (SaveArt())
+            {
+                flgNew = false;
+                txtKod.Enabled = false;
+            }
 
             XGrp.frm.LoadDoc();
             XGrp.frm.Show();

@@ -565,7 +565,11 @@ namespace Pocket_Seller
 						}
 						else
 						{
+							// A cash slip takes the customer on its own form and saves it itself;
+							// the document below is neither rewritten nor refreshed.
 							XKpw.frm.PopulateCst(kod);
+							this.Hide();
+							break;
 						}
 
 						StringBuilder sb = new StringBuilder();
