@@ -101,6 +101,7 @@ namespace Pocket_Seller.Tests
 		{
 			XCst.frm.LoadDoc();
 			XCst.frm.Show();
+			Click(XCst.frm, "btnOK_Click");
 			Pick(XCst.frm, "advMain", 1, cst);
 			Press(XCst.frm, 7);
 			Pick(XRoz.frm, "advMain", 1, doc);
@@ -124,6 +125,7 @@ namespace Pocket_Seller.Tests
 			Assert.Equal(50m, Dec("SELECT Zaplata FROM Doc WHERE DocNr='FV/1'"));
 			Assert.Equal(50m, Dec("SELECT Zaplata FROM Doc WHERE DocTyp=5 AND Cst='K1'"));
 			Assert.Equal(73m, Dec("SELECT Saldo FROM Cst WHERE Kod='K1'"));
+			Assert.Equal(73m, Field<AdvancedList>(XRoz.frm, "advMain").FooterRow[0]);
 		}
 
 		static void Type(Form f, string box, string text)
@@ -205,17 +207,26 @@ namespace Pocket_Seller.Tests
 		public void UnlinkedKpTakesTheCustomerPickedInKlienci()
 		{
 			AddCst("K1", "Kowalski");
+			AddCst("K2", "Nowak");
+			AddCreditDoc(0, "FV/1", "K2", 100m);
+			// The invoice's customer list was opened and left without a pick.
+			XDoc.frm.LoadDoc(0, "FV/1", CEnums.EnumOpStatus.EDIT);
+			Press(XDoc.frm, 11);
+			Press(XCst.frm, 1);
 			XLst.frm.LoadDoc();
 			Click(XLst.frm, "cmnuKP_Click");
 			Press(XKpw.frm, 6);
 			Assert.True(XCst.frm.Visible);
+			Click(XCst.frm, "btnOK_Click");
 			Pick(XCst.frm, "advMain", 1, "K1");
 			Press(XCst.frm, 0);
 			SetNud(XKpw.frm, "nudKwota", 15m);
 			Press(XKpw.frm, 0);
 			Assert.Equal("K1", CBase.GetRecordStr("SELECT Cst FROM Doc WHERE DocTyp=5"));
 			Assert.Equal(15m, Dec("SELECT Zaplata FROM Doc WHERE DocTyp=5"));
-			Assert.Equal("Niepowiazany", CBase.GetRecordStr("SELECT NrOdw FROM Roz"));
+			Assert.Equal("Niepowiazany", CBase.GetRecordStr("SELECT NrOdw FROM Roz WHERE DocNr LIKE 'KP%'"));
+			Assert.Equal("K2", CBase.GetRecordStr("SELECT Cst FROM Doc WHERE DocNr='FV/1'"));
+			Assert.Equal("K2", CBase.GetRecordStr("SELECT Kod FROM Roz WHERE DocNr='FV/1'"));
 		}
 
 		[Fact]
@@ -250,10 +261,14 @@ namespace Pocket_Seller.Tests
 			XCst.frm.LoadDoc();
 			Press(XCst.frm, 3);
 			FillCst("K1", "Kowalski");
-			SetNud(XCstAdd.frm, "nudRabat", 5m);
+			Field<ComboBox>(XCstAdd.frm, "cmbRabat").SelectedItem = "5%";
+			Field<ComboBox>(XCstAdd.frm, "cmbDocTerm").SelectedItem = "14 dni";
+			Field<ComboBox>(XCstAdd.frm, "cmbDocPay").SelectedIndex = 2;
 			Press(XCstAdd.frm, 0);
 			Assert.False(XCstAdd.frm.Visible);
 			Assert.Equal(5m, Dec("SELECT Rabat FROM Cst WHERE Kod='K1'"));
+			Assert.Equal(14, CBase.GetRecordInt("SELECT PlTrm FROM Cst WHERE Kod='K1'"));
+			Assert.Equal(2, CBase.GetRecordInt("SELECT PlTyp FROM Cst WHERE Kod='K1'"));
 			Press(XCst.frm, 3);
 			FillCst("K1", "Nowak");
 			Dialogs.Expect(DialogResult.OK);
