@@ -669,9 +669,9 @@ namespace Pocket_Seller
                         printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_LEFT;
 
                         // Lists every article regardless of the date range, ordered by code.
-                        // Brutto uses the VAT expression from GetVat but is not printed; the Cena
-                        // column shows the net price.
-                        CBase.rdr = CBase.GetReader("SELECT Kod,Nazwa,Stan,Cena,ROUND(Cena*(1+" + CTools.GetVat() + "/100),2) AS Brutto FROM Art ORDER BY Kod");
+                        // Brutto uses the article's rate from GetVatArt but is not printed; the
+                        // Cena column shows the net price.
+                        CBase.rdr = CBase.GetReader("SELECT Kod,Nazwa,Stan,Cena,ROUND(Cena*(1+" + CTools.GetVatArt() + "/100),2) AS Brutto FROM Art ORDER BY Kod");
                         Strings = "";
                         Field = "";
                         counter = 0;

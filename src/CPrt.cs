@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Data.SqlServerCe;
 using System.Windows.Forms;
 using System.Text;
 using FieldSoftware.PrinterCE_NetCF;
@@ -820,9 +821,276 @@ namespace Pocket_Seller
                 }
         }
         #endregion
+        #region PrintDocTxt
+        /// <summary>
+        /// Prints a sales document as text, laid out like PrintKpw: seller, title, buyer, sale
+        /// terms, the item table, the VAT summary, the amount due in figures and words and the
+        /// signature lines. Document and customer data are read before printing starts; the item
+        /// and summary queries run again for every copy. The caller closes the RTF group with
+        /// ShutDown.
+        /// </summary>
         public void PrintDocTxt(string nrDoc)
         {
+            if (!CheckPrt()) return;
+            try
+            {
+                //naglowek
+                string Data = "";
+                string Termin = "";
+                string PlTrm = "";
+                string Platnosc = "";
+                string Tytul = "";
+                string CstKod = "";
+                SqlCeCommand cmd = CBase.GetCommand("SELECT * FROM Doc WHERE DocNr=@DocNr");
+                cmd.Parameters.AddWithValue("@DocNr", nrDoc);
+                SqlCeDataReader rdr = cmd.ExecuteReader();
+                if (rdr.Read())
+                    {
+                    DateTime dta = (DateTime)rdr["DocDta"];
+                    Data = dta.ToString("dd-MM-yyyy");
+                    // PlTrm is a number of days counted from the issue date.
+                    Termin = dta.AddDays(double.Parse(rdr["PlTrm"].ToString())).ToString("dd-MM-yyyy");
+                    PlTrm = rdr["PlTrm"].ToString();
+                    switch (int.Parse(rdr["PlTyp"].ToString()))
+                        {
+                        case 0: Platnosc = "Gotówka"; break;
+                        case 1: Platnosc = "Przelew"; break;
+                        case 2: Platnosc = "Kredyt"; break;
+                        case 3: Platnosc = "Odroczony"; break;
+                        }
+                    // Only the types the graphic printout names get a title; PW and WW print
+                    // just the number.
+                    switch (int.Parse(rdr["DocTyp"].ToString()))
+                        {
+                        case (int)DocType.dtGFVA: Tytul = "FAKTURA VAT"; break;
+                        case (int)DocType.dtWZ: Tytul = (COptions.PrintWZ == 0 ? "WYDANIE ZEWNĘTRZNE" : "DOWÓD DOSTAWY"); break;
+                        case (int)DocType.dtZS: Tytul = "ZAMÓWIENIE KLIENTA"; break;
+                        case (int)DocType.dtGFVS: Tytul = "SPRZEDAŻ PARAGONOWA"; break;
+                        case (int)DocType.dtPZ: Tytul = "FAKTURA ZAKUPU"; break;
+                        }
+                    CstKod = rdr["Cst"].ToString();
+                    }
+                rdr.Close();
+                cmd.Dispose();
+                //odbiorca
+                string Nazwa1 = "";
+                string Nazwa2 = "";
+                string Adres1 = "";
+                string KodPocz = "";
+                string Miasto = "";
+                string Nip2 = "";
+                cmd = CBase.GetCommand("SELECT * FROM Cst WHERE Kod=@Kod");
+                cmd.Parameters.AddWithValue("@Kod", CstKod);
+                rdr = cmd.ExecuteReader();
+                if (rdr.Read())
+                    {
+                    Nazwa1 = rdr["Nazwa"].ToString();
+                    Nazwa2 = rdr["Nazwa2"].ToString();
+                    Adres1 = rdr["Adres"].ToString();
+                    KodPocz = rdr["PKod"].ToString();
+                    Miasto = rdr["Miasto"].ToString();
+                    Nip2 = rdr["Nip"].ToString();
+                    }
+                rdr.Close();
+                cmd.Dispose();
+                //inicjalizacja drukarki
+                PrintInit(COptions.PrintChar);
+                //wydruk
+                int copies = COptions.PrintCopy + 1;
+                if (flgExport) copies = 1;
+                for (int i = 0; i < copies; i++)
+                    {
+                    //data
+                    FontCondensed(true);
+                    string aa = "Data wystawienia: " + Data;
+                    WriteLine(aa.PadLeft(120));
+                    LineFeed();
+                    //sprzedawca
+                    FontCondensed(false);
+                    WriteLine("SPRZEDAWCA:");
+                    if (COptions.FrmNazwa.Length > 0)
+                        {
+                        WriteLine(" " + COptions.FrmNazwa);
+                        }
+                    if (COptions.FrmAdres1.Length > 0)
+                        {
+                        WriteLine(" " + COptions.FrmAdres1);
+                        }
+                    if (COptions.FrmAdres2.Length > 0)
+                        {
+                        WriteLine(" " + COptions.FrmAdres2);
+                        }
+                    if (COptions.FrmNip.Length > 0)
+                        {
+                        WriteLine(" " + COptions.FrmNip);
+                        }
+                    if (COptions.FrmInfo1.Length > 0)
+                        {
+                        WriteLine(" " + COptions.FrmInfo1);
+                        }
+                    if (COptions.FrmInfo2.Length > 0)
+                        {
+                        WriteLine(" " + COptions.FrmInfo2);
+                        }
+                    if (COptions.FrmInfo3.Length > 0)
+                        {
+                        WriteLine(" " + COptions.FrmInfo3);
+                        }
+                    LineFeed();
+                    //tytul
+                    // The title and the number take a big-font line each, 40 characters wide, so
+                    // a long number still fits.
+                    FontBig(true);
+                    WriteLineCenter(Tytul, 40);
+                    WriteLineCenter("nr " + nrDoc, 40);
+                    FontBig(false);
+                    // Without a valid license every copy says DEMO; with one, PrtOrgNo and
+                    // PrtOrgKop choose the ORYGINAŁ/KOPIA label as on the graphic printout.
+                    if (CLicense.Success(COptions.Lic))
+                        {
+                        if (COptions.PrtOrgNo == 0)
+                            {
+                            if (COptions.PrtOrgKop == 0)
+                                {
+                                WriteLineCenter((i == 0 ? "ORYGINAŁ" : "KOPIA"), 80);
+                                }
+                            else
+                                {
+                                WriteLineCenter("ORYGINAŁ / KOPIA", 80);
+                                }
+                            }
+                        }
+                    else
+                        {
+                        // jesli nie mamy pelnej licencji do pelnego wydruku to wyswietlanie slowa DEMO
+                        WriteLineCenter("DEMO", 80);
+                        }
+                    LineFeed();
+                    //odbiorca
+                    WriteLine("NABYWCA:");
+                    FontCondensed(true);
+                    WriteLine("------------------------------------------------------------------------------------------------------------------------");
+                    FontCondensed(false);
+                    if (Nazwa1.Length > 0)
+                        {
+                        WriteLine(" " + Nazwa1);
+                        }
+                    if (Nazwa2.Length > 0)
+                        {
+                        WriteLine(" " + Nazwa2);
+                        }
+                    WriteLine(" " + KodPocz + " " + Miasto + ", " + Adres1);
+                    WriteLine(" NIP: " + Nip2);
+                    FontCondensed(true);
+                    WriteLine("------------------------------------------------------------------------------------------------------------------------");
+                    FontCondensed(false);
+                    //sprzedaz
+                    WriteLine("SPRZEDAŻ:");
+                    WriteLine(" Data sprzedaży: " + Data);
+                    WriteLine(" Płatność: " + Platnosc);
+                    WriteLine(" Termin płatności: " + Termin + " (" + PlTrm + " dni)");
+                    LineFeed();
+                    //pozycje
+                    // The line values are computed as on the graphic printout: the discounted
+                    // net price is rounded before it is multiplied by the quantity.
+                    FontCondensed(true);
+                    WriteLine("+---+----------------------------------------+---------+-----+-------+----------+-----------+----+------------+");
+                    WriteLine("|Lp.|              Nazwa towaru              |  Ilość  | J.m.|Rabat %|Cena netto|Wart. netto|Vat |Wart. brutto|");
+                    WriteLine("+---+----------------------------------------+---------+-----+-------+----------+-----------+----+------------+");
+                    cmd = CBase.GetCommand("SELECT Nazwa,Jm,Rabat AS CRabat,Ilosc,ROUND(Netto*(1-Pos.Rabat/100),2) AS CNetto,ROUND((ROUND(Netto*(1-Pos.Rabat/100),2)*Ilosc),2) AS WNetto,Vat,(ROUND((ROUND(Netto*(1-Pos.Rabat/100),2)*Ilosc),2)+ROUND((ROUND(Netto*(1-Pos.Rabat/100),2)*Ilosc*" + CTools.GetVat() + "/100),2)) AS WBrutto FROM Pos WHERE DocNr=@DocNr ORDER BY Nazwa ASC");
+                    cmd.Parameters.AddWithValue("@DocNr", nrDoc);
+                    rdr = cmd.ExecuteReader();
+                    int lp = 0;
+                    StringBuilder sbBody;
+                    string Text;
+                    while (rdr.Read())
+                        {
+                        lp++;
+                        sbBody = new StringBuilder();
+                        sbBody.Append("|" + lp.ToString().PadLeft(3));
+                        sbBody.Append("|" + CTools.GetSubstring(rdr["Nazwa"].ToString(), 40).PadRight(40));
+                        sbBody.Append("|" + CTools.GetDecimalFormatted(rdr["Ilosc"].ToString()).PadLeft(9));
+                        sbBody.Append("|" + CTools.GetSubstring(rdr["Jm"].ToString(), 5).PadRight(5));
+                        sbBody.Append("|" + CTools.GetDecimalFormatted(rdr["CRabat"].ToString()).PadLeft(7));
+                        sbBody.Append("|" + CTools.GetDecimalFormatted(rdr["CNetto"].ToString()).PadLeft(10));
+                        sbBody.Append("|" + CTools.GetDecimalFormatted(rdr["WNetto"].ToString()).PadLeft(11));
+                        int Vat = Convert.ToInt32(CTools.GetDecimal(rdr["Vat"].ToString()));
+                        Text = (Vat == -1 ? "zw." : Vat.ToString() + "%");
+                        sbBody.Append("|" + Text.PadLeft(4));
+                        sbBody.Append("|" + CTools.GetDecimalFormatted(rdr["WBrutto"].ToString()).PadLeft(12) + "|");
+                        WriteLine(sbBody.ToString());
+                        }
+                    rdr.Close();
+                    cmd.Dispose();
+                    WriteLine("+---+----------------------------------------+---------+-----+-------+----------+-----------+----+------------+");
+                    WriteLine("Pozycji towarowych: " + lp.ToString());
+                    //podsumowanie wg stawek VAT
+                    // One row per rate, highest first; VAT and gross are rounded once per rate
+                    // group and the totals add up the printed rows.
+                    WriteLine("".PadLeft(75) + "|  NETTO   | % |   VAT   |  BRUTTO  |");
+                    WriteLine("".PadLeft(75) + "+----------+---+---------+----------+");
+                    string expr = "SUM(ROUND((ROUND(Netto*(1-Pos.Rabat/100),2)*Ilosc),2))";
+                    cmd = CBase.GetCommand("SELECT " + expr + " AS WNetto,Vat,ROUND(" + expr + "*(" + CTools.GetVat() + "/100),2) AS WVat,ROUND(" + expr + "*((" + CTools.GetVat() + "+100)/100),2) AS WBrutto FROM Pos WHERE DocNr=@DocNr GROUP BY Vat ORDER BY Vat DESC");
+                    cmd.Parameters.AddWithValue("@DocNr", nrDoc);
+                    rdr = cmd.ExecuteReader();
+                    decimal SumaNetto = 0.0m;
+                    decimal SumaVat = 0.0m;
+                    decimal SumaBrutto = 0.0m;
+                    while (rdr.Read())
+                        {
+                        SumaNetto = SumaNetto + CTools.GetDecimal(rdr["WNetto"].ToString());
+                        SumaVat = SumaVat + CTools.GetDecimal(rdr["WVat"].ToString());
+                        SumaBrutto = SumaBrutto + CTools.GetDecimal(rdr["WBrutto"].ToString());
+                        sbBody = new StringBuilder("".PadLeft(75));
+                        sbBody.Append("|" + CTools.GetDecimalFormatted(rdr["WNetto"].ToString()).PadLeft(10));
+                        int Vat = Convert.ToInt32(CTools.GetDecimal(rdr["Vat"].ToString()));
+                        Text = (Vat == -1 ? "zw." : Vat.ToString() + "%");
+                        sbBody.Append("|" + Text.PadLeft(3));
+                        sbBody.Append("|" + CTools.GetDecimalFormatted(rdr["WVat"].ToString()).PadLeft(9));
+                        sbBody.Append("|" + CTools.GetDecimalFormatted(rdr["WBrutto"].ToString()).PadLeft(10) + "|");
+                        WriteLine(sbBody.ToString());
+                        }
+                    rdr.Close();
+                    cmd.Dispose();
+                    WriteLine("".PadLeft(75) + "+----------+---+---------+----------+");
+                    sbBody = new StringBuilder("Razem:".PadLeft(75));
+                    sbBody.Append("|" + CTools.GetDecimalFormatted(SumaNetto.ToString()).PadLeft(10));
+                    sbBody.Append("|" + " * ");
+                    sbBody.Append("|" + CTools.GetDecimalFormatted(SumaVat.ToString()).PadLeft(9));
+                    sbBody.Append("|" + CTools.GetDecimalFormatted(SumaBrutto.ToString()).PadLeft(10) + "|");
+                    WriteLine(sbBody.ToString());
+                    WriteLine("".PadLeft(75) + "+----------+---+---------+----------+");
+                    LineFeed();
+                    //kwota
+                    FontCondensed(false);
+                    FontBold(true);
+                    WriteLine("Do zapłaty: " + CTools.GetDecimalFormatted(SumaBrutto.ToString()) + " zł");
+                    FontBold(false);
+                    FontCondensed(true);
+                    WriteLine("Słownie:" + CTools.CenaSlownie(SumaBrutto));
+                    LineFeed();
+                    //stopka
+                    LineFeed();
+                    LineFeed();
+                    WriteLine(" " + COptions.UsrName);
+                    WriteLine(" --------------------------------------------                                -------------------------------------------");
+                    WriteLine("           Podpis osoby uprawnionej                                                   Podpis osoby uprawnionej");
+                    WriteLine("           do wystawienia dokumentu                                                   do otrzymania dokumentu");
+                    FontCondensed(false);
+                    // Each copy ends its page, so the next copy starts on a fresh sheet.
+                    FormFeed();
+                    }
+                //reset drukarki
+                Reset();
+                //zamkniecie portu szeregowego i drukarki
+                prt.ClosePort();
+                }
+            catch (PrinterCEException)
+                {
+                CMessages.MessageError("Błąd podczas wydruku!");
+                }
         }
+        #endregion
         #region PrintKpwGfx
         /// <summary>
         /// Graphic version of the voucher. It uses a separate PrinterCE object with positions in

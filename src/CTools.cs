@@ -422,6 +422,7 @@ namespace Pocket_Seller
 		{
 			CPrt prt = new CPrt( false,1);
 			prt.PrintDoc(nrDok, 0);
+			prt.ShutDown();
 
             string sFile = COptions.PathExport + @"\" + nrDok.Replace('/', '_') + ".rtf";
             // The export path may already end in a backslash, so a doubled separator is collapsed.

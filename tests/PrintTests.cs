@@ -1,0 +1,157 @@
+using System;
+using System.Data.SqlServerCe;
+using System.IO;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using Pocket_Seller;
+using Xunit;
+
+namespace Pocket_Seller.Tests
+{
+	public class PrintTests : ProgramTest
+	{
+		const string Fv = "FV/00001/24/P01";
+		static readonly string Printout = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "printout.txt");
+
+		public PrintTests()
+		{
+			COptions.PrintPort = 10; // USB: no delay per line
+			COptions.PrintChar = 1;  // Windows-1250, Polish letters kept
+			COptions.PrintCopy = 0;
+			Sql("INSERT INTO Cst (Kod,Nazwa,Nazwa2,Adres,PKod,Miasto,Nip) VALUES (@k,'Sklep Ala','','Polna 1','00-950','Warszawa','5250001009')", "K1");
+		}
+
+		static void Sql(string sql, params object[] values)
+		{
+			SqlCeCommand cmd = CBase.GetCommand(sql);
+			for (int i = 0; i < values.Length; i++)
+				cmd.Parameters.AddWithValue(i == 0 ? "@k" : "@p" + i, values[i]);
+			cmd.ExecuteNonQuery();
+			cmd.Dispose();
+		}
+
+		static void AddDoc(string nr, int typ, decimal zaplata)
+		{
+			Sql("INSERT INTO Doc (DocTyp,DocNr,RokId,DocId,Usr,DocDta,Pos,DocReal,DocNa,PlTyp,PlTrm,Rabat,Cst,Uwagi,Brutto,Zaplata,Status) " +
+				"VALUES (@p1,@k,24,1,'P01',@p2,0,0,0,1,14,0,'K1','za towar',@p3,@p3,0)", nr, typ, new DateTime(2024, 3, 1), zaplata);
+		}
+
+		// Kawa: 2 x 10.00 less 10% at 23% = 18.00 + 4.14; Herbata: 3 x 5.00 at 8% = 15.00 + 1.20.
+		static void AddFv()
+		{
+			AddDoc(Fv, 0, 38.34m);
+			Sql("INSERT INTO Pos (DocNr,DocId,Kod,Nazwa,Sww,Jm,Ilosc,Vat,Netto,Rabat) VALUES (@k,1,'KAW','Kawa','','szt',2,23,10,10)", Fv);
+			Sql("INSERT INTO Pos (DocNr,DocId,Kod,Nazwa,Sww,Jm,Ilosc,Vat,Netto,Rabat) VALUES (@k,1,'HER','Herbata','','szt',3,8,5,0)", Fv);
+		}
+
+		static string F(decimal d)
+		{
+			return CTools.GetDecimalFormatted(d.ToString());
+		}
+
+		static string Prn()
+		{
+			return Encoding.GetEncoding(1250).GetString(File.ReadAllBytes("\\output.prn"));
+		}
+
+		[Fact]
+		public void TextPrintoutOfADocumentHoldsItsItemsVatSummaryAndWords()
+		{
+			AddFv();
+			COptions.PrintType = 0;
+			new CPrt(true, COptions.PrintType).PrintDoc(Fv, COptions.PrintType);
+
+			string s = Prn();
+			Assert.Contains("|  1|Herbata ", s);
+			Assert.Contains("|  2|Kawa ", s);
+			Assert.Contains(F(9m).PadLeft(10) + "|" + F(18m).PadLeft(11) + "| 23%|" + F(22.14m).PadLeft(12) + "|", s);
+			Assert.Contains("|" + F(18m).PadLeft(10) + "|23%|" + F(4.14m).PadLeft(9) + "|" + F(22.14m).PadLeft(10) + "|", s);
+			Assert.Contains("|" + F(15m).PadLeft(10) + "| 8%|" + F(1.2m).PadLeft(9) + "|" + F(16.2m).PadLeft(10) + "|", s);
+			Assert.Contains("Do zapłaty: " + F(38.34m) + " zł", s);
+			Assert.Contains("Słownie:" + CTools.CenaSlownie(38.34m), s);
+			Assert.Contains("FAKTURA VAT", s);
+			// No licence exists here, so the printout is marked.
+			Assert.Contains("DEMO", s);
+		}
+
+		[Fact]
+		public void GraphicPrintoutsOfADocumentAndAReportHoldTheirFigures()
+		{
+			AddFv();
+			COptions.PrintType = 2;
+			new CPrt(true, COptions.PrintType).PrintDoc(Fv, COptions.PrintType);
+			string s = File.ReadAllText(Printout);
+			Assert.Contains(" Kawa", s);
+			Assert.Contains(" " + F(22.14m), s);
+			Assert.Contains(" Do zapłaty: " + F(38.34m) + " zł", s);
+			Assert.Contains(" DEMO", s);
+
+			// FZst prints the stock report (8) the same way.
+			Sql("INSERT INTO Art (Img,Kod,Nazwa,Cena,Stan,Jm,Vat) VALUES (0,@k,'Kawa ziarnista',12.5,7,'szt',23)", "KAW");
+			CPrt prt = new CPrt(true, COptions.PrintType);
+			prt.PrintDoc(DateTime.Today, DateTime.Today, 8);
+			prt.ShutDown();
+			s = File.ReadAllText(Printout);
+			Assert.Contains("Stan magazynowy", s);
+			Assert.Contains(" KAW", s);
+			Assert.Contains(" " + F(7m), s);
+			Assert.Contains(" " + F(12.5m), s);
+		}
+
+		[Fact]
+		public void KpSlipPrintsItsAmount()
+		{
+			AddDoc("KP/00001/24/P01", 5, 123.45m);
+			COptions.PrintType = 0;
+			CPrt prt = new CPrt(true, COptions.PrintType);
+			prt.PrintBaseKpw("KP/00001/24/P01");
+			prt.ShutDown();
+
+			string s = Prn();
+			Assert.Contains("DOWÓD WPŁATY nr KP/00001/24/P01", s);
+			Assert.Contains("Kwota: " + F(123.45m) + " zł", s);
+			Assert.Contains("Słownie:" + CTools.CenaSlownie(123.45m), s);
+		}
+
+		[Fact]
+		public void SaveFileWritesAWholeRtf()
+		{
+			AddFv();
+			string dir = Path.Combine(Path.GetTempPath(), "print-export");
+			Directory.CreateDirectory(dir);
+			string file = Path.Combine(dir, "FV_00001_24_P01.rtf");
+			File.Delete(file);
+			COptions.PathExport = dir;
+
+			SaveFileDialog dlg = new SaveFileDialog();
+			Thread t = new Thread(delegate () { PressSave(dlg); });
+			t.IsBackground = true;
+			t.Start();
+			string saved = CTools.SaveFile(Fv, dlg);
+
+			string rtf = File.ReadAllText(file, Encoding.GetEncoding(1250));
+			Assert.StartsWith("{\\rtf1", rtf);
+			Assert.EndsWith("}\n", rtf);
+			Assert.Contains("Herbata", rtf);
+			Assert.Contains("DEMO", rtf);
+			// The braces balance: the group opened by the header is closed.
+			int depth = 0;
+			foreach (char c in rtf.Replace("\\{", "").Replace("\\}", ""))
+				depth += c == '{' ? 1 : c == '}' ? -1 : 0;
+			Assert.Equal(0, depth);
+		}
+
+		// Waits for the dialog's window and confirms the name the program offers.
+		static void PressSave(SaveFileDialog dlg)
+		{
+			FieldInfo fi = typeof(CommonDialog).GetField("form", BindingFlags.NonPublic | BindingFlags.Instance);
+			Form form = (Form)fi.GetValue(dlg);
+			while (!form.Visible)
+				Thread.Sleep(40);
+			Button save = (Button)typeof(FileDialog).GetField("openSaveButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dlg);
+			form.BeginInvoke(new MethodInvoker(delegate { save.PerformClick(); }));
+		}
+	}
+}
