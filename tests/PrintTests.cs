@@ -129,7 +129,7 @@ namespace Pocket_Seller.Tests
 			Thread t = new Thread(delegate () { PressSave(dlg); });
 			t.IsBackground = true;
 			t.Start();
-			string saved = CTools.SaveFile(Fv, dlg);
+			Assert.Equal(file, CTools.SaveFile(Fv, dlg));
 
 			string rtf = File.ReadAllText(file, Encoding.GetEncoding(1250));
 			Assert.StartsWith("{\\rtf1", rtf);
