@@ -155,6 +155,7 @@ public class COptions
         HideKodTwr  = Convert.ToInt32(AppKey.GetValue("HideKodTwr",  HideKodTwr));
         HideIloscTwr= Convert.ToInt32(AppKey.GetValue("HideIloscTwr",HideIloscTwr));
 
+        PrintLayout = Convert.ToInt32(AppKey.GetValue("PrintLayout", PrintLayout));
         PrintLoad   = Convert.ToInt32(AppKey.GetValue("PrintLoad",   PrintLoad));
         PrintPage   = Convert.ToInt32(AppKey.GetValue("PrintPage",   PrintPage));
         PrintType   = Convert.ToInt32(AppKey.GetValue("PrintType",   PrintType));
@@ -246,6 +247,7 @@ public class COptions
         AppKey.SetValue("HideKodTwr", HideKodTwr);
         AppKey.SetValue("HideIloscTwr", HideIloscTwr);
 
+        AppKey.SetValue("PrintLayout", PrintLayout);
         AppKey.SetValue("PrintLoad", PrintLoad);
         AppKey.SetValue("PrintPage", PrintPage);
         AppKey.SetValue("PrintType", PrintType);
