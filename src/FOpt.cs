@@ -9,7 +9,8 @@ using Resco.IO.Zip;
 namespace Pocket_Seller
 {
 	/// <summary>
-	/// Ustawienia programu: opcje z COptions na zakładkach, licencja oraz narzędzia bazy danych.
+	/// Ustawienia programu: opcje z COptions na zakładkach, licencja z aktualizacją programu oraz
+	/// narzędzia bazy danych.
 	/// </summary>
 	public class FOpt : System.Windows.Forms.Form
 	{
@@ -23,6 +24,8 @@ namespace Pocket_Seller
 		private System.Windows.Forms.Label label2;
 		private System.Windows.Forms.TextBox txtLic;
 		private System.Windows.Forms.Label lblVer;
+		private System.Windows.Forms.Button btnUpdate;
+		private System.Windows.Forms.ProgressBar pbUpdate;
 		private System.Windows.Forms.TabPage tabBase;
 		private System.Windows.Forms.Button btnCreate;
 		private System.Windows.Forms.Button btnCompact;
@@ -134,6 +137,8 @@ namespace Pocket_Seller
 			this.label2 = new System.Windows.Forms.Label();
 			this.txtLic = new System.Windows.Forms.TextBox();
 			this.lblVer = new System.Windows.Forms.Label();
+			this.btnUpdate = new System.Windows.Forms.Button();
+			this.pbUpdate = new System.Windows.Forms.ProgressBar();
 			this.tabBase = new System.Windows.Forms.TabPage();
 			this.btnCreate = new System.Windows.Forms.Button();
 			this.btnCompact = new System.Windows.Forms.Button();
@@ -180,6 +185,8 @@ namespace Pocket_Seller
 			this.tabLic.Controls.Add(this.label2);
 			this.tabLic.Controls.Add(this.txtLic);
 			this.tabLic.Controls.Add(this.lblVer);
+			this.tabLic.Controls.Add(this.btnUpdate);
+			this.tabLic.Controls.Add(this.pbUpdate);
 			this.tabLic.Location = new System.Drawing.Point(0, 0);
 			this.tabLic.Name = "tabLic";
 			this.tabLic.Size = new System.Drawing.Size(240, 245);
@@ -225,6 +232,22 @@ namespace Pocket_Seller
 			this.lblVer.Location = new System.Drawing.Point(7, 104);
 			this.lblVer.Name = "lblVer";
 			this.lblVer.Size = new System.Drawing.Size(226, 16);
+			// 
+			// btnUpdate
+			// 
+			this.btnUpdate.Font = new System.Drawing.Font("Microsoft Sans Serif", 8F, System.Drawing.FontStyle.Regular);
+			this.btnUpdate.Location = new System.Drawing.Point(7, 126);
+			this.btnUpdate.Name = "btnUpdate";
+			this.btnUpdate.Size = new System.Drawing.Size(110, 22);
+			this.btnUpdate.TabIndex = 3;
+			this.btnUpdate.Text = "Aktualizuj";
+			this.btnUpdate.Click += new System.EventHandler(this.btnUpdate_Click);
+			// 
+			// pbUpdate
+			// 
+			this.pbUpdate.Location = new System.Drawing.Point(7, 156);
+			this.pbUpdate.Name = "pbUpdate";
+			this.pbUpdate.Size = new System.Drawing.Size(226, 16);
 			// 
 			// tabBase
 			// 
@@ -593,6 +616,22 @@ namespace Pocket_Seller
 		{
 			e.Cancel = true;
 			Hide();
+		}
+
+		/// <summary>
+		/// The update is looked for only when the maker's server can be reached; CUpdate shows the
+		/// download on the progress bar, installs and ends the program.
+		/// </summary>
+		private void btnUpdate_Click(object sender, EventArgs e)
+		{
+			Cursor.Current = Cursors.WaitCursor;
+			if (!CInternet.CheckConnection())
+			{
+				CMessages.MessageError("Brak połączenia z internetem! Nie można sprawdzić dostępności aktualizacji.");
+				return;
+			}
+			pbUpdate.Value = 0;
+			new CUpdate(this, pbUpdate).CheckVersion();
 		}
 
 		private void btnCreate_Click(object sender, EventArgs e)
