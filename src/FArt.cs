@@ -1164,7 +1164,7 @@ namespace Pocket_Seller
 		private void cmnuItmDel_Click(object sender, System.EventArgs e)
 		{
 			string Kod = CTools.GetKod(advMain);
-			if (Kod.Length > 0)
+			if (Kod.Length > 0 && !flgPreview)
 			{
 				if (DialogResult.Yes == CMessages.MessageDel())
 				{

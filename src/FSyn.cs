@@ -161,7 +161,7 @@ namespace Pocket_Seller
 			// openFileMain
 			// 
 			this.openFileMain.Filter = "Plik z danymi|*.xml|Wszystkie|*.*";
-			this.openFileMain.InitialDirectory = "\\Program Files\\Pocket Seller STD";
+			this.openFileMain.InitialDirectory = COptions.ApplicationPath;
 			// 
 			// panel1
 			// 
@@ -391,7 +391,7 @@ namespace Pocket_Seller
 				myDataSet.Tables.Add(myTableArt);
 				myDataSet.Tables.Add(myTableCst);
 
-				string sFile="\\Program Files\\Pocket Seller STD\\BAZA.XML";
+				string sFile=COptions.ApplicationPath+"\\BAZA.XML";
 				if(File.Exists(sFile)) File.Delete(sFile);
 				myDataSet.WriteXml(sFile);
 				
@@ -417,7 +417,7 @@ namespace Pocket_Seller
 				myDataSet.Tables.Add(myTableDoc);
 				myDataSet.Tables.Add(myTablePos);
 						
-				sFile="\\Program Files\\Pocket Seller STD\\"+ COptions.Usr +".XMR";
+				sFile=COptions.ApplicationPath+"\\"+ COptions.Usr +".XMR";
 				if(File.Exists(sFile)) File.Delete(sFile);
 				myDataSet.WriteXml(sFile);
 

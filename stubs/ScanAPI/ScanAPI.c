@@ -15,7 +15,7 @@ static FILE *file;
 static int inited, opened, pending;
 static void *devWnd, *dataWnd;
 static unsigned msgIns, msgRem, msgData;
-static char code[256];
+static char code[256], fileName[4096];
 
 typedef int (*PostFn)(void *, unsigned, intptr_t, intptr_t);
 typedef int (*PeekFn)(void *, unsigned, unsigned, unsigned *, intptr_t *, intptr_t *);
@@ -52,7 +52,9 @@ static void unpost(void *hwnd, unsigned min, unsigned max)
 int ScanInit(void *hwnd, unsigned wmInsert, unsigned wmRemove)
 {
 	const char *name = getenv("BARCODE_SCAN_FILE");
-	if (!file && name) file = fopen(name, "r");
+	/* The variable is read on each ScanInit; another file named there is another scanner. */
+	if (file && (!name || strcmp(name, fileName))) { fclose(file); file = NULL; }
+	if (!file && name) { file = fopen(name, "r"); snprintf(fileName, sizeof fileName, "%s", name); }
 	if (!file || !hwnd) return -1;
 	devWnd = hwnd; msgIns = wmInsert; msgRem = wmRemove;
 	inited = 1;
