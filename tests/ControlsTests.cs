@@ -76,6 +76,7 @@ namespace Pocket_Seller.Tests
 			AddArt("A2", "Wiertarka", 199.99m, 3, "");
 			FArt frm = XArt.frm;
 			frm.LoadDoc();
+			((TextBox)Field(frm, "txtSelect")).Text = "";
 			Call(frm, "btnOK_Click", null, EventArgs.Empty);
 			AdvancedList adv = (AdvancedList)Field(frm, "advMain");
 			Assert.Equal(2, adv.DataRows.Count);
@@ -94,6 +95,7 @@ namespace Pocket_Seller.Tests
 			AddArt("A1", "Młotek", 12.50m, 7, "");
 			FArt frm = XArt.frm;
 			frm.LoadDoc();
+			((TextBox)Field(frm, "txtSelect")).Text = "";
 			Call(frm, "btnOK_Click", null, EventArgs.Empty);
 			AdvancedList adv = (AdvancedList)Field(frm, "advMain");
 			adv.SelectedRow = adv.DataRows[0];
