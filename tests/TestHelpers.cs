@@ -88,12 +88,26 @@ namespace Pocket_Seller.Tests
 	}
 
 	/// <summary>
-	/// Every test starts on a database that it creates itself in the app folder.
+	/// Every test starts on a database that it creates itself in the app folder, and on the
+	/// program's default options: none kept in the registry, the COptions fields as at start.
 	/// </summary>
 	public abstract class ProgramTest : IDisposable
 	{
+		static Dictionary<FieldInfo, object> defaults;
+
 		protected ProgramTest()
 		{
+			FieldInfo[] fields = typeof(COptions).GetFields(BindingFlags.Public | BindingFlags.Static);
+			if (defaults == null)
+			{
+				defaults = new Dictionary<FieldInfo, object>();
+				foreach (FieldInfo fi in fields)
+					if (!fi.IsLiteral && !fi.IsInitOnly)
+						defaults[fi] = fi.GetValue(null);
+			}
+			foreach (KeyValuePair<FieldInfo, object> d in defaults)
+				d.Key.SetValue(null, d.Value);
+			Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree("Software\\BELLAZA\\Pocket Seller STD", false);
 			Dialogs.Reset();
 			Dialogs.Expect(DialogResult.Yes, DialogResult.OK);
 			CBase.CreateBase();
