@@ -131,7 +131,7 @@ namespace Resco.Controls.NumericUpDown
 		protected override void OnLayout(LayoutEventArgs e)
 		{
 			base.OnLayout(e);
-			int w = Math.Min(ClientSize.Height, 18), h = ClientSize.Height, left = minusButton.shown ? w : 0, right = plusButton.shown ? w : 0;
+			int w = Math.Min(ClientSize.Height, 12), h = ClientSize.Height, left = minusButton.shown ? w : 0, right = plusButton.shown ? w : 0;
 			minus.SetBounds(0, 0, w, h);
 			plus.SetBounds(ClientSize.Width - w, 0, w, h);
 			box.SetBounds(left, 0, ClientSize.Width - left - right, h);
