@@ -1641,13 +1641,10 @@ namespace Pocket_Seller
 				if (daneLimitKredytu > 0)
 				{
 					decimal wykorzystanyKredyt;
-					// Dodajemy kwottę nowego dokumetu, ponieważ jest zapisywany później.
+					// Kwota nowego dokumentu jest już w Doc.Brutto (zapisuje ją PopulatePos).
 					if (NewDokDodaj == true)
 					{
 						wykorzystanyKredyt = CBase.ExecuteDecimal("SELECT SUM(Brutto) FROM Doc WHERE Status = 0 AND Cst = '" + CTools.GetProperString(kod) + "'");
-						// cenaBrutto is added only once, for a newly added document, because the
-						// flag is cleared right after use.
-						wykorzystanyKredyt += CBase.cenaBrutto;
 						NewDokDodaj = false;
 					}
 					else
@@ -2004,10 +2001,14 @@ namespace Pocket_Seller
 			{
 				try 
 				{
-					// The number is changed in Doc and in Pos only. Roz rows keep the old DocNr.
+					// The number is changed in Doc, Pos and the document's own Roz row.
 					// If the first update fails, the catch assumes the number is a duplicate.
 					CBase.ExecuteSql("UPDATE Doc SET DocNr='"+CTools.GetProperString(txtDocNr.Text)+"' WHERE DocNr='"+CTools.GetProperString(DocNr)+"'");
 					CBase.ExecuteSql("UPDATE Pos SET DocNr='"+CTools.GetProperString(txtDocNr.Text)+"' WHERE DocNr='"+CTools.GetProperString(DocNr)+"'");
+					SqlCeCommand cmdRoz = CBase.GetSqlCmd("UPDATE Roz SET DocNr=@DocNr WHERE DocNr=@OldNr");
+					cmdRoz.Parameters.AddWithValue("@DocNr", txtDocNr.Text);
+					cmdRoz.Parameters.AddWithValue("@OldNr", DocNr);
+					cmdRoz.ExecuteNonQuery();
 					DocNr=txtDocNr.Text;
 				} 
 				catch 
