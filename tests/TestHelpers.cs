@@ -111,6 +111,17 @@ namespace Pocket_Seller.Tests
 			Dialogs.Reset();
 			Dialogs.Expect(DialogResult.Yes, DialogResult.OK);
 			CBase.CreateBase();
+			// The program keeps one instance of each form (XArt.frm, XLst.frm, ...): every test
+			// gets them new, so no form carries a filter or a mode over from another test.
+			foreach (Type t in typeof(CBase).Assembly.GetTypes())
+			{
+				FieldInfo frm = t.GetField("frm", BindingFlags.Public | BindingFlags.Static);
+				if (frm == null || !typeof(Form).IsAssignableFrom(frm.FieldType))
+					continue;
+				Form old = (Form)frm.GetValue(null);
+				frm.SetValue(null, Activator.CreateInstance(frm.FieldType));
+				old.Dispose();
+			}
 			AssertNoSurprise();
 		}
 
