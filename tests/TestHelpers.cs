@@ -107,7 +107,8 @@ namespace Pocket_Seller.Tests
 			}
 			foreach (KeyValuePair<FieldInfo, object> d in defaults)
 				d.Key.SetValue(null, d.Value);
-			Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree("Software\\BELLAZA\\Pocket Seller STD", false);
+			string key = (string)typeof(COptions).GetField("DefRegKey", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+			Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree(key, false);
 			Dialogs.Reset();
 			Dialogs.Expect(DialogResult.Yes, DialogResult.OK);
 			CBase.CreateBase();
