@@ -12,23 +12,6 @@ namespace Pocket_Seller.Tests
 {
 	public class ControlsTests : ProgramTest
 	{
-		internal static object Field(object o, string name)
-		{
-			return o.GetType().GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
-		}
-
-		internal static object Call(object o, string name, params object[] args)
-		{
-			return o.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, args);
-		}
-
-		// Presses the toolbar button at index i through the form's own ButtonClick handler.
-		internal static void Press(Form f, int i)
-		{
-			ToolBar tbr = (ToolBar)Field(f, "tbrMain");
-			Call(f, "tbrMain_ButtonClick", tbr, new ToolBarButtonClickEventArgs(tbr.Buttons[i]));
-		}
-
 		internal static void AddArt(string kod, string nazwa, decimal cena, decimal stan, string ean)
 		{
 			System.Data.SqlServerCe.SqlCeCommand cmd = CBase.GetSqlCmd("INSERT INTO Art (Img,Kod,Nazwa,Grupa,Sww,Cena,Zakup,Stan,Opa,Jm,Vat,Ean,Uwagi) VALUES (-1,@k,@n,'','',@c,0,@s,1,'szt.',23,@e,'')");

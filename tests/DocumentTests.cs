@@ -13,7 +13,6 @@ namespace Pocket_Seller.Tests
 	/// </summary>
 	public class DocumentTests : ProgramTest
 	{
-		const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
 
 		public DocumentTests()
 		{
@@ -44,28 +43,6 @@ namespace Pocket_Seller.Tests
 			base.Dispose();
 		}
 
-		static void Sql(string sql)
-		{
-			CBase.ExecuteSql(sql);
-		}
-
-		static decimal Dec(string sql)
-		{
-			return CBase.ExecuteDecimal(sql);
-		}
-
-		static object Field(object o, string name)
-		{
-			return o.GetType().GetField(name, Any).GetValue(o);
-		}
-
-		/// <summary>Presses toolbar button i (separators counted) the way a tap raises ButtonClick.</summary>
-		static void Press(Form f, int i)
-		{
-			ToolBar bar = (ToolBar)Field(f, "tbrMain");
-			typeof(ToolBar).GetMethod("OnButtonClick", Any).Invoke(bar, new object[] { new ToolBarButtonClickEventArgs(bar.Buttons[i]) });
-		}
-
 		static void Click(Form f, string control)
 		{
 			object c = Field(f, control);
@@ -78,18 +55,6 @@ namespace Pocket_Seller.Tests
 		static AdvancedList List(Form f, string name)
 		{
 			return (AdvancedList)Field(f, name);
-		}
-
-		static void Select(Form f, string list, string column, string value)
-		{
-			AdvancedList adv = List(f, list);
-			foreach (Row r in adv.DataRows)
-				if (r[column].ToString() == value)
-				{
-					adv.SelectedRow = r;
-					return;
-				}
-			throw new Exception(value + " not in " + list);
 		}
 
 		/// <summary>FLst "Dodaj" and the menu entry of the type; returns the new document's number.</summary>
@@ -106,7 +71,7 @@ namespace Pocket_Seller.Tests
 		static void PickCustomer(string kod)
 		{
 			Press(XDoc.frm, 11);
-			Select(XCst.frm, "advMain", "Kod", kod);
+			Pick(XCst.frm, "advMain", "Kod", kod);
 			Press(XCst.frm, 0);
 		}
 
@@ -114,7 +79,7 @@ namespace Pocket_Seller.Tests
 		{
 			Press(XDoc.frm, 7);
 			Click(XArt.frm, "buttonSearch");
-			Select(XArt.frm, "advMain", "Kod", kod);
+			Pick(XArt.frm, "advMain", "Kod", kod);
 			((Resco.Controls.NumericUpDown.NumericUpDown)Field(XArt.frm, "nudIlosc")).Value = qty;
 			Click(XArt.frm, "buttonAdd");
 			Press(XArt.frm, 0);
@@ -126,7 +91,7 @@ namespace Pocket_Seller.Tests
 			Press(XDoc.frm, button);
 			if (button == 7)
 				Click(XArt.frm, "buttonSearch");
-			Select(XArt.frm, "advMain", "Kod", kod);
+			Pick(XArt.frm, "advMain", "Kod", kod);
 			((Resco.Controls.NumericUpDown.NumericUpDown)Field(XArt.frm, "nudIlosc")).Value = qty;
 			Click(XArt.frm, "buttonAdd");
 			Press(XArt.frm, 0);
@@ -158,11 +123,11 @@ namespace Pocket_Seller.Tests
 			Assert.Equal("K1", CBase.GetRecordStr("SELECT Cst FROM Doc WHERE DocNr='" + nr + "'"));
 			Assert.Equal(2, CBase.GetRecordInt("SELECT Pos FROM Doc WHERE DocNr='" + nr + "'"));
 			// 3 x 10.00 at 23% = 36.90; 2 x 3.33 at 8% = 7.19
-			Assert.Equal(44.09m, Dec("SELECT Brutto FROM Doc WHERE DocNr='" + nr + "'"));
-			Assert.Equal(44.09m, Dec("SELECT Saldo FROM Roz WHERE DocNr='" + nr + "'"));
-			Assert.Equal(44.09m, Dec("SELECT Saldo FROM Cst WHERE Kod='K1'"));
-			Assert.Equal(7m, Dec("SELECT Stan FROM Art WHERE Kod='A1'"));
-			Assert.Equal(3m, Dec("SELECT Stan FROM Art WHERE Kod='A2'"));
+			Assert.Equal(44.09m, CBase.ExecuteDecimal("SELECT Brutto FROM Doc WHERE DocNr='" + nr + "'"));
+			Assert.Equal(44.09m, CBase.ExecuteDecimal("SELECT Saldo FROM Roz WHERE DocNr='" + nr + "'"));
+			Assert.Equal(44.09m, CBase.ExecuteDecimal("SELECT Saldo FROM Cst WHERE Kod='K1'"));
+			Assert.Equal(7m, CBase.ExecuteDecimal("SELECT Stan FROM Art WHERE Kod='A1'"));
+			Assert.Equal(3m, CBase.ExecuteDecimal("SELECT Stan FROM Art WHERE Kod='A2'"));
 		}
 
 		[Theory]
@@ -181,8 +146,8 @@ namespace Pocket_Seller.Tests
 
 			Assert.Equal(symbol + "/00001/" + Yy + "/P01", nr);
 			Assert.Equal(type, CBase.GetRecordInt("SELECT DocTyp FROM Doc WHERE DocNr='" + nr + "' AND Cst='K1'"));
-			Assert.Equal((decimal)price, Dec("SELECT Netto FROM Pos WHERE DocNr='" + nr + "'"));
-			Assert.Equal(stock, Dec("SELECT Stan FROM Art WHERE Kod='A1'"));
+			Assert.Equal((decimal)price, CBase.ExecuteDecimal("SELECT Netto FROM Pos WHERE DocNr='" + nr + "'"));
+			Assert.Equal(stock, CBase.ExecuteDecimal("SELECT Stan FROM Art WHERE Kod='A1'"));
 		}
 
 		[Fact]
@@ -212,59 +177,59 @@ namespace Pocket_Seller.Tests
 		public void EditedDocumentChangesAndDropsLinesWithStockAndBalance()
 		{
 			string nr = Invoice();
-			Select(XLst.frm, "advMain", "DocNr", nr);
+			Pick(XLst.frm, "advMain", "DocNr", nr);
 			Press(XLst.frm, 7);
 			Assert.True(XDoc.frm.Visible);
 
 			Line(8, "A1", 5);
-			Select(XDoc.frm, "advMain", "Kod", "A2");
+			Pick(XDoc.frm, "advMain", "Kod", "A2");
 			Dialogs.Expect(DialogResult.Yes);
 			Press(XDoc.frm, 9);
 			Press(XDoc.frm, 0);
 
-			Assert.Equal(5m, Dec("SELECT Ilosc FROM Pos WHERE DocNr='" + nr + "' AND Kod='A1'"));
+			Assert.Equal(5m, CBase.ExecuteDecimal("SELECT Ilosc FROM Pos WHERE DocNr='" + nr + "' AND Kod='A1'"));
 			Assert.Equal(1, CBase.GetRecordInt("SELECT COUNT(*) FROM Pos WHERE DocNr='" + nr + "'"));
-			Assert.Equal(5m, Dec("SELECT Stan FROM Art WHERE Kod='A1'"));
-			Assert.Equal(5m, Dec("SELECT Stan FROM Art WHERE Kod='A2'"));
-			Assert.Equal(61.50m, Dec("SELECT Brutto FROM Doc WHERE DocNr='" + nr + "'"));
-			Assert.Equal(61.50m, Dec("SELECT Saldo FROM Roz WHERE DocNr='" + nr + "'"));
-			Assert.Equal(61.50m, Dec("SELECT Saldo FROM Cst WHERE Kod='K1'"));
+			Assert.Equal(5m, CBase.ExecuteDecimal("SELECT Stan FROM Art WHERE Kod='A1'"));
+			Assert.Equal(5m, CBase.ExecuteDecimal("SELECT Stan FROM Art WHERE Kod='A2'"));
+			Assert.Equal(61.50m, CBase.ExecuteDecimal("SELECT Brutto FROM Doc WHERE DocNr='" + nr + "'"));
+			Assert.Equal(61.50m, CBase.ExecuteDecimal("SELECT Saldo FROM Roz WHERE DocNr='" + nr + "'"));
+			Assert.Equal(61.50m, CBase.ExecuteDecimal("SELECT Saldo FROM Cst WHERE Kod='K1'"));
 		}
 
 		[Fact]
 		public void DeletingAPaidDocumentRemovesItsCashSlipAndGivesStockBack()
 		{
 			string nr = Invoice();
-			Select(XLst.frm, "advMain", "DocNr", nr);
+			Pick(XLst.frm, "advMain", "DocNr", nr);
 			Press(XLst.frm, 7);
 			Dialogs.Expect(DialogResult.Yes);
 			Press(XDoc.frm, 12);
 			Assert.True(XKpw.frm.Visible);
 			Press(XKpw.frm, 0);
-			Assert.Equal(0m, Dec("SELECT Saldo FROM Roz WHERE DocNr='" + nr + "'"));
-			Assert.Equal(0m, Dec("SELECT Saldo FROM Cst WHERE Kod='K1'"));
+			Assert.Equal(0m, CBase.ExecuteDecimal("SELECT Saldo FROM Roz WHERE DocNr='" + nr + "'"));
+			Assert.Equal(0m, CBase.ExecuteDecimal("SELECT Saldo FROM Cst WHERE Kod='K1'"));
 
-			Select(XLst.frm, "advMain", "DocNr", nr);
+			Pick(XLst.frm, "advMain", "DocNr", nr);
 			Dialogs.Expect(DialogResult.Yes);
 			Press(XLst.frm, 8);
 
 			Assert.Equal(0, CBase.GetRecordInt("SELECT COUNT(*) FROM Doc"));
 			Assert.Equal(0, CBase.GetRecordInt("SELECT COUNT(*) FROM Roz"));
 			Assert.Equal(0, CBase.GetRecordInt("SELECT COUNT(*) FROM Pos"));
-			Assert.Equal(0m, Dec("SELECT Saldo FROM Cst WHERE Kod='K1'"));
-			Assert.Equal(10m, Dec("SELECT Stan FROM Art WHERE Kod='A1'"));
-			Assert.Equal(5m, Dec("SELECT Stan FROM Art WHERE Kod='A2'"));
+			Assert.Equal(0m, CBase.ExecuteDecimal("SELECT Saldo FROM Cst WHERE Kod='K1'"));
+			Assert.Equal(10m, CBase.ExecuteDecimal("SELECT Stan FROM Art WHERE Kod='A1'"));
+			Assert.Equal(5m, CBase.ExecuteDecimal("SELECT Stan FROM Art WHERE Kod='A2'"));
 		}
 
 		[Fact]
 		public void StatusButtonTogglesTheSentFlag()
 		{
 			string nr = Invoice();
-			Select(XLst.frm, "advMain", "DocNr", nr);
+			Pick(XLst.frm, "advMain", "DocNr", nr);
 			Dialogs.Expect(DialogResult.Yes);
 			Press(XLst.frm, 10);
 			Assert.Equal(1, CBase.GetRecordInt("SELECT Status FROM Doc WHERE DocNr='" + nr + "'"));
-			Select(XLst.frm, "advMain", "DocNr", nr);
+			Pick(XLst.frm, "advMain", "DocNr", nr);
 			Dialogs.Expect(DialogResult.Yes);
 			Press(XLst.frm, 10);
 			Assert.Equal(0, CBase.GetRecordInt("SELECT Status FROM Doc WHERE DocNr='" + nr + "'"));
@@ -276,14 +241,14 @@ namespace Pocket_Seller.Tests
 			NewDoc("cmnuWZ");
 			PickCustomer("K1");
 			Line(7, "A1", 4);
-			Assert.Equal(6m, Dec("SELECT Stan FROM Art WHERE Kod='A1'"));
+			Assert.Equal(6m, CBase.ExecuteDecimal("SELECT Stan FROM Art WHERE Kod='A1'"));
 			Dialogs.Expect(DialogResult.Yes);
 			Press(XDoc.frm, 1);
 
 			Assert.False(XDoc.frm.Visible);
 			Assert.Equal(0, CBase.GetRecordInt("SELECT COUNT(*) FROM Doc"));
 			Assert.Equal(0, CBase.GetRecordInt("SELECT COUNT(*) FROM Roz"));
-			Assert.Equal(10m, Dec("SELECT Stan FROM Art WHERE Kod='A1'"));
+			Assert.Equal(10m, CBase.ExecuteDecimal("SELECT Stan FROM Art WHERE Kod='A1'"));
 		}
 
 		[Fact]
@@ -331,8 +296,8 @@ namespace Pocket_Seller.Tests
 
 			Assert.Equal(0, CBase.GetRecordInt("SELECT COUNT(*) FROM Doc WHERE DocNr='" + nr + "'"));
 			Assert.Equal(1, CBase.GetRecordInt("SELECT COUNT(*) FROM Pos WHERE DocNr='FV/77/X'"));
-			Assert.Equal(12.30m, Dec("SELECT Saldo FROM Roz WHERE DocNr='FV/77/X'"));
-			Assert.Equal(12.30m, Dec("SELECT Saldo FROM Cst WHERE Kod='K1'"));
+			Assert.Equal(12.30m, CBase.ExecuteDecimal("SELECT Saldo FROM Roz WHERE DocNr='FV/77/X'"));
+			Assert.Equal(12.30m, CBase.ExecuteDecimal("SELECT Saldo FROM Cst WHERE Kod='K1'"));
 		}
 
 		[Fact]
@@ -350,7 +315,7 @@ namespace Pocket_Seller.Tests
 
 			Assert.Equal(2, CBase.GetRecordInt("SELECT COUNT(*) FROM Pos WHERE Rabat=10 AND DocNr='" + nr + "'"));
 			// A1: 9.00 x 3 = 27.00, +23% = 33.21; A2: 3.33 less 10% is 3.00 (not 2.997), x 3 = 9.00, +8% = 9.72
-			Assert.Equal(42.93m, Dec("SELECT Brutto FROM Doc WHERE DocNr='" + nr + "'"));
+			Assert.Equal(42.93m, CBase.ExecuteDecimal("SELECT Brutto FROM Doc WHERE DocNr='" + nr + "'"));
 			Assert.Equal("Netto/Brutto: 39.99/47.69 zł\nPo rabacie: 36.00/42.93 zł", CBase.RecordSumDoc(nr));
 		}
 
@@ -375,8 +340,8 @@ namespace Pocket_Seller.Tests
 			string nr = XDoc.frm.DocNr;
 			Assert.True(XDoc.frm.Visible);
 			Assert.Equal("FV/00003/" + Yy + "/P01", nr);
-			Assert.Equal(6m, Dec("SELECT Ilosc FROM Pos WHERE DocNr='" + nr + "' AND Kod='A1'"));
-			Assert.Equal(4m, Dec("SELECT Ilosc FROM Pos WHERE DocNr='" + nr + "' AND Kod='A2'"));
+			Assert.Equal(6m, CBase.ExecuteDecimal("SELECT Ilosc FROM Pos WHERE DocNr='" + nr + "' AND Kod='A1'"));
+			Assert.Equal(4m, CBase.ExecuteDecimal("SELECT Ilosc FROM Pos WHERE DocNr='" + nr + "' AND Kod='A2'"));
 		}
 
 		[Fact]
@@ -388,7 +353,7 @@ namespace Pocket_Seller.Tests
 			Line(7, "A2", 7);
 			Assert.Contains("Sprzedaż poniżej stanu. Kontynuować?", Dialogs.Seen);
 			Assert.Equal(0, CBase.GetRecordInt("SELECT COUNT(*) FROM Pos"));
-			Assert.Equal(5m, Dec("SELECT Stan FROM Art WHERE Kod='A2'"));
+			Assert.Equal(5m, CBase.ExecuteDecimal("SELECT Stan FROM Art WHERE Kod='A2'"));
 
 			COptions.MagZK = 1;
 			NewDoc("cmnuZK");
@@ -396,7 +361,7 @@ namespace Pocket_Seller.Tests
 			Dialogs.Expect(DialogResult.Yes);
 			Line(7, "A2", 7);
 			Assert.Equal(1, CBase.GetRecordInt("SELECT COUNT(*) FROM Pos"));
-			Assert.Equal(5m, Dec("SELECT Stan FROM Art WHERE Kod='A2'"));
+			Assert.Equal(5m, CBase.ExecuteDecimal("SELECT Stan FROM Art WHERE Kod='A2'"));
 		}
 
 		[Fact]
@@ -408,7 +373,7 @@ namespace Pocket_Seller.Tests
 			Line(7, "A1", 3);
 			Press(XDoc.frm, 0);
 			Assert.False(XDoc.frm.Visible);
-			Assert.Equal(36.90m, Dec("SELECT Saldo FROM Cst WHERE Kod='K1'"));
+			Assert.Equal(36.90m, CBase.ExecuteDecimal("SELECT Saldo FROM Cst WHERE Kod='K1'"));
 
 			NewDoc("cmnuFV");
 			PickCustomer("K1");

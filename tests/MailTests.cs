@@ -98,11 +98,6 @@ namespace Pocket_Seller.Tests
 			cmd.ExecuteNonQuery();
 		}
 
-		static object Field(object form, string name)
-		{
-			return form.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public).GetValue(form);
-		}
-
 		static void Press(Form form, string toolbar, string handler, int index)
 		{
 			ToolBar tbr = (ToolBar)Field(form, toolbar);

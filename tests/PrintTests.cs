@@ -20,30 +20,21 @@ namespace Pocket_Seller.Tests
 			COptions.PrintPort = 10; // USB: no delay per line
 			COptions.PrintChar = 1;  // Windows-1250, Polish letters kept
 			COptions.PrintCopy = 0;
-			Sql("INSERT INTO Cst (Kod,Nazwa,Nazwa2,Adres,PKod,Miasto,Nip) VALUES (@k,'Sklep Ala','','Polna 1','00-950','Warszawa','5250001009')", "K1");
-		}
-
-		static void Sql(string sql, params object[] values)
-		{
-			SqlCeCommand cmd = CBase.GetCommand(sql);
-			for (int i = 0; i < values.Length; i++)
-				cmd.Parameters.AddWithValue(i == 0 ? "@k" : "@p" + i, values[i]);
-			cmd.ExecuteNonQuery();
-			cmd.Dispose();
+			Sql("INSERT INTO Cst (Kod,Nazwa,Nazwa2,Adres,PKod,Miasto,Nip) VALUES (@p0,'Sklep Ala','','Polna 1','00-950','Warszawa','5250001009')", "K1");
 		}
 
 		static void AddDoc(string nr, int typ, decimal zaplata)
 		{
 			Sql("INSERT INTO Doc (DocTyp,DocNr,RokId,DocId,Usr,DocDta,Pos,DocReal,DocNa,PlTyp,PlTrm,Rabat,Cst,Uwagi,Brutto,Zaplata,Status) " +
-				"VALUES (@p1,@k,24,1,'P01',@p2,0,0,0,1,14,0,'K1','za towar',@p3,@p3,0)", nr, typ, new DateTime(2024, 3, 1), zaplata);
+				"VALUES (@p1,@p0,24,1,'P01',@p2,0,0,0,1,14,0,'K1','za towar',@p3,@p3,0)", nr, typ, new DateTime(2024, 3, 1), zaplata);
 		}
 
 		// Kawa: 2 x 10.00 less 10% at 23% = 18.00 + 4.14; Herbata: 3 x 5.00 at 8% = 15.00 + 1.20.
 		static void AddFv()
 		{
 			AddDoc(Fv, 0, 38.34m);
-			Sql("INSERT INTO Pos (DocNr,DocId,Kod,Nazwa,Sww,Jm,Ilosc,Vat,Netto,Rabat) VALUES (@k,1,'KAW','Kawa','','szt',2,23,10,10)", Fv);
-			Sql("INSERT INTO Pos (DocNr,DocId,Kod,Nazwa,Sww,Jm,Ilosc,Vat,Netto,Rabat) VALUES (@k,1,'HER','Herbata','','szt',3,8,5,0)", Fv);
+			Sql("INSERT INTO Pos (DocNr,DocId,Kod,Nazwa,Sww,Jm,Ilosc,Vat,Netto,Rabat) VALUES (@p0,1,'KAW','Kawa','','szt',2,23,10,10)", Fv);
+			Sql("INSERT INTO Pos (DocNr,DocId,Kod,Nazwa,Sww,Jm,Ilosc,Vat,Netto,Rabat) VALUES (@p0,1,'HER','Herbata','','szt',3,8,5,0)", Fv);
 		}
 
 		static string F(decimal d)
@@ -89,7 +80,7 @@ namespace Pocket_Seller.Tests
 			Assert.Contains(" DEMO", s);
 
 			// FZst prints the stock report (8) the same way.
-			Sql("INSERT INTO Art (Img,Kod,Nazwa,Cena,Stan,Jm,Vat) VALUES (0,@k,'Kawa ziarnista',12.5,7,'szt',23)", "KAW");
+			Sql("INSERT INTO Art (Img,Kod,Nazwa,Cena,Stan,Jm,Vat) VALUES (0,@p0,'Kawa ziarnista',12.5,7,'szt',23)", "KAW");
 			CPrt prt = new CPrt(true, COptions.PrintType);
 			prt.PrintDoc(DateTime.Today, DateTime.Today, 8);
 			prt.ShutDown();

@@ -14,7 +14,6 @@ namespace Pocket_Seller.Tests
 	/// </summary>
 	public class ReportTests : ProgramTest
 	{
-		const BindingFlags Priv = BindingFlags.NonPublic | BindingFlags.Instance;
 
 		// March 2024: Mleko 10 x 5.00 (cost 3.00, VAT 23) and Ser 2 x 15.00 less 10% (cost 10.00,
 		// VAT 8) on an invoice, Chleb 4 x 3.00 (cost 2.00, VAT 5) on a receipt. A purchase, an
@@ -37,32 +36,19 @@ namespace Pocket_Seller.Tests
 			Pos("FV/2/2024", "M1", "Mleko", 1m, 5.00m, 0m, 23m);
 		}
 
-		static void Exec(string sql, params object[] values)
-		{
-			SqlCeCommand cmd = CBase.GetSqlCmd(sql);
-			for (int i = 0; i < values.Length; i++)
-				cmd.Parameters.AddWithValue("@p" + i, values[i]);
-			cmd.ExecuteNonQuery();
-		}
-
 		static void Art(string kod, string nazwa, string grupa, decimal zakup)
 		{
-			Exec("INSERT INTO Art (Img,Kod,Nazwa,Grupa,Cena,Zakup,Stan,Vat) VALUES (0,@p0,@p1,@p2,0,@p3,0,23)", kod, nazwa, grupa, zakup);
+			Sql("INSERT INTO Art (Img,Kod,Nazwa,Grupa,Cena,Zakup,Stan,Vat) VALUES (0,@p0,@p1,@p2,0,@p3,0,23)", kod, nazwa, grupa, zakup);
 		}
 
 		static void Doc(int typ, string nr, DateTime dta)
 		{
-			Exec("INSERT INTO Doc (DocTyp,DocNr,RokId,DocId,Usr,DocDta,Cst,CstName) VALUES (@p0,@p1,2024,1,'U',@p2,'K1','Klient')", typ, nr, dta);
+			Sql("INSERT INTO Doc (DocTyp,DocNr,RokId,DocId,Usr,DocDta,Cst,CstName) VALUES (@p0,@p1,2024,1,'U',@p2,'K1','Klient')", typ, nr, dta);
 		}
 
 		static void Pos(string nr, string kod, string nazwa, decimal ilosc, decimal netto, decimal rabat, decimal vat)
 		{
-			Exec("INSERT INTO Pos (DocNr,DocId,Kod,Nazwa,Ilosc,Netto,Rabat,Vat) VALUES (@p0,1,@p1,@p2,@p3,@p4,@p5,@p6)", nr, kod, nazwa, ilosc, netto, rabat, vat);
-		}
-
-		static object Field(object o, string name)
-		{
-			return o.GetType().GetField(name, Priv).GetValue(o);
+			Sql("INSERT INTO Pos (DocNr,DocId,Kod,Nazwa,Ilosc,Netto,Rabat,Vat) VALUES (@p0,1,@p1,@p2,@p3,@p4,@p5,@p6)", nr, kod, nazwa, ilosc, netto, rabat, vat);
 		}
 
 		/// <summary>Runs report <paramref name="report"/> of tab <paramref name="tab"/> for March 2024 and gives the grid's rows.</summary>
@@ -76,7 +62,7 @@ namespace Pocket_Seller.Tests
 				((ComboBox)Field(f, "cmbZst")).SelectedIndex = report;
 				((DateTimePicker)Field(f, "dtpData1")).Value = new DateTime(2024, 3, 1);
 				((DateTimePicker)Field(f, "dtpData2")).Value = new DateTime(2024, 3, 31);
-				typeof(FZst).GetMethod("btnOK_Click", Priv).Invoke(f, new object[] { null, EventArgs.Empty });
+				typeof(FZst).GetMethod("btnOK_Click", Any).Invoke(f, new object[] { null, EventArgs.Empty });
 				return new List<object[]>((List<object[]>)Field(Field(f, "smartMain"), "data"));
 			}
 			finally

@@ -13,66 +13,15 @@ namespace Pocket_Seller.Tests
 	/// </summary>
 	public class SalesTests : ProgramTest
 	{
-		const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
-
-		static T Field<T>(object o, string name)
-		{
-			return (T)o.GetType().GetField(name, Any).GetValue(o);
-		}
-
-		static void Call(object o, string method, params object[] args)
-		{
-			try
-			{
-				o.GetType().GetMethod(method, Any).Invoke(o, args);
-			}
-			catch (TargetInvocationException e)
-			{
-				System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
-			}
-		}
-
-		// Presses a toolbar button of the form's tbrMain by its position.
-		static void Press(Form f, int index)
-		{
-			ToolBar t = Field<ToolBar>(f, "tbrMain");
-			Call(f, "tbrMain_ButtonClick", t, new ToolBarButtonClickEventArgs(t.Buttons[index]));
-		}
 
 		static void Click(Form f, string handler)
 		{
 			Call(f, handler, f, EventArgs.Empty);
 		}
 
-		// Selects the row whose column holds the text, as a tap on it does.
-		static void Pick(Form f, string list, int column, string text)
-		{
-			AdvancedList l = Field<AdvancedList>(f, list);
-			foreach (Row r in l.DataRows)
-				if (r[column].ToString() == text)
-				{
-					l.SelectedRow = r;
-					return;
-				}
-			Assert.Fail("Brak wiersza " + text);
-		}
-
 		static int Rows(Form f, string list)
 		{
 			return Field<AdvancedList>(f, list).DataRows.Count;
-		}
-
-		static void Sql(string sql, params object[] values)
-		{
-			SqlCeCommand cmd = CBase.GetSqlCmd(sql);
-			for (int i = 0; i < values.Length; i++)
-				cmd.Parameters.AddWithValue("@p" + i, values[i]);
-			cmd.ExecuteNonQuery();
-		}
-
-		static decimal Dec(string sql)
-		{
-			return CBase.ExecuteDecimal(sql);
 		}
 
 		static void AddCst(string kod, string nazwa)
@@ -120,11 +69,11 @@ namespace Pocket_Seller.Tests
 			PayOpenItem("K1", "FV/1", 50m);
 			AssertNoSurprise();
 			Assert.False(XKpw.frm.Visible);
-			Assert.Equal(73m, Dec("SELECT Saldo FROM Roz WHERE DocNr='FV/1'"));
-			Assert.Equal(50m, Dec("SELECT Saldo FROM Roz WHERE NrOdw='FV/1'"));
-			Assert.Equal(50m, Dec("SELECT Zaplata FROM Doc WHERE DocNr='FV/1'"));
-			Assert.Equal(50m, Dec("SELECT Zaplata FROM Doc WHERE DocTyp=5 AND Cst='K1'"));
-			Assert.Equal(73m, Dec("SELECT Saldo FROM Cst WHERE Kod='K1'"));
+			Assert.Equal(73m, CBase.ExecuteDecimal("SELECT Saldo FROM Roz WHERE DocNr='FV/1'"));
+			Assert.Equal(50m, CBase.ExecuteDecimal("SELECT Saldo FROM Roz WHERE NrOdw='FV/1'"));
+			Assert.Equal(50m, CBase.ExecuteDecimal("SELECT Zaplata FROM Doc WHERE DocNr='FV/1'"));
+			Assert.Equal(50m, CBase.ExecuteDecimal("SELECT Zaplata FROM Doc WHERE DocTyp=5 AND Cst='K1'"));
+			Assert.Equal(73m, CBase.ExecuteDecimal("SELECT Saldo FROM Cst WHERE Kod='K1'"));
 			Assert.Equal(73m, Field<AdvancedList>(XRoz.frm, "advMain").FooterRow[0]);
 		}
 
@@ -147,13 +96,13 @@ namespace Pocket_Seller.Tests
 			// 80 exceeds the 73 still open: refused, and on Yes the amount is cut to 73.
 			PayOpenItem("K1", "FV/1", 80m, DialogResult.Yes);
 			Assert.True(XKpw.frm.Visible);
-			Assert.Equal(73m, Dec("SELECT Saldo FROM Roz WHERE DocNr='FV/1'"));
+			Assert.Equal(73m, CBase.ExecuteDecimal("SELECT Saldo FROM Roz WHERE DocNr='FV/1'"));
 			Dialogs.Expect();
 			Press(XKpw.frm, 0);
-			Assert.Equal(0m, Dec("SELECT Saldo FROM Roz WHERE DocNr='FV/1'"));
-			Assert.Equal(123m, Dec("SELECT SUM(Saldo) FROM Roz WHERE NrOdw='FV/1'"));
-			Assert.Equal(123m, Dec("SELECT Zaplata FROM Doc WHERE DocNr='FV/1'"));
-			Assert.Equal(0m, Dec("SELECT Saldo FROM Cst WHERE Kod='K1'"));
+			Assert.Equal(0m, CBase.ExecuteDecimal("SELECT Saldo FROM Roz WHERE DocNr='FV/1'"));
+			Assert.Equal(123m, CBase.ExecuteDecimal("SELECT SUM(Saldo) FROM Roz WHERE NrOdw='FV/1'"));
+			Assert.Equal(123m, CBase.ExecuteDecimal("SELECT Zaplata FROM Doc WHERE DocNr='FV/1'"));
+			Assert.Equal(0m, CBase.ExecuteDecimal("SELECT Saldo FROM Cst WHERE Kod='K1'"));
 			Assert.Equal(0, Rows(XRoz.frm, "advMain"));
 		}
 
@@ -164,9 +113,9 @@ namespace Pocket_Seller.Tests
 			AddCreditDoc(4, "FZ/1", "K1", 100m);
 			PayOpenItem("K1", "FZ/1", 23m);
 			Assert.Equal(6, CBase.GetRecordInt("SELECT DocTyp FROM Doc WHERE DocNr LIKE 'KW%'"));
-			Assert.Equal(100m, Dec("SELECT Rozl FROM Roz WHERE DocNr='FZ/1'"));
-			Assert.Equal(23m, Dec("SELECT Rozl FROM Roz WHERE NrOdw='FZ/1'"));
-			Assert.Equal(-100m, Dec("SELECT Saldo FROM Cst WHERE Kod='K1'"));
+			Assert.Equal(100m, CBase.ExecuteDecimal("SELECT Rozl FROM Roz WHERE DocNr='FZ/1'"));
+			Assert.Equal(23m, CBase.ExecuteDecimal("SELECT Rozl FROM Roz WHERE NrOdw='FZ/1'"));
+			Assert.Equal(-100m, CBase.ExecuteDecimal("SELECT Saldo FROM Cst WHERE Kod='K1'"));
 		}
 
 		[Fact]
@@ -180,8 +129,8 @@ namespace Pocket_Seller.Tests
 			Assert.True(XKpw.frm.Visible);
 			SetNud(XKpw.frm, "nudKwota", 23m);
 			Press(XKpw.frm, 0);
-			Assert.Equal(100m, Dec("SELECT Saldo FROM Roz WHERE DocNr='FV/1'"));
-			Assert.Equal(100m, Dec("SELECT Saldo FROM Cst WHERE Kod='K1'"));
+			Assert.Equal(100m, CBase.ExecuteDecimal("SELECT Saldo FROM Roz WHERE DocNr='FV/1'"));
+			Assert.Equal(100m, CBase.ExecuteDecimal("SELECT Saldo FROM Cst WHERE Kod='K1'"));
 		}
 
 		[Fact]
@@ -195,12 +144,12 @@ namespace Pocket_Seller.Tests
 			Dialogs.Expect(DialogResult.OK);
 			Press(XKpw.frm, 1);
 			Assert.Contains("Wersja demonstracyjna!\nBrak możliwości zapisu dokumentu.", Dialogs.Seen);
-			Assert.Equal(0m, Dec("SELECT Saldo FROM Roz WHERE NrOdw='FV/1'"));
+			Assert.Equal(0m, CBase.ExecuteDecimal("SELECT Saldo FROM Roz WHERE NrOdw='FV/1'"));
 			Dialogs.Expect(DialogResult.Yes);
 			Press(XKpw.frm, 2);
 			Assert.Equal(0, CBase.GetRecordInt("SELECT COUNT(*) FROM Doc WHERE DocTyp=5"));
 			Assert.Equal(0, CBase.GetRecordInt("SELECT COUNT(*) FROM Roz WHERE NrOdw='FV/1'"));
-			Assert.Equal(123m, Dec("SELECT Saldo FROM Cst WHERE Kod='K1'"));
+			Assert.Equal(123m, CBase.ExecuteDecimal("SELECT Saldo FROM Cst WHERE Kod='K1'"));
 		}
 
 		[Fact]
@@ -223,7 +172,7 @@ namespace Pocket_Seller.Tests
 			SetNud(XKpw.frm, "nudKwota", 15m);
 			Press(XKpw.frm, 0);
 			Assert.Equal("K1", CBase.GetRecordStr("SELECT Cst FROM Doc WHERE DocTyp=5"));
-			Assert.Equal(15m, Dec("SELECT Zaplata FROM Doc WHERE DocTyp=5"));
+			Assert.Equal(15m, CBase.ExecuteDecimal("SELECT Zaplata FROM Doc WHERE DocTyp=5"));
 			Assert.Equal("Niepowiazany", CBase.GetRecordStr("SELECT NrOdw FROM Roz WHERE DocNr LIKE 'KP%'"));
 			Assert.Equal("K2", CBase.GetRecordStr("SELECT Cst FROM Doc WHERE DocNr='FV/1'"));
 			Assert.Equal("K2", CBase.GetRecordStr("SELECT Kod FROM Roz WHERE DocNr='FV/1'"));
@@ -266,7 +215,7 @@ namespace Pocket_Seller.Tests
 			Field<ComboBox>(XCstAdd.frm, "cmbDocPay").SelectedIndex = 2;
 			Press(XCstAdd.frm, 0);
 			Assert.False(XCstAdd.frm.Visible);
-			Assert.Equal(5m, Dec("SELECT Rabat FROM Cst WHERE Kod='K1'"));
+			Assert.Equal(5m, CBase.ExecuteDecimal("SELECT Rabat FROM Cst WHERE Kod='K1'"));
 			Assert.Equal(14, CBase.GetRecordInt("SELECT PlTrm FROM Cst WHERE Kod='K1'"));
 			Assert.Equal(2, CBase.GetRecordInt("SELECT PlTyp FROM Cst WHERE Kod='K1'"));
 			Press(XCst.frm, 3);
@@ -292,7 +241,7 @@ namespace Pocket_Seller.Tests
 			SetNud(XCstAdd.frm, "nudLimitKredytowy", 500m);
 			Press(XCstAdd.frm, 0);
 			Assert.Equal("Kowalski i S-ka", CBase.GetRecordStr("SELECT Nazwa FROM Cst WHERE Kod='K1'"));
-			Assert.Equal(500m, Dec("SELECT LimitKredytu FROM Cst WHERE Kod='K1'"));
+			Assert.Equal(500m, CBase.ExecuteDecimal("SELECT LimitKredytu FROM Cst WHERE Kod='K1'"));
 		}
 
 		[Fact]
@@ -329,7 +278,7 @@ namespace Pocket_Seller.Tests
 			Pick(XCstAdd.frm, "advMain", 0, "NABIAL");
 			SetNud(XCstAdd.frm, "nudRabCst", 8m);
 			Click(XCstAdd.frm, "buttonChange_Click");
-			Assert.Equal(8m, Dec("SELECT Rabat FROM Rab WHERE Kod='NABIAL' AND Cst='K1'"));
+			Assert.Equal(8m, CBase.ExecuteDecimal("SELECT Rabat FROM Rab WHERE Kod='NABIAL' AND Cst='K1'"));
 			Assert.Equal(1, CBase.GetRecordInt("SELECT COUNT(*) FROM Rab"));
 			Assert.Equal(8m, (decimal)Field<AdvancedList>(XCstAdd.frm, "advMain").DataRows[0][1]);
 			Press(XCstAdd.frm, 1);
@@ -393,9 +342,9 @@ namespace Pocket_Seller.Tests
 			Type(XArtAdd.frm, "txtEan", "590001");
 			Press(XArtAdd.frm, 0);
 			Assert.False(XArtAdd.frm.Visible);
-			Assert.Equal(5m, Dec("SELECT Cena FROM Art WHERE Kod='A1'"));
-			Assert.Equal(8m, Dec("SELECT Vat FROM Art WHERE Kod='A1'"));
-			Assert.Equal(4m, Dec("SELECT Zakup FROM Art WHERE Kod='A1'"));
+			Assert.Equal(5m, CBase.ExecuteDecimal("SELECT Cena FROM Art WHERE Kod='A1'"));
+			Assert.Equal(8m, CBase.ExecuteDecimal("SELECT Vat FROM Art WHERE Kod='A1'"));
+			Assert.Equal(4m, CBase.ExecuteDecimal("SELECT Zakup FROM Art WHERE Kod='A1'"));
 			Assert.Equal("590001", CBase.GetRecordStr("SELECT Ean FROM Art WHERE Kod='A1'"));
 		}
 
@@ -412,8 +361,8 @@ namespace Pocket_Seller.Tests
 			SetNud(XArtAdd.frm, "nudNetto", 2.5m);
 			Press(XArtAdd.frm, 0);
 			Assert.Equal("Mleko 2%", CBase.GetRecordStr("SELECT Nazwa FROM Art WHERE Kod='A1'"));
-			Assert.Equal(2.5m, Dec("SELECT Cena FROM Art WHERE Kod='A1'"));
-			Assert.Equal(23m, Dec("SELECT Vat FROM Art WHERE Kod='A1'"));
+			Assert.Equal(2.5m, CBase.ExecuteDecimal("SELECT Cena FROM Art WHERE Kod='A1'"));
+			Assert.Equal(23m, CBase.ExecuteDecimal("SELECT Vat FROM Art WHERE Kod='A1'"));
 		}
 
 		[Fact]
@@ -450,7 +399,7 @@ namespace Pocket_Seller.Tests
 			Pick(XGrp.frm, "advMain", 0, "SERY");
 			SetNud(XGrp.frm, "nudRabat", 10m);
 			Click(XGrp.frm, "buttonChange_Click");
-			Assert.Equal(10m, Dec("SELECT Rabat FROM Grp WHERE Grupa='SERY'"));
+			Assert.Equal(10m, CBase.ExecuteDecimal("SELECT Rabat FROM Grp WHERE Grupa='SERY'"));
 			Pick(XGrp.frm, "advMain", 0, "NABIAL");
 			Dialogs.Expect(DialogResult.Yes);
 			Press(XGrp.frm, 0);

@@ -52,7 +52,7 @@ namespace Pocket_Seller.Tests
 			// As FMain.Main: open the database, then build and load the main window.
 			CBase.Open();
 			FMain main = new FMain();
-			ControlsTests.Call(main, "FMain_Load", main, EventArgs.Empty);
+			Call(main, "FMain_Load", main, EventArgs.Empty);
 
 			Assert.Equal("Brak bazy danych! Utworzyć bazę danych?", Dialogs.Seen[seen]);
 			Assert.Equal(ConnectionState.Open, CBase.cnn.State);
@@ -74,9 +74,9 @@ namespace Pocket_Seller.Tests
 			frm.LoadDoc("FV/9/P01", 9, 0, false, true);
 			try
 			{
-				ControlsTests.Call(frm, "FArt_Activated", frm, EventArgs.Empty);
-				Pump(delegate { return (uint)ControlsTests.Field(frm, "hScaner") != 0; });
-				ControlsTests.Call(frm, "FArt_KeyDown", frm, new KeyEventArgs(Keys.Enter));
+				Call(frm, "FArt_Activated", frm, EventArgs.Empty);
+				Pump(delegate { return (uint)Field(frm, "hScaner") != 0; });
+				Call(frm, "FArt_KeyDown", frm, new KeyEventArgs(Keys.Enter));
 				Pump(delegate { return CBase.GetRecordInt("SELECT COUNT(*) FROM Pos") > 1; });
 
 				Assert.Equal(1m, CTools.GetDecimal(CBase.GetRecordStr("SELECT Ilosc FROM Pos WHERE DocNr='FV/9/P01' AND Kod='A2'")));
@@ -84,7 +84,7 @@ namespace Pocket_Seller.Tests
 			}
 			finally
 			{
-				ControlsTests.Call(frm, "FArt_Deactivate", frm, EventArgs.Empty);
+				Call(frm, "FArt_Deactivate", frm, EventArgs.Empty);
 				ScannerOff(file);
 			}
 		}
@@ -95,24 +95,24 @@ namespace Pocket_Seller.Tests
 			string file = ScanFile("5901111222333");
 			// "Nowy" on the article list opens the article card.
 			XArt.frm.LoadDoc();
-			ControlsTests.Press(XArt.frm, 2);
+			Press(XArt.frm, 2);
 			FArtAdd frm = XArtAdd.frm;
-			((TextBox)ControlsTests.Field(frm, "txtKod")).Text = "A9";
-			((TextBox)ControlsTests.Field(frm, "txtNazwa")).Text = "Piła";
-			TextBox txtEan = (TextBox)ControlsTests.Field(frm, "txtEan");
+			((TextBox)Field(frm, "txtKod")).Text = "A9";
+			((TextBox)Field(frm, "txtNazwa")).Text = "Piła";
+			TextBox txtEan = (TextBox)Field(frm, "txtEan");
 			try
 			{
-				ControlsTests.Call(frm, "FArtAdd_Activated", frm, EventArgs.Empty);
-				Pump(delegate { return (uint)ControlsTests.Field(frm, "hScaner") != 0; });
-				ControlsTests.Call(frm, "buttonEan_Click", null, EventArgs.Empty);
+				Call(frm, "FArtAdd_Activated", frm, EventArgs.Empty);
+				Pump(delegate { return (uint)Field(frm, "hScaner") != 0; });
+				Call(frm, "buttonEan_Click", null, EventArgs.Empty);
 				Pump(delegate { return txtEan.Text.Length > 0; });
-				ControlsTests.Press(frm, 0);
+				Press(frm, 0);
 
 				Assert.Equal("5901111222333", CBase.GetRecordStr("SELECT Ean FROM Art WHERE Kod='A9'"));
 			}
 			finally
 			{
-				ControlsTests.Call(frm, "FArtAdd_Deactivate", frm, EventArgs.Empty);
+				Call(frm, "FArtAdd_Deactivate", frm, EventArgs.Empty);
 				ScannerOff(file);
 				frm.Hide();
 			}
@@ -128,7 +128,7 @@ namespace Pocket_Seller.Tests
 			XSyn.frm.LoadDoc();
 			Dialogs.Expect(DialogResult.Yes);
 
-			ControlsTests.Call(XSyn.frm, "ReceiveData", file);
+			Call(XSyn.frm, "ReceiveData", file);
 			File.Delete(file);
 
 			Assert.Equal(1, CBase.GetRecordInt("SELECT COUNT(*) FROM Art"));
@@ -145,7 +145,7 @@ namespace Pocket_Seller.Tests
 			XSyn.frm.LoadDoc();
 			Dialogs.Expect(DialogResult.Yes);
 
-			ControlsTests.Call(XSyn.frm, "btnSnd_Click", null, EventArgs.Empty);
+			Call(XSyn.frm, "btnSnd_Click", null, EventArgs.Empty);
 
 			DataSet baza = new DataSet();
 			baza.ReadXml(Path.Combine(COptions.ApplicationPath, "BAZA.XML"));

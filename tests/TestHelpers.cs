@@ -126,6 +126,71 @@ namespace Pocket_Seller.Tests
 			AssertNoSurprise();
 		}
 
+		protected const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+
+		protected static object Field(object o, string name)
+		{
+			return Field<object>(o, name);
+		}
+
+		protected static T Field<T>(object o, string name)
+		{
+			return (T)o.GetType().GetField(name, Any).GetValue(o);
+		}
+
+		/// <summary>
+		/// Runs a form's own method, such as a handler; what it throws comes out as it is.
+		/// </summary>
+		protected static object Call(object o, string method, params object[] args)
+		{
+			try
+			{
+				return o.GetType().GetMethod(method, Any).Invoke(o, args);
+			}
+			catch (TargetInvocationException e)
+			{
+				System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+				throw;
+			}
+		}
+
+		/// <summary>
+		/// Presses button i (separators counted) of the form's toolbar tbrMain, as a tap raises
+		/// ButtonClick.
+		/// </summary>
+		protected static void Press(Form f, int i)
+		{
+			ToolBar bar = Field<ToolBar>(f, "tbrMain");
+			typeof(ToolBar).GetMethod("OnButtonClick", Any).Invoke(bar, new object[] { new ToolBarButtonClickEventArgs(bar.Buttons[i]) });
+		}
+
+		/// <summary>
+		/// Selects the row of the list whose column (by index or by name) holds the text, as a tap
+		/// on it does.
+		/// </summary>
+		protected static void Pick(Form f, string list, object column, string text)
+		{
+			Resco.Controls.AdvancedList.AdvancedList l = Field<Resco.Controls.AdvancedList.AdvancedList>(f, list);
+			foreach (Resco.Controls.AdvancedList.Row r in l.DataRows)
+				if ((column is int ? r[(int)column] : r[(string)column]).ToString() == text)
+				{
+					l.SelectedRow = r;
+					return;
+				}
+			Assert.Fail("Brak wiersza " + text + " w " + list);
+		}
+
+		/// <summary>
+		/// Runs a test's own SQL with its values as the parameters @p0, @p1, ...
+		/// </summary>
+		protected static void Sql(string sql, params object[] values)
+		{
+			System.Data.SqlServerCe.SqlCeCommand cmd = CBase.GetSqlCmd(sql);
+			for (int i = 0; i < values.Length; i++)
+				cmd.Parameters.AddWithValue("@p" + i, values[i]);
+			cmd.ExecuteNonQuery();
+		}
+
 		protected static void AssertNoSurprise()
 		{
 			Assert.True(Dialogs.Unexpected.Count == 0, "Nieoczekiwany komunikat: " + string.Join(" | ", Dialogs.Unexpected.ToArray()));
