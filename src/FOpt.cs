@@ -648,40 +648,12 @@ namespace Pocket_Seller
 
 		private void btnStany_Click(object sender, EventArgs e)
 		{
-			if (CMessages.MessageYesNo("Przeliczyć stany magazynowe towarów?") == DialogResult.Yes)
-			{
-				Cursor.Current = Cursors.WaitCursor;
-				try
-				{
-					CBase.RepairStany();
-					CMessages.MessageOk("Przeliczanie stanów zakończone!");
-				}
-				catch (SqlCeException sqlcee)
-				{ CErr.ShowSqlErr(sqlcee); }
-				catch (Exception ex)
-				{ CErr.ShowStdErr(ex); }
-				finally
-				{ Cursor.Current = Cursors.Default; }
-			}
+			RunTool("Przeliczyć stany magazynowe towarów?", new MethodInvoker(CBase.RepairStany), "Przeliczanie stanów zakończone!");
 		}
 
 		private void btnSalda_Click(object sender, EventArgs e)
 		{
-			if (CMessages.MessageYesNo("Przeliczyć salda klientów i płatności?") == DialogResult.Yes)
-			{
-				Cursor.Current = Cursors.WaitCursor;
-				try
-				{
-					CBase.RepairSaldaCst();
-					CMessages.MessageOk("Przeliczanie sald zakończone!");
-				}
-				catch (SqlCeException sqlcee)
-				{ CErr.ShowSqlErr(sqlcee); }
-				catch (Exception ex)
-				{ CErr.ShowStdErr(ex); }
-				finally
-				{ Cursor.Current = Cursors.Default; }
-			}
+			RunTool("Przeliczyć salda klientów i płatności?", new MethodInvoker(CBase.RepairSaldaCst), "Przeliczanie sald zakończone!");
 		}
 
 		/// <summary>
@@ -701,18 +673,30 @@ namespace Pocket_Seller
 				CMessages.MessageError("Wpisz zakres numerów dokumentów!");
 				return;
 			}
-			if (CMessages.MessageYesNo(string.Format("Usunąć dokumenty: {0} od nr {1} do nr {2}?", cmbClrTyp.Text, iOd, iDo)) == DialogResult.Yes)
+			int typ = cmbClrTyp.SelectedIndex;
+			RunTool(string.Format("Usunąć dokumenty: {0} od nr {1} do nr {2}?", cmbClrTyp.Text, iOd, iDo),
+				delegate { CBase.ClearDoc(iOd, iDo, typ); }, "Dokumenty zostały usunięte.");
+		}
+
+		/// <summary>
+		/// Asks first, then runs one of the database tools and tells the user it has finished.
+		/// </summary>
+		private void RunTool(string question, MethodInvoker tool, string done)
+		{
+			if (CMessages.MessageYesNo(question) != DialogResult.Yes)
+				return;
+			Cursor.Current = Cursors.WaitCursor;
+			try
 			{
-				try
-				{
-					CBase.ClearDoc(iOd, iDo, cmbClrTyp.SelectedIndex);
-					CMessages.MessageOk("Dokumenty zostały usunięte.");
-				}
-				catch (SqlCeException sqlcee)
-				{ CErr.ShowSqlErr(sqlcee); }
-				catch (Exception ex)
-				{ CErr.ShowStdErr(ex); }
+				tool();
+				CMessages.MessageOk(done);
 			}
+			catch (SqlCeException sqlcee)
+			{ CErr.ShowSqlErr(sqlcee); }
+			catch (Exception ex)
+			{ CErr.ShowStdErr(ex); }
+			finally
+			{ Cursor.Current = Cursors.Default; }
 		}
 
 		/// <summary>
@@ -722,23 +706,23 @@ namespace Pocket_Seller
 		private void cmbCard_SelectedIndexChanged(object sender, EventArgs e)
 		{
 			if (cmbCard.SelectedIndex < 0) return;
-			Control txt = tabMain.Controls.Find("PathBackup", true)[0];
+			Control txt = BackupControl();
 			string path = txt.Text.TrimStart('\\');
 			int i = path.IndexOf('\\');
 			txt.Text = "\\" + cmbCard.Text + (i >= 0 ? path.Substring(i) : "\\" + path);
 		}
 
 		/// <summary>
-		/// The backup file is the one shown on the Ścieżki page.
+		/// The field of the backup file on the Ścieżki page; backup and restore use what it shows.
 		/// </summary>
-		private string GetBackupPath()
+		private Control BackupControl()
 		{
-			return tabMain.Controls.Find("PathBackup", true)[0].Text;
+			return tabMain.Controls.Find("PathBackup", true)[0];
 		}
 
 		private void btnBackup_Click(object sender, EventArgs e)
 		{
-			string zip = GetBackupPath();
+			string zip = BackupControl().Text;
 			if (CMessages.MessageYesNo("Zapisać kopię bazy danych do pliku " + zip + "?") == DialogResult.Yes)
 			{
 				Cursor.Current = Cursors.WaitCursor;
@@ -762,7 +746,7 @@ namespace Pocket_Seller
 
 		private void btnRestore_Click(object sender, EventArgs e)
 		{
-			string zip = GetBackupPath();
+			string zip = BackupControl().Text;
 			if (!File.Exists(zip))
 			{
 				CMessages.MessageError("Brak pliku kopii " + zip + "!");
