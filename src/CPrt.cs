@@ -700,34 +700,7 @@ namespace Pocket_Seller
                     LineFeed();
                     //sprzedawca
                     FontCondensed(false);
-                    if (COptions.FrmNazwa.Length > 0)
-                        {
-                        WriteLine(" " + COptions.FrmNazwa);
-                        }
-                    if (COptions.FrmAdres1.Length > 0)
-                        {
-                        WriteLine(" " + COptions.FrmAdres1);
-                        }
-                    if (COptions.FrmAdres2.Length > 0)
-                        {
-                        WriteLine(" " + COptions.FrmAdres2);
-                        }
-                    if (COptions.FrmNip.Length > 0)
-                        {
-                        WriteLine(" " + COptions.FrmNip);
-                        }
-                    if (COptions.FrmInfo1.Length > 0)
-                        {
-                        WriteLine(" " + COptions.FrmInfo1);
-                        }
-                    if (COptions.FrmInfo2.Length > 0)
-                        {
-                        WriteLine(" " + COptions.FrmInfo2);
-                        }
-                    if (COptions.FrmInfo3.Length > 0)
-                        {
-                        WriteLine(" " + COptions.FrmInfo3);
-                        }
+                    WriteFrm();
                     LineFeed();
                     //tytul
                     FontBig(true);
@@ -821,6 +794,23 @@ namespace Pocket_Seller
                 }
         }
         #endregion
+        #region WriteFrm
+        /// <summary>
+        /// Seller lines of the text printouts: each firm option that is filled in, on its own line.
+        /// </summary>
+        private void WriteFrm()
+        {
+            string[] frm = { COptions.FrmNazwa, COptions.FrmAdres1, COptions.FrmAdres2, COptions.FrmNip,
+                             COptions.FrmInfo1, COptions.FrmInfo2, COptions.FrmInfo3 };
+            foreach (string str in frm)
+                {
+                if (str.Length > 0)
+                    {
+                    WriteLine(" " + str);
+                    }
+                }
+        }
+        #endregion
         #region PrintDocTxt
         /// <summary>
         /// Prints a sales document as text, laid out like PrintKpw: seller, title, buyer, sale
@@ -908,34 +898,7 @@ namespace Pocket_Seller
                     //sprzedawca
                     FontCondensed(false);
                     WriteLine("SPRZEDAWCA:");
-                    if (COptions.FrmNazwa.Length > 0)
-                        {
-                        WriteLine(" " + COptions.FrmNazwa);
-                        }
-                    if (COptions.FrmAdres1.Length > 0)
-                        {
-                        WriteLine(" " + COptions.FrmAdres1);
-                        }
-                    if (COptions.FrmAdres2.Length > 0)
-                        {
-                        WriteLine(" " + COptions.FrmAdres2);
-                        }
-                    if (COptions.FrmNip.Length > 0)
-                        {
-                        WriteLine(" " + COptions.FrmNip);
-                        }
-                    if (COptions.FrmInfo1.Length > 0)
-                        {
-                        WriteLine(" " + COptions.FrmInfo1);
-                        }
-                    if (COptions.FrmInfo2.Length > 0)
-                        {
-                        WriteLine(" " + COptions.FrmInfo2);
-                        }
-                    if (COptions.FrmInfo3.Length > 0)
-                        {
-                        WriteLine(" " + COptions.FrmInfo3);
-                        }
+                    WriteFrm();
                     LineFeed();
                     //tytul
                     // The title and the number take a big-font line each, 40 characters wide, so
