@@ -499,6 +499,7 @@ namespace Pocket_Seller
             // 
             // panel1
             // 
+            this.panel1.Controls.Add(this.txtBrutto);
             this.panel1.Controls.Add(this.nudNetto);
             this.panel1.Controls.Add(this.nudRabat);
             this.panel1.Controls.Add(this.nudIlosc);
@@ -510,7 +511,6 @@ namespace Pocket_Seller
             this.panel1.Controls.Add(this.label2);
             this.panel1.Controls.Add(this.label1);
             this.panel1.Controls.Add(this.cmbMain);
-            this.panel1.Controls.Add(this.txtBrutto);
             this.panel1.Controls.Add(this.txtRabat);
             this.panel1.Controls.Add(this.cmbGrp);
             this.panel1.Dock = System.Windows.Forms.DockStyle.Top;

@@ -414,17 +414,22 @@ namespace Pocket_Seller.Tests
 		{
 			AddArt("A1", "Mleko", "", 100m, 75m, "");
 			XArt.frm.LoadDoc();
+			XArt.frm.Show();
 			Click(XArt.frm, "btnOK_Click");
 			Pick(XArt.frm, "advMain", 1, "A1");
 			Assert.Equal(100m, CTools.GetDecimal(Field<Control>(XArt.frm, "txtRabat").Text));
 			Press(XArt.frm, 9);
 			Assert.Equal(25m, Field<Resco.Controls.NumericUpDown.NumericUpDown>(XArt.frm, "nudMarza").Value);
 			Press(XArt.frm, 8);
-			Assert.Equal(123m, CTools.GetDecimal(Field<Control>(XArt.frm, "txtBrutto").Text));
+			// The gross box lies over the net one, so it is the one seen at the price's place.
+			Control seen = Field<Control>(XArt.frm, "panel1").GetChildAtPoint(new System.Drawing.Point(170, 30), GetChildAtPointSkip.Invisible);
+			Assert.Same(Field<Control>(XArt.frm, "txtBrutto"), seen);
+			Assert.Equal(123m, CTools.GetDecimal(seen.Text));
 			Assert.Equal(92.25m, CTools.GetDecimal(Field<Control>(XArt.frm, "txtCenaZak").Text));
 			Assert.Equal(25m, Field<Resco.Controls.NumericUpDown.NumericUpDown>(XArt.frm, "nudMarza").Value);
 			Press(XArt.frm, 8);
 			Press(XArt.frm, 9);
+			XArt.frm.Hide();
 		}
 	}
 }
