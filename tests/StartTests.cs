@@ -62,6 +62,40 @@ namespace Pocket_Seller.Tests
 			main.Dispose();
 		}
 
+		// The process started from the program named, as coredll's CreateProcess passes it.
+		static System.Diagnostics.Process Started(string program)
+		{
+			foreach (string dir in Directory.GetDirectories("/proc"))
+				if (File.Exists(dir + "/cmdline") && File.ReadAllText(dir + "/cmdline").Split('\0')[0] == program)
+					return System.Diagnostics.Process.GetProcessById(int.Parse(Path.GetFileName(dir)));
+			return null;
+		}
+
+		[Fact]
+		public void KalkulatorStartsTheCalculatorAsANewProcess()
+		{
+			// .ci/run puts the stand-in where the device keeps its calculator.
+			Assert.True(File.Exists("\\windows\\calc.exe"));
+			if (!COptions.IsPopulated())
+				Dialogs.Expect(DialogResult.OK);
+			FMain main = new FMain();
+			Call(main, "FMain_Load", main, EventArgs.Empty);
+			Call(main, "buttonKalkulator_Click", main, EventArgs.Empty);
+			System.Diagnostics.Process calc = null;
+			Pump(delegate { calc = Started("/windows/calc.exe"); return calc != null; });
+			try
+			{
+				Assert.NotNull(calc);
+				Assert.False(calc.HasExited);
+				Assert.False(main.IsDisposed);
+			}
+			finally
+			{
+				if (calc != null) calc.Kill();
+				main.Dispose();
+			}
+		}
+
 		[Fact]
 		public void FArtScannerFindsTheArticleByEanAndAddsOneUnit()
 		{
