@@ -421,7 +421,9 @@ namespace Pocket_Seller
 		public static string SaveFile( string nrDok,SaveFileDialog saveFileDialog)
 		{
 			CPrt prt = new CPrt( false,1);
-			prt.PrintDoc(nrDok, 0);
+			// A KP/KW is exported on this object, as MailFile does; PrintDoc would print it elsewhere.
+			if ((nrDok.Substring(0, 2) == "KP") || (nrDok.Substring(0, 2) == "KW")) prt.PrintKpw(nrDok);
+			else prt.PrintDoc(nrDok, 0);
 			prt.ShutDown();
 
             string sFile = COptions.PathExport + @"\" + nrDok.Replace('/', '_') + ".rtf";

@@ -1720,13 +1720,13 @@ namespace Pocket_Seller
 							// Pobranie rodzaju dokumentu
 							int DocType;
 							DocType = CBase.GetRecordInt("SELECT DocTyp FROM Doc WHERE DocNr='"+CTools.GetProperString(DocNr)+"'");
-							// Types 5 and 6 have no stock effect. For type 4 the quantities are
-							// subtracted back out of stock. For every other type, including 7,
-							// they are added back.
+							// Types 5 and 6 have no stock effect. For types 4 and 7 the quantities
+							// are subtracted back out of stock. For every other type they are
+							// added back.
 							if (DocType < 5 || DocType > 6)
 							{
 								// Określenie +/- w zależności od rodzaju dokumentu
-								string TypeMinus = (DocType == 4) ? "-" : "+";
+								string TypeMinus = (DocType == 4 || DocType == 7) ? "-" : "+";
 
 								int cntPos = CBase.GetRecordInt("SELECT COUNT(*) FROM Pos WHERE DocNr='"+CTools.GetProperString(DocNr)+"'");
 								// The lines are copied into an array first, so the reader is
@@ -1928,7 +1928,7 @@ namespace Pocket_Seller
 
 			if(COptions.PrintPort == 9) // File .prn
 			{
-				string newFile = COptions.PathExport + txtDocNr.Text.Replace('/', '_') + ".txt";
+				string newFile = COptions.PathExport + "\\" + txtDocNr.Text.Replace('/', '_') + ".txt";
 				if(System.IO.File.Exists(newFile))
 				{
 					System.IO.File.Delete(newFile);

@@ -659,7 +659,7 @@ namespace Pocket_Seller
 						// The slashes in the number are replaced with underscores because they are
 						// not allowed in file names, so 12/2007 becomes 12_2007.txt.
 						string sNazwaPliku = 
-							COptions.PathExport + rowClicked["DocNr"].ToString().Replace('/','_') + ".txt";
+							COptions.PathExport + "\\" + rowClicked["DocNr"].ToString().Replace('/','_') + ".txt";
 						
 						// An existing file is removed first, because File.Move fails when the
 						// target already exists.
@@ -807,9 +807,9 @@ namespace Pocket_Seller
 					if(DocTyp < 5 || DocTyp > 6)
 					{
 						string sControl = "";
-						// Type 4 is the purchase invoice, whose removal takes the goods back out
-						// of stock; every other type returned goods, so its lines are added back.
-						if(DocTyp == 4)
+						// Types 4 and 7 (purchase invoice, internal receipt) added goods, so their
+						// removal takes them back out of stock; every other type's lines are added back.
+						if(DocTyp == 4 || DocTyp == 7)
 						{
 							sControl = "-";
 						}
@@ -872,7 +872,7 @@ namespace Pocket_Seller
 				if(DocTypElse < 5 || DocTypElse > 6)
 				{
 					string sControlElse = "";
-					if(DocTypElse == 4)
+					if(DocTypElse == 4 || DocTypElse == 7)
 					{
 						sControlElse = "-";
 					}

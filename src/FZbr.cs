@@ -47,7 +47,7 @@ namespace Pocket_Seller
         private System.Windows.Forms.Panel panel1;
         private System.Windows.Forms.ToolBarButton tbrOK;
         /// <summary>
-        /// DocIds of rows whose column 0 is 0.
+        /// DocNrs of rows whose column 0 is 0.
         /// </summary>
         private ArrayList selDoc = new ArrayList();
         #endregion
@@ -107,10 +107,13 @@ namespace Pocket_Seller
         private void PopulateCst()
         {
             comboCst.Items.Add("--- Wszyscy ---");
-            SqlCeDataReader dr = CBase.ExecuteReader("SELECT Nazwa FROM Cst ORDER BY Nazwa");
+            SqlCeDataReader dr = CBase.ExecuteReader("SELECT Nazwa + Nazwa2 FROM Cst ORDER BY Nazwa");
             while (dr.Read())
             {
-                comboCst.Items.Add(dr[0].ToString());
+                // The names are offered as documents store them in CstName, cut to 40 characters.
+                string name = dr[0].ToString();
+                if (name.Length > 40) name = name.Substring(0, 40);
+                comboCst.Items.Add(name);
             }
             comboCst.SelectedIndex = 0;
         }
@@ -153,21 +156,24 @@ namespace Pocket_Seller
                             XDoc.frm.LoadDoc(0, "", CEnums.EnumOpStatus.ADD);
                             int docIdOut=XDoc.frm.DocId;
                             string docNrOut = XDoc.frm.DocNr;
-                            string strDoc = "WHERE DocId IN (";
+                            SqlCeCommand cmdPos = CBase.GetSqlCmd("");
+                            string strDoc = "WHERE DocNr IN (";
                             for (int i = 0; i < selDoc.Count; i++)
                              {
-                                 strDoc = strDoc + selDoc[i].ToString() + ",";
+                                 strDoc = strDoc + "@Nr" + i + ",";
+                                 cmdPos.Parameters.AddWithValue("@Nr" + i, selDoc[i]);
                              }
-                             // Drops the trailing comma. For selected ids 12 and 15 this gives
-                             // "WHERE DocId IN (12,15)". This branch only runs when selDoc is not
-                             // empty, so the list is never "()".
+                             // Drops the trailing comma. For two marked invoices this gives
+                             // "WHERE DocNr IN (@Nr0,@Nr1)". This branch only runs when selDoc is
+                             // not empty, so the list is never "()".
                              strDoc = strDoc.TrimEnd(',') + ")";
                             // Only Ilosc is summed. A product whose price, VAT, discount or other
                             // grouped column differs between invoices stays on separate lines. For
                             // example, 3 and 2 of one product at the same price and discount
                             // become one line with Ilosc 5.
                             string sql = "SELECT Kod,Nazwa,Sww,Jm,Vat,Netto,Rabat,SUM(Ilosc) AS Sum_Ilosc FROM Pos " + strDoc + " GROUP BY Kod,Nazwa,Sww,Jm,Vat,Netto,Rabat ORDER BY Nazwa";
-                            SqlCeDataReader drPos = CBase.ExecuteReader(sql);
+                            cmdPos.CommandText = sql;
+                            SqlCeDataReader drPos = cmdPos.ExecuteReader();
                             while (drPos.Read())
                             {
                                 string prodKod = CTools.GetProperString(drPos["Kod"].ToString());    
@@ -245,9 +251,9 @@ namespace Pocket_Seller
                 // Column 0 is the "Select" image cell. Index 0 shows the only image in imgMain and
                 // -1 shows none. The value doubles as the marked flag that selDoc mirrors.
                 row[0] = 0;
-                if (!selDoc.Contains(row["DocId"]))
+                if (!selDoc.Contains(row["DocNr"]))
                 {
-                    selDoc.Add(row["DocId"]);
+                    selDoc.Add(row["DocNr"]);
                 }
             }
         }
@@ -258,7 +264,7 @@ namespace Pocket_Seller
             if (row != null)
             {
                 row[0] = -1;
-                selDoc.Remove(row["DocId"]);
+                selDoc.Remove(row["DocNr"]);
             }
         }
 
@@ -271,7 +277,7 @@ namespace Pocket_Seller
                 // relies on row[0] and selDoc staying in step, and on row[0] holding an integer.
                 if (int.Parse(row[0].ToString()) != 0)
                 {
-                    selDoc.Add(row["DocId"]);
+                    selDoc.Add(row["DocNr"]);
                 }
                 row[0] = 0;
             }
@@ -283,7 +289,7 @@ namespace Pocket_Seller
                 // Only marked rows have an id in selDoc to remove.
                 if (int.Parse(row[0].ToString()) == 0)
                 {
-                    selDoc.Remove(row["DocId"]);
+                    selDoc.Remove(row["DocNr"]);
                 }
                 row[0] = -1;
             }

@@ -122,7 +122,7 @@ namespace Pocket_Seller.Tests
 				Call(frm, "menuSelect_Click", null, EventArgs.Empty);
 			}
 			ArrayList sel = (ArrayList)Field(frm, "selDoc");
-			Assert.Equal(new object[] { 1, 3 }, sel.ToArray());
+			Assert.Equal(new object[] { "FV/1/P01", "FV/3/P01" }, sel.ToArray());
 
 			Dialogs.Expect(DialogResult.Yes);
 			Press(frm, 0);

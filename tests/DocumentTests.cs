@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using Pocket_Seller;
@@ -222,6 +223,42 @@ namespace Pocket_Seller.Tests
 		}
 
 		[Fact]
+		public void DeletingAnInternalReceiptTakesItsStockBackOut()
+		{
+			string nr = NewDoc("cmnuPW");
+			PickCustomer("K1");
+			Line(7, "A1", 4);
+			Press(XDoc.frm, 0);
+			Assert.Equal(14m, CBase.ExecuteDecimal("SELECT Stan FROM Art WHERE Kod='A1'"));
+
+			Pick(XLst.frm, "advMain", "DocNr", nr);
+			Dialogs.Expect(DialogResult.Yes);
+			Press(XLst.frm, 8);
+
+			Assert.Equal(0, CBase.GetRecordInt("SELECT COUNT(*) FROM Doc"));
+			Assert.Equal(10m, CBase.ExecuteDecimal("SELECT Stan FROM Art WHERE Kod='A1'"));
+		}
+
+		[Fact]
+		public void TextPrintoutToTheFilePortLandsInTheExportFolder()
+		{
+			string nr = Invoice();
+			string dir = Path.Combine(Path.GetTempPath(), "print-port9");
+			Directory.CreateDirectory(dir);
+			COptions.PathExport = dir;
+			COptions.PrintType = 0;
+			COptions.PrintPort = 9;
+			COptions.PrtFast = 1;
+			Pick(XLst.frm, "advMain", "DocNr", nr);
+			Dialogs.Expect(DialogResult.Yes);
+			Press(XLst.frm, 3);
+
+			string file = Path.Combine(dir, nr.Replace('/', '_') + ".txt");
+			Assert.Contains("FAKTURA VAT", File.ReadAllText(file, System.Text.Encoding.GetEncoding(1250)));
+			File.Delete(file);
+		}
+
+		[Fact]
 		public void StatusButtonTogglesTheSentFlag()
 		{
 			string nr = Invoice();
@@ -235,13 +272,15 @@ namespace Pocket_Seller.Tests
 			Assert.Equal(0, CBase.GetRecordInt("SELECT Status FROM Doc WHERE DocNr='" + nr + "'"));
 		}
 
-		[Fact]
-		public void LeavingANewDocumentWithoutSavingRemovesItAndItsStock()
+		[Theory]
+		[InlineData("cmnuWZ", 6)]
+		[InlineData("cmnuPW", 14)]
+		public void LeavingANewDocumentWithoutSavingRemovesItAndItsStock(string menu, int stock)
 		{
-			NewDoc("cmnuWZ");
+			NewDoc(menu);
 			PickCustomer("K1");
 			Line(7, "A1", 4);
-			Assert.Equal(6m, CBase.ExecuteDecimal("SELECT Stan FROM Art WHERE Kod='A1'"));
+			Assert.Equal(stock, CBase.ExecuteDecimal("SELECT Stan FROM Art WHERE Kod='A1'"));
 			Dialogs.Expect(DialogResult.Yes);
 			Press(XDoc.frm, 1);
 
@@ -324,6 +363,11 @@ namespace Pocket_Seller.Tests
 		{
 			string nr1 = Invoice();
 			string nr2 = Invoice();
+			// A WZ has the same running number (DocId 1) as the first invoice; its lines stay out.
+			NewDoc("cmnuWZ");
+			PickCustomer("K1");
+			Line(7, "A1", 1);
+			Press(XDoc.frm, 0);
 			ContextMenu m = (ContextMenu)Field(XLst.frm, "cmnuNew");
 			XLst.frm.BeginInvoke(new MethodInvoker(delegate { typeof(ContextMenu).GetMethod("Hide", Any).Invoke(m, null); }));
 			Press(XLst.frm, 6);
@@ -342,6 +386,24 @@ namespace Pocket_Seller.Tests
 			Assert.Equal("FV/00003/" + Yy + "/P01", nr);
 			Assert.Equal(6m, CBase.ExecuteDecimal("SELECT Ilosc FROM Pos WHERE DocNr='" + nr + "' AND Kod='A1'"));
 			Assert.Equal(4m, CBase.ExecuteDecimal("SELECT Ilosc FROM Pos WHERE DocNr='" + nr + "' AND Kod='A2'"));
+		}
+
+		[Fact]
+		public void CollectiveInvoiceListsTheInvoicesOfACustomerWithASecondName()
+		{
+			Sql("INSERT INTO Cst (Kod,Nazwa,Nazwa2,Adres,Miasto,Nip,Saldo,Rabat,PlTyp,PlTrm,LimitKredytu) VALUES ('K2','Sklep ','Pod Lipą','Polna 2','Opole','',0,0,1,14,0)");
+			Invoice();
+			string nr = NewDoc("cmnuFV");
+			PickCustomer("K2");
+			Line(7, "A1", 1);
+			Press(XDoc.frm, 0);
+			XZbr.frm.LoadDoc();
+
+			((ComboBox)Field(XZbr.frm, "comboCst")).SelectedItem = "Sklep Pod Lipą";
+
+			AdvancedList adv = List(XZbr.frm, "advMain");
+			Assert.Single(adv.DataRows);
+			Assert.Equal(nr, adv.DataRows[0]["DocNr"]);
 		}
 
 		[Fact]

@@ -134,6 +134,26 @@ namespace Pocket_Seller.Tests
 			Assert.Equal(0, depth);
 		}
 
+		[Fact]
+		public void SaveFileOfAKpWritesTheSlip()
+		{
+			AddDoc("KP/00001/24/P01", 5, 123.45m);
+			string dir = Path.Combine(Path.GetTempPath(), "print-export");
+			Directory.CreateDirectory(dir);
+			string file = Path.Combine(dir, "KP_00001_24_P01.rtf");
+			File.Delete(file);
+			COptions.PathExport = dir;
+			SaveFileDialog dlg = new SaveFileDialog();
+			Thread t = new Thread(delegate () { PressSave(dlg); });
+			t.IsBackground = true;
+			t.Start();
+			Assert.Equal(file, CTools.SaveFile("KP/00001/24/P01", dlg));
+
+			string rtf = File.ReadAllText(file, Encoding.GetEncoding(1250));
+			Assert.Contains("KP/00001/24/P01", rtf);
+			Assert.Contains(F(123.45m), rtf);
+		}
+
 		// Waits for the dialog's window and confirms the name the program offers.
 		static void PressSave(SaveFileDialog dlg)
 		{
