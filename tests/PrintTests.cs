@@ -110,19 +110,7 @@ namespace Pocket_Seller.Tests
 		public void SaveFileWritesAWholeRtf()
 		{
 			AddFv();
-			string dir = Path.Combine(Path.GetTempPath(), "print-export");
-			Directory.CreateDirectory(dir);
-			string file = Path.Combine(dir, "FV_00001_24_P01.rtf");
-			File.Delete(file);
-			COptions.PathExport = dir;
-
-			SaveFileDialog dlg = new SaveFileDialog();
-			Thread t = new Thread(delegate () { PressSave(dlg); });
-			t.IsBackground = true;
-			t.Start();
-			Assert.Equal(file, CTools.SaveFile(Fv, dlg));
-
-			string rtf = File.ReadAllText(file, Encoding.GetEncoding(1250));
+			string rtf = Save(Fv);
 			Assert.StartsWith("{\\rtf1", rtf);
 			Assert.EndsWith("}\n", rtf);
 			Assert.Contains("Herbata", rtf);
@@ -138,20 +126,26 @@ namespace Pocket_Seller.Tests
 		public void SaveFileOfAKpWritesTheSlip()
 		{
 			AddDoc("KP/00001/24/P01", 5, 123.45m);
+			string rtf = Save("KP/00001/24/P01");
+			Assert.Contains("KP/00001/24/P01", rtf);
+			Assert.Contains(F(123.45m), rtf);
+		}
+
+		// Zapisz of document nr into an empty export folder, the offered name confirmed; the saved text.
+		static string Save(string nr)
+		{
 			string dir = Path.Combine(Path.GetTempPath(), "print-export");
 			Directory.CreateDirectory(dir);
-			string file = Path.Combine(dir, "KP_00001_24_P01.rtf");
+			string file = Path.Combine(dir, nr.Replace('/', '_') + ".rtf");
 			File.Delete(file);
 			COptions.PathExport = dir;
+
 			SaveFileDialog dlg = new SaveFileDialog();
 			Thread t = new Thread(delegate () { PressSave(dlg); });
 			t.IsBackground = true;
 			t.Start();
-			Assert.Equal(file, CTools.SaveFile("KP/00001/24/P01", dlg));
-
-			string rtf = File.ReadAllText(file, Encoding.GetEncoding(1250));
-			Assert.Contains("KP/00001/24/P01", rtf);
-			Assert.Contains(F(123.45m), rtf);
+			Assert.Equal(file, CTools.SaveFile(nr, dlg));
+			return File.ReadAllText(file, Encoding.GetEncoding(1250));
 		}
 
 		// Waits for the dialog's window and confirms the name the program offers.
