@@ -96,6 +96,7 @@ namespace Pocket_Seller
         public void LoadDoc()
         {
             this.Text = "Faktura zbiorcza";
+            selDoc.Clear();
             PopulateCst();
             PopulateList();
             isLoaded = true;
@@ -106,6 +107,7 @@ namespace Pocket_Seller
         #region Populate Methods
         private void PopulateCst()
         {
+            comboCst.Items.Clear();
             comboCst.Items.Add("--- Wszyscy ---");
             SqlCeDataReader dr = CBase.ExecuteReader("SELECT Nazwa + Nazwa2 FROM Cst ORDER BY Nazwa");
             while (dr.Read())
@@ -273,9 +275,8 @@ namespace Pocket_Seller
 
             foreach (Resco.Controls.AdvancedList.Row row in (IEnumerable)advMain.DataRows)
             {
-                // Only rows not already marked are added, so selDoc gets no duplicate ids. This
-                // relies on row[0] and selDoc staying in step, and on row[0] holding an integer.
-                if (int.Parse(row[0].ToString()) != 0)
+                // Only rows not already in selDoc are added, so selDoc gets no duplicate ids.
+                if (!selDoc.Contains(row["DocNr"]))
                 {
                     selDoc.Add(row["DocNr"]);
                 }

@@ -373,11 +373,7 @@ namespace Pocket_Seller.Tests
 			Press(XLst.frm, 6);
 			Click(XLst.frm, "cmnuFF");
 			Assert.Equal(2, List(XZbr.frm, "advMain").DataRows.Count);
-			foreach (Row r in List(XZbr.frm, "advMain").DataRows)
-			{
-				List(XZbr.frm, "advMain").SelectedRow = r;
-				Click(XZbr.frm, "menuSelect");
-			}
+			Click(XZbr.frm, "menuSelectAll");
 			Dialogs.Expect(DialogResult.Yes);
 			Press(XZbr.frm, 0);
 
@@ -386,6 +382,23 @@ namespace Pocket_Seller.Tests
 			Assert.Equal("FV/00003/" + Yy + "/P01", nr);
 			Assert.Equal(6m, CBase.ExecuteDecimal("SELECT Ilosc FROM Pos WHERE DocNr='" + nr + "' AND Kod='A1'"));
 			Assert.Equal(4m, CBase.ExecuteDecimal("SELECT Ilosc FROM Pos WHERE DocNr='" + nr + "' AND Kod='A2'"));
+		}
+
+		[Fact]
+		public void CollectiveInvoiceOpenedAgainStartsWithNoInvoiceMarked()
+		{
+			Invoice();
+			NewDoc("cmnuFF");
+			Pick(XZbr.frm, "advMain", "DocNr", "FV/00001/" + Yy + "/P01");
+			Click(XZbr.frm, "menuSelect");
+			Press(XZbr.frm, 1);
+			NewDoc("cmnuFF");
+
+			Assert.Equal(2, ((ComboBox)Field(XZbr.frm, "comboCst")).Items.Count);
+			Dialogs.Expect(DialogResult.Yes, DialogResult.OK);
+			Press(XZbr.frm, 0);
+			Assert.Contains("Wybierz faktury!", Dialogs.Seen);
+			Assert.Equal(1, CBase.GetRecordInt("SELECT COUNT(*) FROM Doc"));
 		}
 
 		[Fact]
