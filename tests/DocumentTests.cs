@@ -76,16 +76,6 @@ namespace Pocket_Seller.Tests
 			Press(XCst.frm, 0);
 		}
 
-		static void AddItem(string kod, decimal qty)
-		{
-			Press(XDoc.frm, 7);
-			Click(XArt.frm, "buttonSearch");
-			Pick(XArt.frm, "advMain", "Kod", kod);
-			((Resco.Controls.NumericUpDown.NumericUpDown)Field(XArt.frm, "nudIlosc")).Value = qty;
-			Click(XArt.frm, "buttonAdd");
-			Press(XArt.frm, 0);
-		}
-
 		/// <summary>Opens item picker through "Dodaj" (7) or "Edytuj" (8) and adds or changes the line.</summary>
 		static void Line(int button, string kod, decimal qty)
 		{
@@ -361,17 +351,14 @@ namespace Pocket_Seller.Tests
 		[Fact]
 		public void CollectiveInvoiceSumsTheMarkedInvoices()
 		{
-			string nr1 = Invoice();
-			string nr2 = Invoice();
+			Invoice();
+			Invoice();
 			// A WZ has the same running number (DocId 1) as the first invoice; its lines stay out.
 			NewDoc("cmnuWZ");
 			PickCustomer("K1");
 			Line(7, "A1", 1);
 			Press(XDoc.frm, 0);
-			ContextMenu m = (ContextMenu)Field(XLst.frm, "cmnuNew");
-			XLst.frm.BeginInvoke(new MethodInvoker(delegate { typeof(ContextMenu).GetMethod("Hide", Any).Invoke(m, null); }));
-			Press(XLst.frm, 6);
-			Click(XLst.frm, "cmnuFF");
+			NewDoc("cmnuFF");
 			Assert.Equal(2, List(XZbr.frm, "advMain").DataRows.Count);
 			Click(XZbr.frm, "menuSelectAll");
 			Dialogs.Expect(DialogResult.Yes);
