@@ -931,27 +931,29 @@ namespace Pocket_Seller
 		/// </summary>
 		static public void RepairSaldaCst()
 		{
-			SqlCeDataReader rdr = ExecuteReader("SELECT DocId,Uwagi FROM Doc WHERE DocTyp=5");
+			SqlCeDataReader rdr = GetReader("SELECT DocNr,Uwagi FROM Doc WHERE DocTyp=5");
 			while (rdr.Read())
 			{
-				int iDocId = (int)rdr[0];
+				string sKpNr = rdr[0].ToString();
 				// The first 11 characters of Uwagi are dropped to leave the document number, as in
 				// the example text.
 				string sDocNr = rdr[1].ToString().Remove(0, 11);//(Zaplata do dokumentu FSS 1223/10/2012)
-				int idDocNr = GetRecordInt(string.Format("SELECT DocId FROM Doc WHERE DocNr='{0}'", SqlStr(sDocNr)));
-				ExecuteSql(string.Format("UPDATE Doc SET DocRef={0} WHERE DocId={1}", idDocNr, iDocId));
+				string sRefNr = GetRecordStr(string.Format("SELECT DocNr FROM Doc WHERE DocNr='{0}'", SqlStr(sDocNr)));
+				ExecuteSql(string.Format("UPDATE Doc SET DocRef='{0}' WHERE DocNr='{1}'", SqlStr(sRefNr), SqlStr(sKpNr)));
 			}
-			rdr = ExecuteReader("SELECT DocId FROM Doc WHERE DocTyp=0");
+			rdr.Close();
+			rdr = GetReader("SELECT DocNr FROM Doc WHERE DocTyp=0");
 			while (rdr.Read())
 			{
 				// Payments for one type 0 document are summed over the type 5 rows that reference
-				// its DocId. With no payments, the sum is empty and Zaplata stays unchanged.
-				string sZapl = GetRecordStr(string.Format("SELECT SUM(Zaplata) FROM Doc WHERE DocTyp=5 AND DocRef={0}", (int)rdr[0]));
+				// its DocNr. With no payments, the sum is empty and Zaplata stays unchanged.
+				string sZapl = GetRecordStr(string.Format("SELECT SUM(Zaplata) FROM Doc WHERE DocTyp=5 AND DocRef='{0}'", SqlStr(rdr[0].ToString())));
 				if (sZapl.Length > 0)
 				{
-					ExecuteSql(string.Format("UPDATE Doc SET Zaplata={1} WHERE DocTyp=0 AND DocId={0}", (int)rdr[0], CTools.GetDecimalSql(sZapl)));
+					ExecuteSql(string.Format("UPDATE Doc SET Zaplata={1} WHERE DocTyp=0 AND DocNr='{0}'", SqlStr(rdr[0].ToString()), CTools.GetDecimalSql(sZapl)));
 				}
 			}
+			rdr.Close();
 			//Saldo kontrahenta
 			ExecuteSql("UPDATE Cst SET Saldo=0");
 			rdr = ExecuteReader("SELECT Cst,SUM(Brutto-Zaplata) FROM Doc WHERE DocTyp=0 GROUP BY Cst");

@@ -153,6 +153,28 @@ namespace Pocket_Seller.Tests
 		}
 
 		[Fact]
+		public void RepairSaldaCstCreditsEachPaymentToItsOwnInvoice()
+		{
+			CBase.ExecuteSql("INSERT INTO Cst (Kod,Nazwa,Saldo) VALUES ('K1','Klient',999)");
+			// two payments of other years that share one number
+			Doc("FV/7/24", 0, 7, "K1", 100, 0, "");
+			Doc("FV/9/24", 0, 9, "K1", 200, 0, "");
+			Doc("KP/1/24", 5, 1, "K1", 30, 30, "Zapłata za FV/7/24");
+			Doc("KP/1/25", 5, 1, "K1", 50, 50, "Zapłata za FV/9/24");
+			// two invoices of other years that share one number, one of them paid
+			Doc("FV/1/24", 0, 1, "K1", 100, 0, "");
+			Doc("FV/1/25", 0, 1, "K1", 200, 0, "");
+			Doc("KP/5/25", 5, 5, "K1", 40, 40, "Zapłata za FV/1/24");
+			Dialogs.Expect(DialogResult.Yes, DialogResult.OK);
+			Click("btnSalda_Click");
+			Assert.Equal(30m, CBase.ExecuteDecimal("SELECT Zaplata FROM Doc WHERE DocNr='FV/7/24'"));
+			Assert.Equal(50m, CBase.ExecuteDecimal("SELECT Zaplata FROM Doc WHERE DocNr='FV/9/24'"));
+			Assert.Equal(40m, CBase.ExecuteDecimal("SELECT Zaplata FROM Doc WHERE DocNr='FV/1/24'"));
+			Assert.Equal(0m, CBase.ExecuteDecimal("SELECT Zaplata FROM Doc WHERE DocNr='FV/1/25'"));
+			Assert.Equal(480m, CBase.ExecuteDecimal("SELECT Saldo FROM Cst WHERE Kod='K1'"));
+		}
+
+		[Fact]
 		public void ClearDocRemovesExactlyTheRangeWithItsItems()
 		{
 			for (int i = 1; i <= 4; i++)
