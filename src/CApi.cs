@@ -25,6 +25,8 @@ namespace Pocket_Seller
 			IntPtr lpszCurrentDir,
 			byte[] si, 
 			ProcessInfo pi);
+		[DllImport("coredll.dll")]
+		private static extern int CloseHandle(IntPtr hObject);
 
 		[StructLayout(LayoutKind.Sequential)]
 		public class ProcessInfo
@@ -53,6 +55,8 @@ namespace Pocket_Seller
 			// A zeroed 128-byte buffer is passed in place of the startup info structure.
 			byte[] si = new byte[128];
 			CreateProcess( str, "", IntPtr.Zero, IntPtr.Zero, 0, 0, IntPtr.Zero, IntPtr.Zero, si, pi);
+			CloseHandle( pi.hThread);
+			CloseHandle( pi.hProcess);
 		}
 
 		public static void RunCalculator()

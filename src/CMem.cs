@@ -11,20 +11,17 @@ namespace Pocket_Seller
         MEMORYSTATUS ms;
 
        [DllImport("Coredll.dll")]
-        internal static extern bool GlobalMemoryStatus(ref MEMORYSTATUS ms);
+        internal static extern void GlobalMemoryStatus(ref MEMORYSTATUS ms);
 
           /// <summary>
-          /// Returns the memory load percentage, or 0 when the native call fails.
+          /// Returns the memory load percentage.
           /// </summary>
           public int GetMemory()
         {
             int at_int=0;
-            if (GlobalMemoryStatus(ref ms))
-            {
-                // dwMemoryLoad is a percentage, so it fits in an int.
-                at_int = Int32.Parse(ms.dwMemoryLoad.ToString());
-
-            }
+            GlobalMemoryStatus(ref ms);
+            // dwMemoryLoad is a percentage, so it fits in an int.
+            at_int = Int32.Parse(ms.dwMemoryLoad.ToString());
 
             return at_int;
         }

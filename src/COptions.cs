@@ -318,12 +318,13 @@ public class COptions
 
     /// <summary>
     /// True once the key holds at least one value of any kind, so a single SaveSyncDate is enough
-    /// to count as populated. CreateSubKey also creates the key if it is missing, and this key is
-    /// never closed.
+    /// to count as populated. CreateSubKey also creates the key if it is missing.
     /// </summary>
     public static bool IsPopulated() {
         Utilities.RegistryKey AppKey = Utilities.Registry.CurrentUser.CreateSubKey(DefRegKey);
-        if (AppKey.ValueCount > 0) return true;
+        int count = AppKey.ValueCount;
+        AppKey.Close();
+        if (count > 0) return true;
         else return false;
     }
 

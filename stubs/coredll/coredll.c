@@ -36,7 +36,7 @@ static uint32_t clamp32(unsigned long long v) { return v > 0xFFFFFFFFull ? 0xFFF
 typedef struct { uint32_t dwLength, dwMemoryLoad, dwTotalPhys, dwAvailPhys, dwTotalPageFile,
 	dwAvailPageFile, dwTotalVirtual, dwAvailVirtual; } MEMORYSTATUS;
 
-int GlobalMemoryStatus(MEMORYSTATUS *ms)
+void GlobalMemoryStatus(MEMORYSTATUS *ms)
 {
 	unsigned long long total = readnum("/proc/meminfo", "MemTotal:", 1024);
 	unsigned long long avail = readnum("/proc/meminfo", "MemAvailable:", 1024);
@@ -50,7 +50,6 @@ int GlobalMemoryStatus(MEMORYSTATUS *ms)
 	ms->dwAvailPageFile = clamp32(readnum("/proc/meminfo", "SwapFree:", 1024));
 	ms->dwTotalVirtual = clamp32(virt);
 	ms->dwAvailVirtual = clamp32(virt - used);
-	return 1;
 }
 
 typedef struct { uint8_t ACLineStatus, BatteryFlag, BatteryLifePercent, Reserved1;
@@ -146,6 +145,9 @@ int CreateProcess(const char *image, const char *cmdLine, void *pa, void *ta, in
 	if (pi) { memset(pi, 0, sizeof *pi); pi->hProcess = pi->ProcessID = (void *)(intptr_t)pid; }
 	return 1;
 }
+
+/* The process "handle" is the child's pid and the thread's is empty: closing them releases nothing. */
+int CloseHandle(void *h) { return h != NULL; }
 
 /* SW_MINIMIZED (6) iconifies the form's top-level X11 window (the handle is an X window id on
  * Mono). libX11 is loaded at run time. Other commands leave the window as it is. */
