@@ -774,18 +774,16 @@ namespace Pocket_Seller
                 catch (SqlCeException ex)
                 {
                     int iErrNo = ex.NativeError;
-                    // Native error 25016 is treated as a duplicate article code. It returns false
-                    // so the form stays open. Other errors are only shown and still return true.
+                    // Native error 25016 is treated as a duplicate article code. Any error returns
+                    // false so the form stays open.
                     if (iErrNo == 25016) 			// wartość kodu artukułu powtórzona
-                    {
                         CErr.ShowErrMsg("Powtórzony kod artykułu!");
-                        bFlg = false;
-                    }
                     else
                         CErr.ShowSqlErr(ex);
+                    bFlg = false;
                 }
                 catch (Exception ex)
-                { CErr.ShowStdErr(ex); }
+                { CErr.ShowStdErr(ex); bFlg = false; }
                 finally
                 { Cursor.Current = Cursors.Default; }
             }
@@ -821,7 +819,7 @@ namespace Pocket_Seller
             {
                 case 0: //OK
                     // The list form is refreshed and this form hidden only when the save did not
-                    // fail on a duplicate or on validation.
+                    // fail.
                     if (SaveArt())
                     {
                         XArt.frm.PopulateGrp();

@@ -758,6 +758,7 @@ namespace Pocket_Seller
         txtEmail.Text = "";
         txtUwagiG.Text = "";
         nudLimitKredytowy.Value = new decimal(0);
+        advMain.DataRows.Clear();
       }
       else
       {
@@ -822,6 +823,9 @@ namespace Pocket_Seller
       txtMiasto.BackColor = normalColor;
       txtNip.BackColor = normalColor;
 
+      // An existing customer's code is the key used by the UPDATE, so it cannot be edited.
+      txtKod.Enabled = flgNew;
+
       Cursor.Current = Cursors.Default;
     }
 
@@ -878,8 +882,8 @@ namespace Pocket_Seller
           stringBuilder.Append("',Email='"); stringBuilder.Append(CTools.GetProperString(txtEmail.Text));
           stringBuilder.Append("',Uwagi='"); stringBuilder.Append(CTools.GetProperString(txtUwagiG.Text));
           stringBuilder.Append("',LimitKredytu="); stringBuilder.Append(CTools.GetDecimalSql(nudLimitKredytowy.Value.ToString()));
-          // The code is the row key; on edit it is only used to find the row, so a changed code
-          // updates nothing.
+          // The code is the row key; on edit it is only used to find the row, which is why
+          // LoadDoc locks it.
           stringBuilder.Append(" WHERE Kod='" + CTools.GetProperString(txtKod.Text) + "'");
         }
         
@@ -890,21 +894,22 @@ namespace Pocket_Seller
         catch (SqlCeException sqlex)
         {
           int errorCode = sqlex.NativeError;
-          // Native error 25016 is reported here as a repeated customer code, so only that case
-          // returns false and keeps the form open; other errors are shown and still return true.
+          // Native error 25016 is reported here as a repeated customer code; any error returns
+          // false and keeps the form open.
           if (errorCode == 25016)
           {
             CErr.ShowErrMsg("Powtórzony kod klienta!");
-            flag = false;
           }
           else
           {
             CErr.ShowSqlErr(sqlex);
           }
+          flag = false;
         }
         catch (Exception ex)
         {
           CErr.ShowStdErr(ex);
+          flag = false;
         }
         finally
         {

@@ -298,10 +298,11 @@ namespace Pocket_Seller
 
         private void timerMain_Tick(object sender, EventArgs e)
         {
-            // The battery area is repainted once a minute, and only while the form has focus.
+            // The banner with the battery level, at the bottom of the form, is repainted once a
+            // minute, and only while the form has focus.
             if (this.Focused)
             {
-                this.Invalidate(rDst);
+                this.Invalidate(new Rectangle(0, height - rDst.Height, rDst.Width, rDst.Height));
             }
         }
 

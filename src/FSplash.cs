@@ -28,7 +28,8 @@ namespace Pocket_Seller
 
 		/// <summary>
 		/// timerMain is replaced with a one-shot timer set to the minimum display time in seconds,
-		/// so 3 gives 3000 ms. The designer's 200 ms timer is never enabled.
+		/// so 3 gives 3000 ms. The designer's 200 ms timer is never enabled; timerProgress moves
+		/// the bar until then.
 		/// </summary>
 		public FSplash(System.Threading.AutoResetEvent appInitialized, int minimumDisplayTime)
 		{
@@ -40,6 +41,7 @@ namespace Pocket_Seller
 			timerMain.Interval  = minimumDisplayTime * 1000;
 			timerMain.Tick     += new EventHandler(timerMain_Tick);
 			timerMain.Enabled   = true;
+			timerProgress.Enabled = true;
 		}
 
 		private void FSplash_Load(object sender, System.EventArgs e)

@@ -593,14 +593,13 @@ namespace Pocket_Seller
 											iIlosc[iIloscLp] = 0;
 										}
 									}
+									CBase.rdr.Close();
 								}
-								CBase.rdr.Close();
 								// The four counts are written into the SQL as literals inside a
 								// CASE, so every row of a document type carries that type's count.
 								object[] objArray2 = new object[13]{ "SELECT SUM(ROUND(Pos.Netto*(1-Pos.Rabat/100),2)*Pos.Ilosc) AS Netto, (SUM(ROUND((ROUND(Netto*(1-Pos.Rabat/100),2)*Ilosc),2))*((", CTools.GetVat(), "+100)/100)) AS Brutto, (CASE DocTyp WHEN 0 Then 'Faktura Vat' WHEN 1 Then 'Wyd Zewnętrzne' WHEN 2 Then 'Zam klienta' WHEN 3 Then 'Sp paragonowa' END) AS Pozycja, (CASE DocTyp WHEN 0 Then ", iIlosc[0], " WHEN 1 Then ", iIlosc[1], " WHEN 2 Then ", iIlosc[2], " WHEN 3 Then ", iIlosc[3], " END) AS Ilość FROM Doc Left JOIN Pos ON Doc.DocNr=Pos.DocNr Where DocTyp<4 AND DocDta ", CTools.GetBetweenDate(this.dtpData1.Value, this.dtpData2.Value), " GROUP BY DocTyp, Vat ORDER BY DocTyp" };
 								strSql = string.Concat(objArray2);
-								CBase.ObliczaSpr(this.dtpData1.Value, dtpData2.Value, strSql);
-								this.smartMain.DbConnector.Command = CBase.GetSqlCmd(CBase.sqlZst); this.SmartLoad();
+								this.smartMain.DbConnector.Command = CBase.GetSqlCmd(strSql); this.SmartLoad();
 								break;
 							case 11: //Sprzedaż wg wystawionych dokumentów
 								strTmp = new string[5];
@@ -667,13 +666,21 @@ namespace Pocket_Seller
 								SPRE2[8] = " GROUP BY Pos.Vat";
 
 								CBase.rdr = CBase.ExecuteReader(String.Concat(SPRE2));
-								if(CBase.rdr.Read()) 
+								// One row per VAT rate, added into single totals as in the sales
+								// summary.
+								dWNet = 0.00M;
+								dWBrt = 0.00M;
+								dIlosc = 0.00M;
+								while(CBase.rdr.Read()) 
 								{
-									this.lblMain.Text += "Zakup netto: " + CTools.GetDecimalFormatted(CBase.rdr[0].ToString()) + " zł\n";  
-									this.lblMain.Text += "Zakup brutto: " + CTools.GetDecimalFormatted(CBase.rdr[1].ToString()) + " zł\n";
-									this.lblMain.Text += "Zakupiona ilość: " + CTools.GetDecimalFormatted(CBase.rdr[2].ToString()) + "\n"; 
+									dWNet += (decimal)CBase.rdr[0];
+									dWBrt += (decimal)CBase.rdr[1];
+									dIlosc += (decimal)CBase.rdr[2];
 								}
 								CBase.rdr.Close();
+								this.lblMain.Text += "Zakup netto: " + CTools.GetDecimalFormatted(dWNet.ToString()) + " zł\n";  
+								this.lblMain.Text += "Zakup brutto: " + CTools.GetDecimalFormatted(dWBrt.ToString()) + " zł\n";
+								this.lblMain.Text += "Zakupiona ilość: " + CTools.GetDecimalFormatted(dIlosc.ToString()) + "\n"; 
 								this.lblMain.Text += "-----------------------------------------------------\n";
 								break;  							
 							case 4: CBase.ObliczaZak(this.dtpData1.Value, dtpData2.Value, "CstName");
@@ -811,7 +818,7 @@ namespace Pocket_Seller
 					this.cmbZst.Items.Add("8.Raport kasowy w okresie");
 					this.cmbZst.Items.Add("9.Stan magazynowy");
 					this.cmbZst.Items.Add("10.Sprzedaż wg stawek VAT");
-					this.cmbZst.Items.Add("11.Sprzedaż wg wyst. dokumentów");
+					this.cmbZst.Items.Add("11.Sprzedaż wg typów dokumentów");
 					this.cmbZst.Items.Add("12.Raport dla księgowości");
 					this.cmbZst.Items.Add("13.Cennik");
 					this.cmbZst.Items.Add("14.Należności klientów");

@@ -68,6 +68,7 @@ namespace Pocket_Seller
                 strWidth = (width - g.MeasureString(Text, Font).Width)/2;
             g.DrawRectangle(deselection, selRec);
             g.DrawString(Text, Font, fontBrush,  strWidth, 40*scale);
+            g.Dispose();
             // The pressed bitmap starts as a copy of the unpressed one, then gets a grey caption
             // and a white frame drawn over it.
             g = Graphics.FromImage(bSelected);
@@ -112,6 +113,11 @@ namespace Pocket_Seller
 		protected override void Dispose(bool disposing)
      {   
 			if (disposing && components != null) components.Dispose();
+			if (disposing)
+			{
+				selection.Dispose(); deselection.Dispose(); fontBrush.Dispose(); fontBrushSel.Dispose();
+				bSelected.Dispose(); bUnselected.Dispose(); Font.Dispose();
+			}
          base.Dispose(disposing);
      }   
 

@@ -51,19 +51,40 @@ namespace Pocket_Seller.Tests
 			Sql("INSERT INTO Pos (DocNr,DocId,Kod,Nazwa,Ilosc,Netto,Rabat,Vat) VALUES (@p0,1,@p1,@p2,@p3,@p4,@p5,@p6)", nr, kod, nazwa, ilosc, netto, rabat, vat);
 		}
 
+		/// <summary>Runs report <paramref name="report"/> of tab <paramref name="tab"/> for March 2024 on a new FZst.</summary>
+		static FZst Open(int tab, int report)
+		{
+			FZst f = new FZst();
+			f.Show();
+			((Resco.Controls.CommonControls.ToolbarControl)Field(f, "toolbarTop")).ItemEnter(tab);
+			((ComboBox)Field(f, "cmbZst")).SelectedIndex = report;
+			((DateTimePicker)Field(f, "dtpData1")).Value = new DateTime(2024, 3, 1);
+			((DateTimePicker)Field(f, "dtpData2")).Value = new DateTime(2024, 3, 31);
+			typeof(FZst).GetMethod("btnOK_Click", Any).Invoke(f, new object[] { null, EventArgs.Empty });
+			return f;
+		}
+
 		/// <summary>Runs report <paramref name="report"/> of tab <paramref name="tab"/> for March 2024 and gives the grid's rows.</summary>
 		static List<object[]> Run(int tab, int report)
 		{
-			FZst f = new FZst();
+			FZst f = Open(tab, report);
 			try
 			{
-				f.Show();
-				((Resco.Controls.CommonControls.ToolbarControl)Field(f, "toolbarTop")).ItemEnter(tab);
-				((ComboBox)Field(f, "cmbZst")).SelectedIndex = report;
-				((DateTimePicker)Field(f, "dtpData1")).Value = new DateTime(2024, 3, 1);
-				((DateTimePicker)Field(f, "dtpData2")).Value = new DateTime(2024, 3, 31);
-				typeof(FZst).GetMethod("btnOK_Click", Any).Invoke(f, new object[] { null, EventArgs.Empty });
 				return new List<object[]>((List<object[]>)Field(Field(f, "smartMain"), "data"));
+			}
+			finally
+			{
+				f.Dispose();
+			}
+		}
+
+		/// <summary>The report's label (the text reports) and the combo item the report was picked by.</summary>
+		static string[] Text(int tab, int report)
+		{
+			FZst f = Open(tab, report);
+			try
+			{
+				return new string[] { ((Label)Field(f, "lblMain")).Text, ((ComboBox)Field(f, "cmbZst")).Text };
 			}
 			finally
 			{
@@ -87,6 +108,38 @@ namespace Pocket_Seller.Tests
 			Assert.Equal(2, rows.Count);
 			AssertRow(rows[0], "2024-03-05", 77.00m, 90.66m, 12m);
 			AssertRow(rows[1], "2024-03-20", 12.00m, 12.60m, 4m);
+		}
+
+		[Fact]
+		public void PurchaseInPeriodAddsUpEveryVatRate()
+		{
+			Pos("FZ/1/2024", "S1", "Ser", 5m, 10.00m, 0m, 8m);
+
+			// 100 x 3.00 at 23% and 5 x 10.00 at 8%: 369.00 + 54.00 gross.
+			string text = Text(1, 3)[0];
+
+			Assert.Contains("Zakup netto: 350.00 zł", text);
+			Assert.Contains("Zakup brutto: 423.00 zł", text);
+			Assert.Contains("Zakupiona ilość: 105.00", text);
+		}
+
+		[Fact]
+		public void SalesByDocumentTypeSumsEachTypeAndRateWithItsDocumentCount()
+		{
+			Assert.Equal("11.Sprzedaż wg typów dokumentów", Text(0, 10)[1]);
+			List<object[]> rows = Run(0, 10);
+
+			// Netto, Brutto, Pozycja, Ilość: the invoice at 8% and 23%, the order, the receipt.
+			Assert.Equal(4, rows.Count);
+			Assert.Equal(new object[] { 27.00m, 29.16m, "Faktura Vat", 1 }, Row(rows[0]));
+			Assert.Equal(new object[] { 50.00m, 61.50m, "Faktura Vat", 1 }, Row(rows[1]));
+			Assert.Equal(new object[] { 75.00m, 81.00m, "Zam klienta", 1 }, Row(rows[2]));
+			Assert.Equal(new object[] { 12.00m, 12.60m, "Sp paragonowa", 1 }, Row(rows[3]));
+		}
+
+		static object[] Row(object[] row)
+		{
+			return new object[] { Convert.ToDecimal(row[0]), Convert.ToDecimal(row[1]), row[2].ToString(), Convert.ToInt32(row[3]) };
 		}
 
 		[Fact]

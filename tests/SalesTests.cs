@@ -229,6 +229,32 @@ namespace Pocket_Seller.Tests
 		}
 
 		[Fact]
+		public void CardsStayOpenWhenTheSaveFails()
+		{
+			// The database refuses any new row, as a full disk would.
+			Sql("CREATE TRIGGER Full27 BEFORE INSERT ON Cst BEGIN SELECT RAISE(ABORT,'database or disk is full'); END");
+			Sql("CREATE TRIGGER Full27a BEFORE INSERT ON Art BEGIN SELECT RAISE(ABORT,'database or disk is full'); END");
+			XCst.frm.LoadDoc();
+			Press(XCst.frm, 3);
+			FillCst("K1", "Kowalski");
+			Dialogs.Expect(DialogResult.OK);
+			Press(XCstAdd.frm, 0);
+			Assert.True(XCstAdd.frm.Visible);
+			Assert.Equal("Kowalski", Field<Control>(XCstAdd.frm, "txtNazwa").Text);
+			Press(XCstAdd.frm, 1);
+
+			XArt.frm.LoadDoc();
+			Press(XArt.frm, 2);
+			Type(XArtAdd.frm, "txtKod", "A1");
+			Type(XArtAdd.frm, "txtNazwa", "Mleko");
+			Dialogs.Expect(DialogResult.OK);
+			Press(XArtAdd.frm, 0);
+			Assert.True(XArtAdd.frm.Visible);
+			Assert.Equal(2, Dialogs.Seen.FindAll(delegate (string t) { return t.Contains("database or disk is full"); }).Count);
+			Press(XArtAdd.frm, 1);
+		}
+
+		[Fact]
 		public void CustomerEditSavesTheCard()
 		{
 			AddCst("K1", "Kowalski");
