@@ -64,9 +64,9 @@ namespace Pocket_Seller
 			//
 			InitializeComponent();
 
-			// Scale 1 applies only at a client width of 240; any other width, for example 480,
-			// gives scale 2 and 32x32 icons.
-			int scl = (this.ClientSize.Width == 240 ? 1 : 2);
+			// Scale 1 applies up to a client width of 242, the form's designed width (240 on the
+			// device's screen); a wider one, for example 480, gives scale 2 and 32x32 icons.
+			int scl = (this.ClientSize.Width <= 242 ? 1 : 2);
 			COptions.AppScale = scl;
 			if (scl == 2)
 			{
@@ -385,6 +385,7 @@ namespace Pocket_Seller
 		{
 			this.flgDoc = flgDoc;
 			this.cstKod = cstKod;
+			this.DocNr = "";
 			flgPreview = false;
 			this.tbrOK.Visible = true;
 
@@ -575,9 +576,11 @@ namespace Pocket_Seller
 						StringBuilder sb = new StringBuilder();
 						sb.Append("UPDATE Doc SET ");
 						sb.Append("Cst='"+CTools.GetProperString(kod)+"', ");
-						// CstName takes the name passed into LoadDoc, not a value read from the
-						// chosen row.
-						sb.Append("CstName='"+CTools.GetProperString(cstNazwa)+"'");
+						// CstName takes the chosen row's name, cut to 40 characters as documents
+						// store it.
+						string nazwa = advMain.SelectedRow[2].ToString();
+						if (nazwa.Length > 40) nazwa = nazwa.Substring(0,40);
+						sb.Append("CstName='"+CTools.GetProperString(nazwa)+"'");
 						sb.Append(" WHERE DocNr='"+CTools.GetProperString(DocNr)+"' ");
 
 						StringBuilder sb2 = new StringBuilder();

@@ -52,7 +52,7 @@ namespace Pocket_Seller
 			InitializeComponent();
 			//
 			int screenType=1;//1=240
-			if(this.ClientSize.Width != 240)
+			if(this.ClientSize.Width > 242)
 				screenType=2;//2=480
 			COptions.AppScale=screenType;
             advCst.Font = COptions.DefaultFont;
@@ -327,7 +327,7 @@ namespace Pocket_Seller
                             string cenaSql = CTools.GetDecimalSql(cenaPR.ToString())+"-"+ CTools.GetDecimalSql(nudKwota.Value.ToString());
 							string strSaldo="UPDATE Roz SET Rozl = Rozl + "+cenaSql+" WHERE DocNr='"+CTools.GetProperString(RozNr)+"'";
 							CBase.ExecuteSql(strSaldo);
-							strSaldo="UPDATE Cst SET Saldo= Saldo+ "+cenaSql+" WHERE Kod='"+CTools.GetProperString(str)+"'";
+							strSaldo="UPDATE Cst SET Saldo= Saldo- ("+cenaSql+") WHERE Kod='"+CTools.GetProperString(str)+"'";
 							CBase.ExecuteSql(strSaldo);
 						}
 					}
@@ -374,8 +374,8 @@ namespace Pocket_Seller
 					}
 				}
 			}
-            catch (SqlCeException slex) { CErr.ShowSqlErr(slex); }
-            catch (Exception ex) { CErr.ShowStdErr(ex); }
+            catch (SqlCeException slex) { CErr.ShowSqlErr(slex); return false; }
+            catch (Exception ex) { CErr.ShowStdErr(ex); return false; }
 			return true;
 		}
 		//sprawdza poprawnosc
@@ -389,13 +389,13 @@ namespace Pocket_Seller
 				CMessages.MessageOk("Wprowadź wartość > 0 dla pola Kwota!");
 				ret=false;
 			}
-			if(!SaveDoc())
+			else if(!SaveDoc())
 			{
 				if(ret)
 				{
-					if(AddRoz)
+					if(AddRoz && nudKwota.Value > kwotaDoRoz)
 					{
-						if(DialogResult.Yes == CMessages.MessageYesNo(string.Format("Dla dok. {0} kwota do rozliczenia wynosi maksymalnie: {1:0.00}. \nZmniejszyć kwotę {2:0.00} do {1:0.00}?", DocNr, kwotaDoRoz, docKP == 5 ? "KP" : "KW")))
+						if(DialogResult.Yes == CMessages.MessageYesNo(string.Format("Dla dok. {0} kwota do rozliczenia wynosi maksymalnie: {1:0.00}. \nZmniejszyć kwotę {2:0.00} do {1:0.00}?", RozNr, kwotaDoRoz, nudKwota.Value)))
 							nudKwota.Value = kwotaDoRoz;
 					}
 					ret = false;

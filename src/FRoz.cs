@@ -328,9 +328,9 @@ namespace Pocket_Seller
 		{
 			InitializeComponent();
 
-            // A 240-pixel-wide client area counts as scale 1. Any other width gives 2, and that
-            // value is also published to COptions.AppScale.
-            int scale = (this.ClientSize.Width == 240)? 1:2;
+            // A client area up to the designed 242 pixels wide (240 on the device's screen) counts
+            // as scale 1. A wider one gives 2, and that value is also published to COptions.AppScale.
+            int scale = (this.ClientSize.Width <= 242)? 1:2;
             COptions.AppScale = scale;
 
             // The icon size is set before any image is added to the list.

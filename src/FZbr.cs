@@ -67,9 +67,9 @@ namespace Pocket_Seller
             dateOd.Value = DateTime.Today;
             // Both pickers start on today, giving a one-day range.
             dateDo.Value = dateOd.Value;
-            // A 240-pixel-wide client area gives scale 1. Any other width gives 2, which doubles
-            // the icons from 16 to 32 pixels.
-            int scale = (this.ClientSize.Width == 240) ? 1 : 2;
+            // A client area up to the designed 242 pixels wide (240 on the device's screen) gives
+            // scale 1. A wider one gives 2, which doubles the icons from 16 to 32 pixels.
+            int scale = (this.ClientSize.Width <= 242) ? 1 : 2;
             COptions.AppScale = scale;
             picLine1.Image = CTools.GetBitmap("BLine0");
             if (scale == 2)
@@ -117,11 +117,15 @@ namespace Pocket_Seller
                 if (name.Length > 40) name = name.Substring(0, 40);
                 comboCst.Items.Add(name);
             }
+            dr.Close();
             comboCst.SelectedIndex = 0;
         }
         private void PopulateList()
         {
             Cursor.Current = Cursors.WaitCursor;
+            // Each reload starts with no invoice marked, so one marked before and perhaps no longer
+            // listed is not merged.
+            selDoc.Clear();
             string cst = "";
             // Index 0 is the "all customers" entry, so a filter is added only for a real customer.
             if (comboCst.SelectedIndex > 0)
@@ -136,7 +140,8 @@ namespace Pocket_Seller
             {
                 advMain.Reload();
             }
-            catch { }
+            catch (SqlCeException ex) { CErr.ShowSqlErr(ex); }
+            catch (Exception ex) { CErr.ShowStdErr(ex); }
             Cursor.Current = Cursors.Default;
         }
         #endregion
@@ -199,6 +204,7 @@ namespace Pocket_Seller
                                 builder.Append(prodNetto + ")");
                                 CBase.ExecuteSql(builder.ToString());
                             }
+                            drPos.Close();
                             this.Hide();
                             // Runs after all inserts so the editor lists the merged lines.
                             XDoc.frm.PopulatePos();

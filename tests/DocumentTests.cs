@@ -407,6 +407,29 @@ namespace Pocket_Seller.Tests
 		}
 
 		[Fact]
+		public void CollectiveInvoiceMergesOnlyTheInvoicesMarkedInTheListShown()
+		{
+			Sql("INSERT INTO Cst (Kod,Nazwa,Nazwa2,Adres,Miasto,Nip,Saldo,Rabat,PlTyp,PlTrm,LimitKredytu) VALUES ('K2','Nowak','','Polna 2','Opole','',0,0,1,14,0)");
+			Invoice();
+			NewDoc("cmnuFV");
+			PickCustomer("K2");
+			Line(7, "A1", 1);
+			Press(XDoc.frm, 0);
+			NewDoc("cmnuFF");
+			Click(XZbr.frm, "menuSelectAll");
+			// The filter leaves only Nowak's invoice listed; K1's, marked before, is not merged.
+			((ComboBox)Field(XZbr.frm, "comboCst")).SelectedItem = "Nowak";
+			Assert.Single(List(XZbr.frm, "advMain").DataRows);
+			Click(XZbr.frm, "menuSelectAll");
+			Dialogs.Expect(DialogResult.Yes);
+			Press(XZbr.frm, 0);
+
+			string nr = XDoc.frm.DocNr;
+			Assert.Equal(1m, CBase.ExecuteDecimal("SELECT Ilosc FROM Pos WHERE DocNr='" + nr + "' AND Kod='A1'"));
+			Assert.Equal(0, CBase.GetRecordInt("SELECT COUNT(*) FROM Pos WHERE DocNr='" + nr + "' AND Kod='A2'"));
+		}
+
+		[Fact]
 		public void StockControlAsksBeforeSellingBelowStockAndSkipsOrdersWithMagZK()
 		{
 			NewDoc("cmnuFV");

@@ -140,6 +140,8 @@ namespace Pocket_Seller.Tests
 			AddCreditDoc(0, "FV/1", "K1", 100m);
 			PayOpenItem("K1", "FV/1", 0m, DialogResult.OK);
 			Assert.Contains("Wprowadź wartość > 0 dla pola Kwota!", Dialogs.Seen);
+			Assert.Equal("", CBase.GetRecordStr("SELECT Cst FROM Doc WHERE DocTyp=5"));
+			Assert.Equal("", CBase.GetRecordStr("SELECT Uwagi FROM Doc WHERE DocTyp=5"));
 			SetNud(XKpw.frm, "nudKwota", 10m);
 			Dialogs.Expect(DialogResult.OK);
 			Press(XKpw.frm, 1);
@@ -176,6 +178,57 @@ namespace Pocket_Seller.Tests
 			Assert.Equal("Niepowiazany", CBase.GetRecordStr("SELECT NrOdw FROM Roz WHERE DocNr LIKE 'KP%'"));
 			Assert.Equal("K2", CBase.GetRecordStr("SELECT Cst FROM Doc WHERE DocNr='FV/1'"));
 			Assert.Equal("K2", CBase.GetRecordStr("SELECT Kod FROM Roz WHERE DocNr='FV/1'"));
+		}
+
+		[Fact]
+		public void CustomerPickedForADocumentIsStoredWithItsOwnName()
+		{
+			AddCst("K1", "Kowalski");
+			AddCst("K2", "Nowak");
+			AddCreditDoc(0, "FV/1", "K2", 100m);
+			Sql("UPDATE Doc SET CstName='Nowak'");
+			XDoc.frm.LoadDoc(0, "FV/1", CEnums.EnumOpStatus.EDIT);
+			Press(XDoc.frm, 11);
+			Click(XCst.frm, "btnOK_Click");
+			Pick(XCst.frm, "advMain", 1, "K1");
+			Press(XCst.frm, 0);
+			Assert.Equal("K1", CBase.GetRecordStr("SELECT Cst FROM Doc WHERE DocNr='FV/1'"));
+			Assert.Equal("Kowalski", CBase.GetRecordStr("SELECT CstName FROM Doc WHERE DocNr='FV/1'"));
+		}
+
+		[Fact]
+		public void CustomerPickedForADocumentWithoutOneLeavesTheDocumentPickedForEarlier()
+		{
+			AddCst("K1", "Kowalski");
+			AddCst("K2", "Nowak");
+			AddCreditDoc(0, "FV/1", "K2", 100m);
+			AddCreditDoc(0, "FV/2", "", 100m);
+			// FV/1's customer list was opened and left without a pick.
+			XDoc.frm.LoadDoc(0, "FV/1", CEnums.EnumOpStatus.EDIT);
+			Press(XDoc.frm, 11);
+			Press(XCst.frm, 1);
+			// FV/2 has no customer, so opening it opens Klienci.
+			XDoc.frm.LoadDoc(0, "FV/2", CEnums.EnumOpStatus.EDIT);
+			Assert.True(XCst.frm.Visible);
+			Click(XCst.frm, "btnOK_Click");
+			Pick(XCst.frm, "advMain", 1, "K1");
+			Press(XCst.frm, 0);
+			Assert.Equal("K1", Field<AdvancedList>(XDoc.frm, "advCst").DataRows[0][0]);
+			Assert.Equal("K2", CBase.GetRecordStr("SELECT Cst FROM Doc WHERE DocNr='FV/1'"));
+			Assert.Equal("K2", CBase.GetRecordStr("SELECT Kod FROM Roz WHERE DocNr='FV/1'"));
+		}
+
+		[Fact]
+		public void CustomerAndCashFormsKeepSmallIconsOnALowResolutionScreen()
+		{
+			foreach (Type t in new Type[] { typeof(FCst), typeof(FKpw), typeof(FRoz), typeof(FZbr) })
+			{
+				COptions.AppScale = 2;
+				Form f = (Form)Activator.CreateInstance(t);
+				Assert.Equal(1, COptions.AppScale);
+				Assert.Equal(16, Field<ToolBar>(f, "tbrMain").ImageList.ImageSize.Width);
+				f.Dispose();
+			}
 		}
 
 		[Fact]
