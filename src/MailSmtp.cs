@@ -100,29 +100,27 @@ namespace Pocket_Seller
                 return false;
             }
 
-            // Authentication runs only with a user name and password, as for the call above.
+            // Authentication runs only with a user name and password, as for the call above; a
+            // server that refuses AUTH LOGIN (it offers no login) gets the mail without one.
             if (usrName.Length > 0 && password.Length > 0)
             {
-            Senddata(socket, "AUTH LOGIN\r\n");
-            if (!Check_Response(socket, RESPONSE.AUTH_SUCCESS))
-            {
-                socket.Close();
-                return false;
-            }
+                Senddata(socket, "AUTH LOGIN\r\n");
+                if (Check_Response(socket, RESPONSE.AUTH_SUCCESS))
+                {
+                    Senddata(socket, ToBase64(usrName) + "\r\n");
+                    if (!Check_Response(socket, RESPONSE.AUTH_SUCCESS))
+                    {
+                        socket.Close();
+                        return false;
+                    }
 
-            Senddata(socket, ToBase64(usrName) + "\r\n");
-            if (!Check_Response(socket, RESPONSE.AUTH_SUCCESS))
-            {
-                socket.Close();
-                return false;
-            }
-
-            Senddata(socket, ToBase64(password) + "\r\n");
-            if (!Check_Response(socket, RESPONSE.USER_SUCCESS))
-            {
-                socket.Close();
-                return false;
-            }
+                    Senddata(socket, ToBase64(password) + "\r\n");
+                    if (!Check_Response(socket, RESPONSE.USER_SUCCESS))
+                    {
+                        socket.Close();
+                        return false;
+                    }
+                }
             }
 
             Senddata(socket, string.Format("MAIL From: {0}\r\n", message.From));
@@ -132,13 +130,14 @@ namespace Pocket_Seller
                 return false;
             }
 
-            // Recipients are separated by ';'. An empty or trailing segment sends "RCPT TO: " with
-            // no address, which the server will reject. For example "a@x;b@y;" gives three
-            // entries.
+            // Recipients are separated by ';'. An empty or trailing segment is skipped, so
+            // "a@x;b@y;" gives two RCPT TO commands.
             string[] arrTo = message.To.Split(';');
 
             foreach (string To in arrTo)
             {
+                if (To.Trim().Length == 0)
+                    continue;
                 Senddata(socket, string.Format("RCPT TO: {0}\r\n", To));
                 if (!Check_Response(socket, RESPONSE.GENERIC_SUCCESS))
                 {
@@ -147,14 +146,34 @@ namespace Pocket_Seller
                 }
             }
 
-            // A null Cc is skipped; an empty string still becomes one empty recipient.
+            // A null Cc is skipped, and so are empty segments, as for To.
             if (message.Cc != null)
             {
                 string[] arrCc = message.Cc.Split(';');
 
                 foreach (string Cc in arrCc)
                 {
+                    if (Cc.Trim().Length == 0)
+                        continue;
                     Senddata(socket, string.Format("RCPT TO: {0}\r\n", Cc));
+                    if (!Check_Response(socket, RESPONSE.GENERIC_SUCCESS))
+                    {
+                        socket.Close();
+                        return false;
+                    }
+                }
+            }
+
+            // Bcc recipients get the mail as Cc ones do, but no header names them.
+            if (message.Bcc != null)
+            {
+                string[] arrBcc = message.Bcc.Split(';');
+
+                foreach (string Bcc in arrBcc)
+                {
+                    if (Bcc.Trim().Length == 0)
+                        continue;
+                    Senddata(socket, string.Format("RCPT TO: {0}\r\n", Bcc));
                     if (!Check_Response(socket, RESPONSE.GENERIC_SUCCESS))
                     {
                         socket.Close();
@@ -202,7 +221,14 @@ namespace Pocket_Seller
             str.Append(String.Format(new System.Globalization.CultureInfo(""), "{0:ddd, d MMM yyyy HH:mm:ss zzz}", DateTime.Now));
 
             str.Append("\r\n");
-            str.Append("Subject: " + message.Subject + "\r\n");
+
+            // The text goes in the body's encoding, UTF-8 when none is set. A subject with letters
+            // beyond ASCII (more bytes than characters) goes as an encoded word (RFC 2047) in it.
+            Encoding encoding = message.BodyEncoding != null ? message.BodyEncoding : Encoding.UTF8;
+            string subject = message.Subject;
+            if (Encoding.UTF8.GetByteCount(subject) != subject.Length)
+                subject = "=?" + encoding.WebName + "?B?" + Convert.ToBase64String(encoding.GetBytes(subject)) + "?=";
+            str.Append("Subject: " + subject + "\r\n");
             str.Append("X-Mailer: MailSmtp v1\r\n");
 
             string body = message.Body;
@@ -210,7 +236,7 @@ namespace Pocket_Seller
             if (!body.EndsWith("\r\n"))
                 body += "\r\n";
 
-            // Without attachments the body is sent as plain text with no MIME headers.
+            // Without attachments the body is sent as plain text, with headers naming its charset.
             if (message.Attachments.Count > 0)
             {
                 str.Append("MIME-Version: 1.0\r\n");
@@ -222,8 +248,8 @@ namespace Pocket_Seller
 
                 StringBuilder tmp = new StringBuilder();
                 tmp.Append("--unique-boundary-1\r\n");
-                tmp.Append("Content-Type: text/plain\r\n");
-                tmp.Append("Content-Transfer-Encoding: 7Bit\r\n");
+                tmp.Append("Content-Type: text/plain; charset=" + encoding.WebName + "\r\n");
+                tmp.Append("Content-Transfer-Encoding: 8bit\r\n");
                 tmp.Append("\r\n");
                 tmp.Append(body + "\r\n");
                 tmp.Append("\r\n");
@@ -269,6 +295,8 @@ namespace Pocket_Seller
 
                 body = tmp.ToString();
             }
+            else
+                str.Append("MIME-Version: 1.0\r\nContent-Type: text/plain; charset=" + encoding.WebName + "\r\nContent-Transfer-Encoding: 8bit\r\n");
             
             // DATA is sent before the headers and body, which must follow only after the 354
             // reply.
@@ -281,14 +309,17 @@ namespace Pocket_Seller
 
             // An empty line separates the headers from the body.
             str.Append("\r\n");
-            str.Append(body);
-            // A line holding only "." ends the message data. Body lines that start with "." are
-            // not doubled, so such a line would end the message early.
+            // A line holding only "." ends the message data, so each body line that starts with
+            // "." gets one more, which the server takes off again.
+            if (body.StartsWith("."))
+                body = "." + body;
+            str.Append(body.Replace("\n.", "\n.."));
             str.Append(".\r\n");
             str.Append("\r\n");
             str.Append("\r\n");
 
-            Senddata(socket, str.ToString());
+            byte[] msg_bytes = encoding.GetBytes(str.ToString());
+            socket.Send(msg_bytes, 0, msg_bytes.Length, SocketFlags.None);
             if (!Check_Response(socket, RESPONSE.GENERIC_SUCCESS))
             {
                 socket.Close();
@@ -312,11 +343,15 @@ namespace Pocket_Seller
         {
             byte[] RecvBytes = new byte[1024];
 
-            // Waits with no time limit, so a server that never answers blocks the calling thread
-            // forever.
+            // Waits up to 100 seconds for the reply; a server that stays silent that long, or that
+            // closed the connection (readable with nothing to read), fails the step.
+            int waited = 0;
             while (s.Available == 0)
             {
+                if (waited >= 100000 || (s.Poll(0, SelectMode.SelectRead) && s.Available == 0))
+                    return false;
                 Thread.Sleep(100);
+                waited += 100;
             }
                         
             // Reads only what has arrived so far, and more than 1024 bytes would overflow the

@@ -15,12 +15,16 @@ namespace Pocket_Seller.Tests
 {
 	/// <summary>
 	/// A small SMTP server on 127.0.0.1:25 (the port MailSmtp.Send uses) that accepts every
-	/// command, AUTH LOGIN included, and keeps what it received.
+	/// command, AUTH LOGIN included, but a RCPT TO without an address, and keeps what it received
+	/// (the message text read as UTF-8, its lines' added leading dots taken off). NoAuth makes it
+	/// refuse AUTH LOGIN, as a server that offers no login; Silent makes it close each connection
+	/// without a word.
 	/// </summary>
 	public class SmtpSink
 	{
 		public readonly List<string> Commands = new List<string>();
 		public readonly List<string> Messages = new List<string>();
+		public bool NoAuth, Silent;
 		readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 25);
 
 		public SmtpSink()
@@ -46,7 +50,8 @@ namespace Pocket_Seller.Tests
 
 		void Serve(NetworkStream s)
 		{
-			StreamReader r = new StreamReader(s, Encoding.ASCII);
+			if (Silent) return;
+			StreamReader r = new StreamReader(s, Encoding.UTF8);
 			Reply(s, "220 sink");
 			int auth = 0;
 			string line;
@@ -55,13 +60,15 @@ namespace Pocket_Seller.Tests
 				lock (this) Commands.Add(line);
 				if (auth > 0) Reply(s, --auth > 0 ? "334 UGFzc3dvcmQ6" : "235 ok");
 				else if (line.Length == 0) continue;
+				else if (line == "AUTH LOGIN" && NoAuth) Reply(s, "503 5.5.1 Error: authentication not enabled");
 				else if (line == "AUTH LOGIN") { auth = 2; Reply(s, "334 VXNlcm5hbWU6"); }
+				else if (line.StartsWith("RCPT TO:") && line.Substring(8).Trim().Length == 0) Reply(s, "501 5.1.3 Bad recipient address syntax");
 				else if (line == "DATA")
 				{
 					Reply(s, "354 go");
 					StringBuilder data = new StringBuilder();
 					while ((line = r.ReadLine()) != ".")
-						data.Append(line).Append("\n");
+						data.Append(line.StartsWith(".") ? line.Substring(1) : line).Append("\n");
 					lock (this) Messages.Add(data.ToString());
 					Reply(s, "250 queued");
 				}
@@ -78,7 +85,7 @@ namespace Pocket_Seller.Tests
 
 		public MailTests()
 		{
-			lock (Sink) { Sink.Commands.Clear(); Sink.Messages.Clear(); }
+			lock (Sink) { Sink.Commands.Clear(); Sink.Messages.Clear(); Sink.NoAuth = false; Sink.Silent = false; }
 			COptions.MailSmtp = "127.0.0.1";
 			COptions.MailFrom = "handlowiec@example.com";
 			COptions.MailSign = "Pozdrawiam";
@@ -147,6 +154,74 @@ namespace Pocket_Seller.Tests
 			Assert.True(at > 0, mail);
 			string b64 = mail.Substring(at).Split(new string[] { "\n\n" }, StringSplitOptions.None)[1].Replace("\n", "");
 			Assert.StartsWith(head, Encoding.GetEncoding(1250).GetString(Convert.FromBase64String(b64)));
+		}
+
+		// What the user writes arrives whole: Polish letters in the subject and the text, lines
+		// that start with a dot, and a recipient list that ends with ';'.
+		[Fact]
+		public void PolishTextDotLinesAndTrailingSemicolonArriveWhole()
+		{
+			string file = Path.Combine(Path.GetTempPath(), "mail-tests.rtf");
+			File.WriteAllText(file, "{\\rtf1}");
+			FEml eml = XEml.frm;
+			eml.LoadDoc("Zamówienie – część 1", file, "zeta@example.com;");
+			((TextBox)Field(eml, "txtBody")).Text = "Proszę o zapłatę.\r\n.\r\n..kropki";
+			eml.Show();
+			Dialogs.Expect(DialogResult.OK);
+			Press(eml, "tbrMain", "tbrMain_ButtonClick", 0);
+
+			Assert.Contains("Wiadomość została wysłana.", Dialogs.Seen);
+			Assert.Equal(new string[] { "RCPT TO: zeta@example.com" }, Sink.Commands.FindAll(c => c.StartsWith("RCPT")));
+			string mail = Sink.Messages[0];
+			Assert.Contains("Subject: =?utf-8?B?" + Convert.ToBase64String(Encoding.UTF8.GetBytes("Zamówienie – część 1")) + "?=\n", mail);
+			Assert.Contains("Content-Type: text/plain; charset=utf-8\n", mail);
+			Assert.Contains("\nProszę o zapłatę.\n.\n..kropki\nPozdrawiam\n", mail);
+		}
+
+		static MailMessage Message()
+		{
+			MailMessage m = new MailMessage();
+			m.From = "handlowiec@example.com";
+			m.To = "zeta@example.com";
+			m.Subject = "Raport";
+			m.Body = "Treść";
+			MailSmtp.SmtpServer = "127.0.0.1";
+			return m;
+		}
+
+		// Each Cc and Bcc address gets the mail, empty segments are skipped, no header names Bcc.
+		[Fact]
+		public void CcAndBccRecipientsGetTheMail()
+		{
+			MailMessage m = Message();
+			m.Cc = "alfa@example.com;";
+			m.Bcc = "szef@example.com;;biuro@example.com";
+			Assert.True(MailSmtp.Send(m, "", ""));
+			Assert.Equal(new string[] { "RCPT TO: zeta@example.com", "RCPT TO: alfa@example.com", "RCPT TO: szef@example.com", "RCPT TO: biuro@example.com" },
+				Sink.Commands.FindAll(c => c.StartsWith("RCPT")));
+			Assert.DoesNotContain("szef@", Sink.Messages[0]);
+		}
+
+		// A server that offers no login refuses AUTH LOGIN; the mail goes without one.
+		[Fact]
+		public void ServerWithoutLoginGetsTheMailWithoutOne()
+		{
+			Sink.NoAuth = true;
+			Assert.True(MailSmtp.Send(Message(), "handlowiec", "haslo"));
+			Assert.Contains("AUTH LOGIN", Sink.Commands);
+			Assert.Single(Sink.Messages);
+		}
+
+		[Fact]
+		public void ServerThatClosesWithoutAnsweringFailsTheSend()
+		{
+			Sink.Silent = true;
+			bool sent = true;
+			Thread t = new Thread(delegate () { sent = MailSmtp.Send(Message(), "", ""); });
+			t.IsBackground = true;
+			t.Start();
+			Assert.True(t.Join(10000), "Send czeka bez końca");
+			Assert.False(sent);
 		}
 
 		[Fact]
