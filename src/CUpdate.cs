@@ -142,7 +142,8 @@ namespace Pocket_Seller
 				wRes = (HttpWebResponse)wReq.EndGetResponse(res);
 				dataBuffer=new byte[DataBlockSize];
 				
-				maxVal=(int)wRes.ContentLength;
+				// Without a length (a chunked answer) the bar stays empty.
+				maxVal=(int)Math.Max(wRes.ContentLength,0);
 				pbarMain.Invoke(new EventHandler(SetProgressMax));
 
 				fileStream=new FileStream(GetCurrentDirectory()+"\\update.zip",FileMode.Create);
@@ -159,19 +160,35 @@ namespace Pocket_Seller
 		{
 			Cursor.Current = Cursors.WaitCursor;
 
-			int read=wRes.GetResponseStream().EndRead(res);
-			fileStream.Write(dataBuffer,0,read);
-			
-			pbVal+=read;
-			pbarMain.Invoke(new EventHandler(UpdateProgressValue));
-			
-			if(read>0)
-				wRes.GetResponseStream().BeginRead(dataBuffer,0,DataBlockSize,new AsyncCallback(OnDataRead),this);
-			else
+			// A broken connection (also one that ends before the length it gave), a full disk or an
+			// archive that cannot be unpacked ends the update with a message; the file and the
+			// response are closed.
+			try
 			{
-				fileStream.Close();
+				int read=wRes.GetResponseStream().EndRead(res);
+				fileStream.Write(dataBuffer,0,read);
+			
+				pbVal+=read;
+				pbarMain.Invoke(new EventHandler(UpdateProgressValue));
+			
+				if(read>0)
+					wRes.GetResponseStream().BeginRead(dataBuffer,0,DataBlockSize,new AsyncCallback(OnDataRead),this);
+				else if(pbVal<maxVal)
+					throw new IOException("Przerwane pobieranie aktualizacji");
+				else
+				{
+					fileStream.Close();
+					fileStream=null;
+					formMain.Invoke(new EventHandler(AllDone));
+				}
+			}
+			catch(Exception)
+			{
+				if(fileStream!=null)
+					fileStream.Close();
 				fileStream=null;
-				formMain.Invoke(new EventHandler(AllDone));
+				wRes.Close();
+				CMessages.MessageError("Błąd podczas pobierania aktualizacji!");
 			}
 
 			Cursor.Current = Cursors.Default; 
@@ -222,7 +239,7 @@ namespace Pocket_Seller
 
 		public void UpdateProgressValue(object sender, EventArgs e)
 		{
-			pbarMain.Value=pbVal;
+			pbarMain.Value=Math.Min(pbVal,pbarMain.Maximum);
 			Application.DoEvents();
 		}
 

@@ -53,9 +53,11 @@ namespace Resco.IO.Zip
 			stream.Flush();
 		}
 
-		// Unpacks every entry under folder ("\\" for all) into destination, keeping subfolders.
+		// Unpacks every entry under folder ("\\" for all) into destination, keeping subfolders; an entry
+		// whose path leads out of destination (such as "../x") is left out.
 		public void Extract(string folder, string destination, ProgressDelegate progressDelegate)
 		{
+			string root = Path.GetFullPath(destination).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
 			string prefix = folder.Replace('\\', '/').Trim('/');
 			if (prefix.Length > 0)
 				prefix += "/";
@@ -68,7 +70,9 @@ namespace Resco.IO.Zip
 					done++;
 					if (!entry.FullName.StartsWith(prefix, StringComparison.OrdinalIgnoreCase))
 						continue;
-					string target = Path.Combine(destination, entry.FullName.Substring(prefix.Length).Replace('/', Path.DirectorySeparatorChar));
+					string target = Path.GetFullPath(Path.Combine(root, entry.FullName.Substring(prefix.Length).Replace('\\', '/').Replace('/', Path.DirectorySeparatorChar)));
+					if (!target.StartsWith(root, StringComparison.Ordinal))
+						continue;
 					Directory.CreateDirectory(Path.GetDirectoryName(target));
 					if (entry.Name.Length > 0)
 						System.IO.Compression.ZipFileExtensions.ExtractToFile(entry, target, true);
