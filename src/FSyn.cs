@@ -283,7 +283,23 @@ namespace Pocket_Seller
 				AddItem("Pobieranie danych rozpoczęte...",2);
 			
 				DataSet ds = new DataSet("Baza");
-				ds.ReadXml(strFile);
+				try
+				{
+					ds.ReadXml(strFile);
+				}
+				catch(System.Xml.XmlException)
+				{
+					ds = new DataSet("Baza");
+				}
+
+				// A file without the articles or the customers (or no XML file at all) leaves the
+				// data as it is.
+				if(ds.Tables["Art"]==null || ds.Tables["Cst"]==null)
+				{
+					Cursor.Current = Cursors.Default;
+					CMessages.MessageError("Plik nie zawiera danych o towarach i klientach!");
+					return;
+				}
 
 				string strSql="";
 

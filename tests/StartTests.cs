@@ -170,6 +170,28 @@ namespace Pocket_Seller.Tests
 			Assert.Equal("Żak", CBase.GetRecordStr("SELECT Nazwa2 FROM Cst WHERE Kod='K7' AND Saldo=15.5 AND PlTrm=14"));
 		}
 
+		// A file without the customers, or one that is no XML at all, leaves the articles and the
+		// customers as they are.
+		[Theory]
+		[InlineData("<Baza><Art><Kod>T1</Kod><Nazwa>Śruba M6</Nazwa><Sww>25.94</Sww><Grupa>Złącza</Grupa><Opa>100</Opa><Cena>0.25</Cena><Zakup>0.10</Zakup><Stan>1000</Stan><Jm>szt.</Jm><Uwagi>-</Uwagi><Ean>5900000000017</Ean><Vat>23</Vat></Art></Baza>")]
+		[InlineData("Kod;Nazwa\nT1;Śruba M6\n")]
+		public void FSynKeepsTheDataWhenTheFileLacksIt(string text)
+		{
+			ControlsTests.AddArt("OLD", "Stary", 1, 1, "");
+			ControlsTests.AddCst("K1", "Sklep", "", "Kraków", "Długa 5");
+			string file = Path.GetTempFileName();
+			File.WriteAllText(file, text);
+			XSyn.frm.LoadDoc();
+			Dialogs.Expect(DialogResult.Yes, DialogResult.OK);
+
+			Call(XSyn.frm, "ReceiveData", file);
+			File.Delete(file);
+
+			Assert.Contains("Plik nie zawiera danych o towarach i klientach!", Dialogs.Seen);
+			Assert.Equal("OLD", CBase.GetRecordStr("SELECT Kod FROM Art"));
+			Assert.Equal("K1", CBase.GetRecordStr("SELECT Kod FROM Cst"));
+		}
+
 		[Fact]
 		public void FSynSendsTheBaseAndTheRepsDocuments()
 		{
