@@ -23,6 +23,7 @@ namespace Pocket_Seller
 					req.Abort();
 					if (resp.StatusCode == HttpStatusCode.OK)
 						bRet=true;
+					resp.Close();
 
 				}
 			catch
