@@ -126,6 +126,7 @@ namespace Pocket_Seller {
                         // CBase.rdr is one shared reader, so it is closed before the next report
                         // or query reuses it.
                         CBase.rdr.Close();
+                        aLine = add_hgth;
                         break;
                     case 0:
                         x.DrawText("Sprzedaż dzienna", 40.0D, add_hgth);
@@ -173,6 +174,7 @@ namespace Pocket_Seller {
                             x.DrawLine(0, add_hgth, 94, add_hgth);
                         }
                         CBase.rdr.Close();
+                        aLine = add_hgth;
                         break;
                     case 2:
                         x.DrawText("Sprzedaż roczna", 40.0D, add_hgth);
@@ -221,6 +223,7 @@ namespace Pocket_Seller {
                             x.DrawLine(0, add_hgth, 94, add_hgth);
                         }
                         CBase.rdr.Close();
+                        aLine = add_hgth;
                         break;
                     case 3:
                         x.DrawText("Sprzedaż w okresie", 40.0D, add_hgth);
@@ -249,7 +252,7 @@ namespace Pocket_Seller {
                             a_Lp = a_Lp + 1;
                             add_hgth = add_hgth + hghtText;
                             txtDrukuj = a_Lp.ToString();
-                            x.DrawText(txtDrukuj, 1, aLine);
+                            x.DrawText(txtDrukuj, 1, add_hgth);
                             txtDrukuj = a_d1_.ToString() + " do " + a_d2_.ToString();
                             x.DrawText(txtDrukuj, 7.0D, add_hgth);
                             // From the first data row on, justification stays centred for the rest
@@ -270,6 +273,7 @@ namespace Pocket_Seller {
                             x.DrawLine(0, add_hgth, 94, add_hgth);
                         }
                         CBase.rdr.Close();
+                        aLine = add_hgth;
                         break;
                     case 4:
                         x.DrawText("Sprzedaż wg kontrahentów", 40.0D, add_hgth);
@@ -291,8 +295,10 @@ namespace Pocket_Seller {
                                 aLine = Convert.ToDouble(1.524);
                                 x.DrawLine(0, aLine + 0.2413, 19.304, aLine + 0.2413);
                             }
+                            aLineBack = aLine + 0.2032;
+                            aLine = aLine + 0.508;
                             txtDrukuj = a_Lp.ToString();
-                            x.DrawText(txtDrukuj, aStart + 0.381D, add_hgth);
+                            x.DrawText(txtDrukuj, aStart + 0.381D, aLine);
                             txtDrukuj = CBase.rdr["D1"].ToString();
                             if (txtDrukuj.Length > 32)
                                 txtDrukuj = txtDrukuj.Substring(0, 32);
@@ -426,11 +432,10 @@ namespace Pocket_Seller {
                             txtDrukuj = a_Lp.ToString();
                             x.DrawText(txtDrukuj, aStart + 0.381D, aLine);
                             x.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_HORIZ_RIGHT;
-                            // The values are read by column name. The column names must match
-                            // names returned by the query above.
-                            txtDrukuj = CBase.rdr["Płatność"].ToString();
+                            // The query's one row is the cash taken on DocTyp 5 documents, in S1.
+                            txtDrukuj = "Gotówka";
                             x.DrawText(txtDrukuj, aStart + 2.921D, aLine);
-                            txtDrukuj = CTools.GetDecimalFormatted(CBase.rdr["Kwota zł"].ToString());
+                            txtDrukuj = CTools.GetDecimalFormatted(CBase.rdr["S1"].ToString());
                             x.DrawText(txtDrukuj, aStart + 8.382D, aLine);
                             x.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_HORIZ_LEFT;
                             x.DrawLine(0, aLineBack, 0, aLine + 0.2794);
@@ -445,9 +450,9 @@ namespace Pocket_Seller {
                         x.DrawText("Stan magazynowy", 10.16D, 1.778D);
                         x.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_HORIZ_LEFT;
                         // The stock report ignores the date range and lists every article ordered
-                        // by Kod. Brutto adds the VAT rate from CTools.GetVat() and rounds to 2
-                        // decimals.
-                        CBase.rdr = CBase.GetReader("SELECT Kod,Nazwa,Stan,Cena,ROUND(Cena*(1+" + CTools.GetVat() +
+                        // by Kod. Brutto adds the article's VAT rate from CTools.GetVatArt() and
+                        // rounds to 2 decimals.
+                        CBase.rdr = CBase.GetReader("SELECT Kod,Nazwa,Stan,Cena,ROUND(Cena*(1+" + CTools.GetVatArt() +
                             "/100),2) AS Brutto FROM Art ORDER BY Kod");
                         txtDrukuj = "";
                         a_Lp = 0;
@@ -481,7 +486,7 @@ namespace Pocket_Seller {
                                 txtDrukuj = txtDrukuj.Substring(0, 32);
                             x.DrawText(txtDrukuj, aStart + 1.2192D, aLine);
                             x.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_HORIZ_RIGHT;
-                            txtDrukuj = CTools.GetDecimalFormatted(CBase.rdr["Nazwa"].ToString());
+                            txtDrukuj = CBase.rdr["Nazwa"].ToString();
                             x.DrawText(txtDrukuj, aStart + 9.652D, aLine);
                             txtDrukuj = CTools.GetDecimalFormatted(CBase.rdr["Stan"].ToString());
                             x.DrawText(txtDrukuj, aStart + 13.208D, aLine);

@@ -101,9 +101,10 @@ namespace Pocket_Seller
             //     BODY!!!!!     //
             //*******************//
 
-            ypos = 1.5;
-            // ypos is the baseline of the last drawn row. Each row adds 0.508 cm, so the first
-            // data row lands at 2.008 cm.
+            ypos = 5.3848;
+            // ypos is the baseline of the last drawn row, whose bottom rule lies 0.2794 cm below
+            // it: here the column header box at 5.08 to 5.6642 cm. Each row adds 0.508 cm, so the
+            // first data row lands at 5.893 cm, under the box.
             Strings = "";
             counter = 0;
 
@@ -136,6 +137,19 @@ namespace Pocket_Seller
                         counter = 0;
                         x2 = 10.668;
                         x1 = 5.08;
+                        // The header box is drawn before the data, at a fixed 5.08 to 5.6642 cm,
+                        // above the first row.
+                        printer.FontSize = 11;
+                        printer.DrawRect(0, 5.08, 19.304, 5.6642);
+                        printer.DrawLine(2.032, 5.08, 2.032, 5.6642);
+                        printer.DrawLine(5.08, 5.08, 5.08, 5.6642);
+                        printer.DrawLine(7.874, 5.08, 7.874, 5.6642);
+                        printer.DrawLine(13.716, 5.08, 13.716, 5.6642);
+                        printer.DrawText("Lp.", 0.508, 5.334);
+                        printer.DrawText("Dzień", 3.302, 5.334);
+                        printer.DrawText("Ilość", 6.35, 5.334);
+                        printer.DrawText("Cena netto", 9.906, 5.334);
+                        printer.DrawText("Cena brutto", 16.002, 5.334);
                         while (CBase.rdr.Read())
                         {
                             printer.FontSize = 11;
@@ -147,13 +161,14 @@ namespace Pocket_Seller
                             ypos = ypos + 0.508;
 
 
-                            // At 20.828 cm the row moves to a new page and restarts at 1.524 cm.
-                            // The rule drawn here takes the place of the header row on continued
-                            // pages.
+                            // At 20.828 cm the row moves to a new page and restarts at 1.524 cm,
+                            // its grid from 0.254 cm above that. The rule drawn here takes the
+                            // place of the header row on continued pages.
                             if (ypos >= 20.828)
                             {
                                 PageNr = NewPage(PageNr);
                                 ypos = 1.524;
+                                x1 = ypos - 0.254;
                                 printer.DrawLine(0, ypos + 0.2413, 19.304, ypos + 0.2413);
                             }
                             int l1, l2, l3, l4, l21;
@@ -200,21 +215,6 @@ namespace Pocket_Seller
                             printer.DrawLine(0, ypos + 0.2794, 19.304, ypos + 0.2794);
                         }
                         CBase.rdr.Close();
-
-                        // The header box is drawn after the data, at a fixed 5.08 to 5.6642 cm.
-                        // Rows from ypos 2.008 onward can fall under it, because the box does not
-                        // move ypos.
-                        printer.FontSize = 11;
-                        printer.DrawRect(0, 5.08, 19.304, 5.6642);
-                        printer.DrawLine(2.032, 5.08, 2.032, 5.6642);
-                        printer.DrawLine(5.08, 5.08, 5.08, 5.6642);
-                        printer.DrawLine(7.874, 5.08, 7.874, 5.6642);
-                        printer.DrawLine(13.716, 5.08, 13.716, 5.6642);
-                        printer.DrawText("Lp.", 0.508, 5.334);
-                        printer.DrawText("Dzień", 3.302, 5.334);
-                        printer.DrawText("Ilość", 6.35, 5.334);
-                        printer.DrawText("Cena netto", 9.906, 5.334);
-                        printer.DrawText("Cena brutto", 16.002, 5.334);
                         break;
 
                     case 1:    /// Sprzedarz miesieczna
@@ -237,6 +237,13 @@ namespace Pocket_Seller
                         // DrawText with one argument continues from the current print position;
                         // here it only emits two line breaks and does not change ypos.
                         printer.DrawText("\n\n");
+                        printer.FontSize = 11;
+                        printer.DrawRect(0, 5.08, 19.304, 5.6642);
+                        printer.DrawText("Lp.", 0.508, 5.334);
+                        printer.DrawText("Miesiąc", 2.9972, 5.334);
+                        printer.DrawText("Ilość", 8.128, 5.334);
+                        printer.DrawText("Cena netto", 12.446, 5.334);
+                        printer.DrawText("Cena brutto", 17.0688, 5.334);
                         while (CBase.rdr.Read())
                         {
                             printer.FontSize = 11;
@@ -252,6 +259,7 @@ namespace Pocket_Seller
                             {
                                 PageNr = NewPage(PageNr);
                                 ypos = 1.524;
+                                x1 = ypos - 0.254;
                                 printer.DrawLine(0, ypos + 0.2413, 19.304, ypos + 0.2413);
                             }
                             int l2;
@@ -283,14 +291,6 @@ namespace Pocket_Seller
                             printer.DrawLine(0, ypos + 0.2794, 19.304, ypos + 0.2794);
                         }
                         CBase.rdr.Close();
-
-                        printer.FontSize = 11;
-                        printer.DrawRect(0, 5.08, 19.304, 5.6642);
-                        printer.DrawText("Lp.", 0.508, 5.334);
-                        printer.DrawText("Miesiąc", 2.9972, 5.334);
-                        printer.DrawText("Ilość", 8.128, 5.334);
-                        printer.DrawText("Cena netto", 12.446, 5.334);
-                        printer.DrawText("Cena brutto", 17.0688, 5.334);
                         break;
 
                     case 2:    /// Sprzedarz roczna
@@ -456,6 +456,13 @@ namespace Pocket_Seller
                         Field = "";
                         counter = 0;
                         x1 = 5.08;
+                        printer.FontSize = 11;
+                        printer.DrawRect(0, 5.08, 19.304, 5.6642);
+                        printer.DrawText("Lp.", 0.508, 5.334);
+                        printer.DrawText("Kontrahent", 3.5052, 5.334);
+                        printer.DrawText("Ilość", 9.652, 5.334);
+                        printer.DrawText("Cena netto", 13.208, 5.334);
+                        printer.DrawText("Cena brutto", 17.0688, 5.334);
                         while (CBase.rdr.Read())
                         {
                             printer.FontSize = 11;
@@ -468,6 +475,7 @@ namespace Pocket_Seller
                             {
                                 PageNr = NewPage(PageNr);
                                 ypos = 1.524;
+                                x1 = ypos - 0.254;
                                 printer.DrawLine(0, ypos + 0.2413, 19.304, ypos + 0.2413);
                             }
                             Field = counter.ToString();
@@ -496,19 +504,11 @@ namespace Pocket_Seller
                             printer.DrawLine(0, ypos + 0.2794, 19.304, ypos + 0.2794);
                         }
                         CBase.rdr.Close();
-
-                        printer.FontSize = 11;
-                        printer.DrawRect(0, 5.08, 19.304, 5.6642);
-                        printer.DrawText("Lp.", 0.508, 5.334);
-                        printer.DrawText("Kontrahent", 3.5052, 5.334);
-                        printer.DrawText("Ilość", 9.652, 5.334);
-                        printer.DrawText("Cena netto", 13.208, 5.334);
-                        printer.DrawText("Cena brutto", 17.0688, 5.334);
                         break;
 
                     case 5:    /// Sprzedarz wg towarów
-                        // Case 5 and the cases after it draw their header before the rows, then
-                        // reset ypos on each new page. Rows start at 2.008 cm, above the fixed
+                        // Case 5 and the cases after it also draw their header before the rows,
+                        // then reset ypos on each new page. Rows start at 5.893 cm, under the fixed
                         // header position at 5.08 cm.
                         printer.DrawText("Sprzedaż wg Towarów", 10.16, 1.778);
 
@@ -642,14 +642,11 @@ namespace Pocket_Seller
                             printer.DrawText(Field, x2 + 0.381, ypos);
 
                             printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_CENTER;
-                            // The reader reads columns named "Płatność" and "Kwota zł", but the
-                            // query returns only S1. An exception of this kind is not
-                            // PrinterCEException, so it leaves the method; finally still shuts the
-                            // printer down.
-                            Field = CBase.rdr["Płatność"].ToString();
+                            // The query's one row is the cash taken on DocTyp 5 documents, in S1.
+                            Field = "Gotówka";
                             printer.DrawText(Field, x2 + 2.921, ypos);
 
-                            Field = CTools.GetDecimalFormatted(CBase.rdr["Kwota zł"].ToString());
+                            Field = CTools.GetDecimalFormatted(CBase.rdr["S1"].ToString());
                             printer.DrawText(Field, x2 + 8.382, ypos);
 
                             printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_LEFT;
@@ -715,9 +712,7 @@ namespace Pocket_Seller
 
                             printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_CENTER;
 
-                            // Nazwa is a name, but it is passed through GetDecimalFormatted like
-                            // the numeric columns.
-                            Field = CTools.GetDecimalFormatted(CBase.rdr["Nazwa"].ToString());
+                            Field = CBase.rdr["Nazwa"].ToString();
                             printer.DrawText(Field, x2 + 9.652, ypos);
                             Field = CTools.GetDecimalFormatted(CBase.rdr["Stan"].ToString());
                             printer.DrawText(Field, x2 + 13.208, ypos);
@@ -989,6 +984,7 @@ namespace Pocket_Seller
                                     {
                                         PageNr = NewPage(PageNr);
                                         ypos = 1.524;
+                                        x1 = ypos - 0.254;
                                         printer.DrawLine(0, ypos + 0.2413, 19.304, ypos + 0.2413);
                                     }
 
@@ -1020,10 +1016,7 @@ namespace Pocket_Seller
                                     Field = CBase.rdr["NumerDok"].ToString();
                                     printer.DrawText(Field, x2 + 1.8912, ypos);
 
-                                    // Takes the first 8 characters of the DocDta text. The shown
-                                    // date then depends on the current culture's DateTime format,
-                                    // and a shorter text would throw.
-                                    Field = CBase.rdr["DataWyst"].ToString().Substring(0, 8);
+                                    Field = String.Format("{0:dd-MM-yyyy}", CBase.rdr["DataWyst"]);
                                     printer.DrawText(Field, x2 + 3.9, ypos);
 
                                     Field = CTools.GetDecimalFormatted(CBase.rdr["Netto"].ToString());
@@ -1092,6 +1085,7 @@ namespace Pocket_Seller
                                         {
                                             PageNr = NewPage(PageNr);
                                             ypos = 1.524;
+                                            x1 = ypos - 0.254;
 
 
                                             printer.DrawLine(0, ypos + 0.2413, 19.000, ypos + 0.2413);
@@ -1140,8 +1134,8 @@ namespace Pocket_Seller
 
                                         // x1 still holds the top from the document row, so on the
                                         // first rate line the verticals span both rows, and later
-                                        // lines overlap them. After a page break, x1 points to the
-                                        // previous page's position.
+                                        // lines overlap them. After a page break, x1 is 0.254 cm
+                                        // above the new page's first line.
                                         printer.DrawLine(0, x1, 0, ypos + 0.2794);
                                         printer.DrawLine(0.616, x1, 0.616, ypos + 0.2794);
                                         printer.DrawLine(3.162, x1, 3.162, ypos + 0.2800);

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Data.SqlServerCe;
+using System.Globalization;
+using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using Pocket_Seller;
@@ -10,7 +12,8 @@ namespace Pocket_Seller.Tests
 {
 	/// <summary>
 	/// FZst reports as the user runs them: a tab of the top toolbar, a report in the combo, the
-	/// dates, then OK; the figures are read from the grid's rows.
+	/// dates, then OK; the figures are read from the grid's rows. Printed reports are read from
+	/// the graphic printer's printout.
 	/// </summary>
 	public class ReportTests : ProgramTest
 	{
@@ -117,6 +120,115 @@ namespace Pocket_Seller.Tests
 			Assert.Equal(2, rows.Count);
 			AssertRow(rows[0], "NABIAL", 77.00m, 50.00m, 27.00m, 35.06m);
 			AssertRow(rows[1], "PIECZ", 12.00m, 8.00m, 4.00m, 33.33m);
+		}
+
+		/// <summary>
+		/// Prints report <paramref name="report"/> for March 2024 on the graphic printer (with
+		/// <paramref name="compact"/>, PrintZstSipix's layout) and gives the printout's pages, each
+		/// the list of its lines.
+		/// </summary>
+		static List<List<string>> Print(int report, bool compact)
+		{
+			COptions.PrintType = (int)CBase.PRINT_TYPE.PT_BITMAP;
+			CPrt prt = new CPrt(true, COptions.PrintType);
+			if (compact)
+				prt.PrintZstSipix(new DateTime(2024, 3, 1), new DateTime(2024, 3, 31), report);
+			else
+				prt.PrintDoc(new DateTime(2024, 3, 1), new DateTime(2024, 3, 31), report);
+			prt.ShutDown();
+			List<List<string>> pages = new List<List<string>>();
+			foreach (string line in File.ReadAllLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "printout.txt")))
+				if (line.StartsWith("PAGE"))
+					pages.Add(new List<string>());
+				else
+					pages[pages.Count - 1].Add(line);
+			return pages;
+		}
+
+		/// <summary>The top of the first text on the page that holds <paramref name="text"/>.</summary>
+		static double TextTop(List<string> page, string text)
+		{
+			foreach (string line in page)
+				if (line.StartsWith("TEXT ") && line.Split(new char[] { ' ' }, 4)[3].Contains(text))
+					return double.Parse(line.Split(' ')[2], CultureInfo.InvariantCulture);
+			Assert.Fail("Brak tekstu " + text);
+			return 0;
+		}
+
+		[Fact]
+		public void PrintedCashReportsShowTheCashTaken()
+		{
+			Sql("INSERT INTO Doc (DocTyp,DocNr,RokId,DocId,Usr,DocDta,Cst,CstName,Zaplata) VALUES (5,'KP/1/2024',2024,1,'U',@p0,'K1','Klient',150)", new DateTime(2024, 3, 31, 15, 0, 0));
+
+			foreach (List<string> page in new List<string>[] { Print(7, false)[0], Print(6, true)[0] })
+			{
+				Assert.Contains(page, l => l.StartsWith("TEXT ") && l.EndsWith(" Gotówka"));
+				Assert.Contains(page, l => l.StartsWith("TEXT ") && l.EndsWith(" " + CTools.GetDecimalFormatted("150")));
+			}
+		}
+
+		[Fact]
+		public void PrintedStockReportsNameTheArticles()
+		{
+			foreach (List<string> page in new List<string>[] { Print(8, false)[0], Print(7, true)[0] })
+			{
+				Assert.Contains(page, l => l.StartsWith("TEXT ") && l.EndsWith(" Mleko"));
+				Assert.Contains(page, l => l.StartsWith("TEXT ") && l.EndsWith(" Chleb"));
+			}
+		}
+
+		[Fact]
+		public void AccountingReportPrintsWholeIssueDates()
+		{
+			Assert.Contains(Print(11, false)[0], l => l.StartsWith("TEXT ") && l.EndsWith(" 05-03-2024"));
+		}
+
+		[Fact]
+		public void PrintedReportRowsFollowTheirHeader()
+		{
+			// The first row of the day and of the product report lies a row below the column
+			// header.
+			List<string> page = Print(0, false)[0];
+			Assert.True(TextTop(page, "2024-03-05") - TextTop(page, "Lp.") >= 0.5);
+			page = Print(5, false)[0];
+			Assert.True(TextTop(page, "Mleko") - TextTop(page, "Lp.") >= 0.5);
+
+			// The compact layout: customers on rows of their own, signatures under the last day.
+			Sql("INSERT INTO Doc (DocTyp,DocNr,RokId,DocId,Usr,DocDta,Cst,CstName) VALUES (0,'FV/3/2024',2024,1,'U',@p0,'K2','Sklep Ala')", new DateTime(2024, 3, 7));
+			Pos("FV/3/2024", "C1", "Chleb", 1m, 3.00m, 0m, 5m);
+			List<string> cst = Print(4, true)[0];
+			Assert.NotEqual(TextTop(cst, "Klient"), TextTop(cst, "Sklep Ala"));
+			List<string> day = Print(0, true)[0];
+			Assert.True(TextTop(day, "Podpis osoby") > TextTop(day, "2024-03-20"));
+		}
+
+		[Fact]
+		public void LongPrintedReportsKeepEachPageGridOnItsPage()
+		{
+			Sql("INSERT INTO Cst (Kod,Nazwa,Adres,PKod,Miasto,Nip) VALUES ('K1','Klient','Polna 1','00-950','Warszawa','5250001009')");
+			for (int i = 0; i < 40; i++)
+			{
+				Sql("INSERT INTO Doc (DocTyp,DocNr,RokId,DocId,Usr,DocDta,Cst,CstName) VALUES (0,@p0,2024,1,'U',@p1,'K1',@p2)", "FV/K" + i, new DateTime(2024, 3, 1 + i % 28), "Klient " + i);
+				Pos("FV/K" + i, "M1", "Mleko", 1m, 5.00m, 0m, 23m);
+				Pos("FV/K" + i, "S1", "Ser", 1m, 15.00m, 0m, 8m);
+			}
+
+			// Customers and the accounting report's documents run onto more pages: the column
+			// header heads the first, and no vertical line reaches from a row of one page up or
+			// down into another's place.
+			foreach (int report in new int[] { 4, 11 })
+			{
+				List<List<string>> pages = Print(report, false);
+				Assert.True(pages.Count > 1);
+				Assert.Contains(pages[0], l => l.StartsWith("TEXT ") && l.EndsWith(" Lp."));
+				foreach (List<string> page in pages)
+					foreach (string line in page)
+					{
+						string[] p = line.Split(' ');
+						if (p[0] == "LINE" && p[1] == p[3])
+							Assert.True(Math.Abs(double.Parse(p[4], CultureInfo.InvariantCulture) - double.Parse(p[2], CultureInfo.InvariantCulture)) < 3, line);
+					}
+			}
 		}
 	}
 }
