@@ -92,78 +92,82 @@ namespace Pocket_Seller
 				prt.PrBottomMargin = 0;
 
 			    short nrCopy = 1;
-				// An export run always prints one copy. Otherwise the copy count comes from the
-				// options.
-				if (!flgExport) nrCopy = (short)COptions.PrintCopy;    
+				// An export run always prints one copy. Otherwise the options add PrintCopy copies to
+				// the original, each on its own page.
+				if (!flgExport) nrCopy = (short)(COptions.PrintCopy + 1);
 				
-				string txt		= "";
-				double lineHeight	= 0;
-				double y		= 0;
-
-
-				prt.FontSize = 10;
-				prt.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.RIGHT;
-				// The date is right-justified, so x is its right edge. txt is still empty here, so
-				// x works out to 97 - 0 = 97 mm.
-				prt.DrawText("Data wystawienia: " + strDate, 97 - prt.GetStringWidth(txt), 0);
-				// Taken once at 10 pt and used as the line step for the rest of the slip,
-				// including after the 11 pt document number.
-				lineHeight = prt.GetStringHeight;
-				prt.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.LEFT;
-
-				y += lineHeight;
-				prt.DrawText(COptions.FrmNazwa, 0, y);
-				y += lineHeight;
-				prt.DrawText(COptions.FrmAdres1, 0, y);
-				y += lineHeight;
-				prt.DrawText(COptions.FrmAdres2, 0, y);
-				y += lineHeight;
-				prt.DrawText(COptions.FrmNip, 0, y);
-
-				prt.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.CENTER;
-				y += lineHeight;
-				prt.FontSize = 11;
-				prt.FontBold = true;
-				// Centre-justified at 52 mm, so the number is centred around that point.
-				prt.DrawText(nrDoc, 52, y);
-				prt.FontBold = false;
-				prt.FontSize = 10;
-
-
-				prt.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.LEFT;
-				y += 2 * lineHeight;
-				prt.DrawText("DLA:", 0, y); y += lineHeight;
-				prt.DrawLine(0, y, 101, y);
-					prt.DrawText(strCstNazwa + " " + strCstNazwa2, 0, y);y += lineHeight;
-					prt.DrawText(strCstKod + " " + strCstMiasto, 0, y);y += lineHeight;
-				prt.DrawLine(0 ,y, 101, y);
-				y += 2 * lineHeight;
-				prt.DrawText("Tytułem: " + strAdres , 0, y);
-
-				y += 2 * lineHeight;
-				decimal val = CTools.GetDecimal(strZaplata);
-				// The amount is parsed once into val, and both the figures and the words come from
-				// that same value.
-				prt.DrawText("Kwota: " + CTools.GetDecimalFormatted(val.ToString()) + " zł", 0, y);
-				y += lineHeight;
-				prt.DrawText("Słownie:" + CTools.CenaSlownie(val), 0, y);
-				y += lineHeight;
-				y += lineHeight;
-
-				// The first two characters of nrDoc pick the signature layout, so nrDoc must be at
-				// least 2 characters long. Any other prefix prints no signature block.
-				if (nrDoc.Substring(0, 2) == "KW")
+				for (short i = 0; i < nrCopy; i++)
 				{
-					prt.DrawText(COptions.PrintUser, 0, y);y += lineHeight;
-					prt.DrawLine(0, y, 31, y);prt.DrawLine(61, y, 92, y);
-					prt.DrawText("wystawił", 5, y);prt.DrawText("kwotę przyjął", 65, y);
-				}
-				else if (nrDoc.Substring(0, 2) == "KP")
-				{
-					// On KP slips the user's name sits at 61 mm, above the right-hand line.
-					prt.DrawText(COptions.PrintUser, 61, y);y += lineHeight;
-					prt.DrawLine(0, y, 31, y);prt.DrawLine(61, y, 92, y);
-					prt.DrawText("wystawił", 5, y);prt.DrawText("kwotę przyjął", 65, y);
+					string txt		= "";
+					double lineHeight	= 0;
+					double y		= 0;
+
+
+					prt.FontSize = 10;
+					prt.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.RIGHT;
+					// The date is right-justified, so x is its right edge. txt is still empty here, so
+					// x works out to 97 - 0 = 97 mm.
+					prt.DrawText("Data wystawienia: " + strDate, 97 - prt.GetStringWidth(txt), 0);
+					// Taken once at 10 pt and used as the line step for the rest of the slip,
+					// including after the 11 pt document number.
+					lineHeight = prt.GetStringHeight;
+					prt.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.LEFT;
+
+					y += lineHeight;
+					prt.DrawText(COptions.FrmNazwa, 0, y);
+					y += lineHeight;
+					prt.DrawText(COptions.FrmAdres1, 0, y);
+					y += lineHeight;
+					prt.DrawText(COptions.FrmAdres2, 0, y);
+					y += lineHeight;
+					prt.DrawText(COptions.FrmNip, 0, y);
+
+					prt.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.CENTER;
+					y += lineHeight;
+					prt.FontSize = 11;
+					prt.FontBold = true;
+					// Centre-justified at 52 mm, so the number is centred around that point.
+					prt.DrawText(nrDoc, 52, y);
+					prt.FontBold = false;
+					prt.FontSize = 10;
+
+
+					prt.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.LEFT;
+					y += 2 * lineHeight;
+					prt.DrawText("DLA:", 0, y); y += lineHeight;
+					prt.DrawLine(0, y, 101, y);
+						prt.DrawText(strCstNazwa + " " + strCstNazwa2, 0, y);y += lineHeight;
+						prt.DrawText(strCstPKOD + " " + strCstMiasto + ", " + strCstAdres, 0, y);y += lineHeight;
+					prt.DrawLine(0 ,y, 101, y);
+					y += 2 * lineHeight;
+					prt.DrawText("Tytułem: " + strAdres , 0, y);
+
+					y += 2 * lineHeight;
+					decimal val = CTools.GetDecimal(strZaplata);
+					// The amount is parsed once into val, and both the figures and the words come from
+					// that same value.
+					prt.DrawText("Kwota: " + CTools.GetDecimalFormatted(val.ToString()) + " zł", 0, y);
+					y += lineHeight;
+					prt.DrawText("Słownie:" + CTools.CenaSlownie(val), 0, y);
+					y += lineHeight;
+					y += lineHeight;
+
+					// The first two characters of nrDoc pick the signature layout, so nrDoc must be at
+					// least 2 characters long. Any other prefix prints no signature block.
+					if (nrDoc.Substring(0, 2) == "KW")
+					{
+						prt.DrawText(COptions.PrintUser, 0, y);y += lineHeight;
+						prt.DrawLine(0, y, 31, y);prt.DrawLine(61, y, 92, y);
+						prt.DrawText("wystawił", 5, y);prt.DrawText("kwotę przyjął", 65, y);
+					}
+					else if (nrDoc.Substring(0, 2) == "KP")
+					{
+						// On KP slips the user's name sits at 61 mm, above the right-hand line.
+						prt.DrawText(COptions.PrintUser, 61, y);y += lineHeight;
+						prt.DrawLine(0, y, 31, y);prt.DrawLine(61, y, 92, y);
+						prt.DrawText("wystawił", 5, y);prt.DrawText("kwotę przyjął", 65, y);
+					}
+					prt.NewPage();
 				}
 			}
 			catch (PrinterCEException)

@@ -35,8 +35,14 @@ namespace Pocket_Seller
             if ((dokId.Substring(0, 2) == "KP") || (dokId.Substring(0, 2) == "KW"))
             {
                 CPrt prt = new CPrt(true, printType);
-                prt.PrintBaseKpw(dokId);
-                prt.ShutDown();
+                try
+                {
+                    prt.PrintBaseKpw(dokId);
+                }
+                finally
+                {
+                    prt.ShutDown();
+                }
             }
             else
             {

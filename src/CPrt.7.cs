@@ -81,9 +81,7 @@ namespace Pocket_Seller
                     case (int)DocType.dtPZ: nazwaDokumentu = "FAKTURA ZAKUPU"; break;
                 }
             }
-            // This closes CBase.rdr, not the local rdr. The local reader is reassigned below
-            // without being closed here.
-            CBase.rdr.Close();
+            rdr.Close();
 
             string payerCode = "";
             string payerName1 = "";
@@ -105,6 +103,7 @@ namespace Pocket_Seller
                 payerCity = rdr["Miasto"].ToString();
                 payerNIP = rdr["Nip"].ToString();
             }
+            rdr.Close();
 
             int copies;
 
@@ -221,15 +220,13 @@ namespace Pocket_Seller
                     // count, e.g. "15-03-2024 (14 dni)".
                     string strzz = "\nNABYWCA:\n " + payerName1 + "\n " + payerName2 + "\n " + payerZipCode + " " + payerCity + ", " + payerAddress + "\n NIP:" + payerNIP + " \nSPRZEDAŻ:\n Data sprzedaży: " + txtDataWystawienia + "\n Płatność: " + txtFormaPlatnosci + "\n Termin płatności: " + txtTerminPlatnosci + " (" + PlTrm + " dni)";
 
-                    // The condition and the trimming work on strsss, the seller text, while the
-                    // draw call uses strzz. The buyer block is always flowed from its start.
-                    while (strsss.Length > 0)
+                    while (strzz.Length > 0)
                     {
                         draw = printer.DrawTextFlow(strzz, 0, 1.4, top, -1, width_r, -1, -1, PrinterCE_NetCF.PrinterCE.FLOW_OPTIONS.FLOW_CLIP);
-                        if (draw == 0 || draw >= strsss.Length)
+                        if (draw == 0 || draw >= strzz.Length)
                             break;
 
-                        strsss = strsss.Remove(0, draw);
+                        strzz = strzz.Remove(0, draw);
                     }
 
                     // Each line price is the net price after its discount, rounded to 2 places,
@@ -254,8 +251,9 @@ namespace Pocket_Seller
                     // LAYOUT
                     if (COptions.PrintLayout == 1)
                     {
-                        // Layout 1 draws its header frame between 7.62 and 8.2042 cm, while the
-                        // first item row is placed from DrawHeight 5.6. The two are not aligned.
+                        // Layout 1 draws its header frame between 7.62 and 8.2042 cm, so its first
+                        // item row starts under it, as 5.6 does under the other layout's frame.
+                        DrawHeight = 8.1842;
                         printer.DrawRect(0, 7.62, 19.304, 8.2042); // ramka całej tabeli
 
                         // These X positions are the column borders of layout 1 and are drawn again
@@ -321,8 +319,8 @@ namespace Pocket_Seller
 
                     printer.FontSize = 9;
 
-                    // Moves the start up by 0.508 minus 0.88 × 0.254 (0.2235), from 5.6 to about
-                    // 5.3155. The first row then adds 0.508 and lands at about 5.82.
+                    // Moves the start up by 0.508 minus 0.88 × 0.254 (0.2235), e.g. from 5.6 to
+                    // about 5.3155. The first row then adds 0.508 and lands at about 5.82.
                     DrawHeight = DrawHeight - 0.508 + (0.88 * 0.254);
                     while (rdr.Read())
                     {

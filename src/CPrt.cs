@@ -163,12 +163,11 @@ namespace Pocket_Seller
         }
         /// <summary>
         /// Pads on the left by half the free width, e.g. a 20-character string with total 40 gets
-        /// 10 spaces. If str is longer than total, the padding count is negative and PadLeft
-        /// throws.
+        /// 10 spaces. A string longer than total is written without padding.
         /// </summary>
         public void WriteLineCenter(string str,int total)
         {
-            WriteLine("".PadLeft((total - str.Length) / 2) + str);
+            WriteLine("".PadLeft(Math.Max(0, (total - str.Length) / 2)) + str);
         }
         /// <summary>
         /// PadLeft never shortens, so text longer than total is written unchanged and the alignment
@@ -188,7 +187,8 @@ namespace Pocket_Seller
             prt.Text(ConvertChars(str, COptions.PrintChar));
             if (flgExport)
             {
-                sbExport.Append(ConvertChars(str, 1));
+                // The text's backslashes and braces are escaped, so they stay text in the RTF.
+                sbExport.Append(ConvertChars(str, 1).Replace("\\", "\\\\").Replace("{", "\\{").Replace("}", "\\}"));
             }
         }
         #endregion
@@ -778,8 +778,6 @@ namespace Pocket_Seller
                 FormFeed();
                 //reset drukarki
                 Reset();
-                //zamkniecie portu szeregowego i drukarki
-                prt.ClosePort();
                 }
             catch (PrinterCEException)
                 {
@@ -787,6 +785,8 @@ namespace Pocket_Seller
                 }
             finally
                 {
+                //zamkniecie portu szeregowego i drukarki
+                prt.ClosePort();
                 // ShutDown runs after both success and a printer error, so the RTF group is closed
                 // either way; an exception that is not a PrinterCEException still passes to the
                 // caller.
@@ -1045,12 +1045,15 @@ namespace Pocket_Seller
                     }
                 //reset drukarki
                 Reset();
-                //zamkniecie portu szeregowego i drukarki
-                prt.ClosePort();
                 }
             catch (PrinterCEException)
                 {
                 CMessages.MessageError("Błąd podczas wydruku!");
+                }
+            finally
+                {
+                //zamkniecie portu szeregowego i drukarki
+                prt.ClosePort();
                 }
         }
         #endregion
@@ -1157,9 +1160,7 @@ namespace Pocket_Seller
                 // The line and the name text are drawn at the same ypos.
                 prtCE.DrawText(Nazwa1 + " " + Nazwa2, 0, ypos);
                 ypos = ypos + stringheight;
-                // This line prints the customer code with the city, not the street address used in
-                // the text version.
-                prtCE.DrawText(CstKod2 + " " + Miasto, 0, ypos);
+                prtCE.DrawText(KodPocz + " " + Miasto + ", " + Adres1, 0, ypos);
 
                 ypos = ypos + stringheight;
                 prtCE.DrawLine(0, ypos, 19.41, ypos);
@@ -1202,9 +1203,10 @@ namespace Pocket_Seller
             catch (PrinterCEException)
                 {
                 // On error the printer is shut down and the field is set to null, so the finally
-                // block does not call ShutDown a second time.
+                // block does not call ShutDown a second time; the user is told, as PrintKpw does.
                 if (prtCE != null) prtCE.ShutDown();
                 prtCE = null;
+                CMessages.MessageError("Błąd podczas wydruku!");
                 }
             finally
                 {

@@ -71,7 +71,7 @@ namespace Pocket_Seller
                         break;
                 }
             }
-            CBase.rdr.Close();
+            r.Close();
 
             // The customer is found by the code stored on the document. If no row matches, every
             // buyer field prints empty.
@@ -86,6 +86,7 @@ namespace Pocket_Seller
                 customerCity = r["Miasto"].ToString();
                 customerNIP = r["Nip"].ToString();
             }
+            r.Close();
 
             PrinterCE_NetCF.PrinterCE ptr = null;
             try
@@ -117,6 +118,8 @@ namespace Pocket_Seller
                 int max = (flgExport) ? 1 : COptions.PrintCopy + 1;
                 for (int i = 0; i < max; i++)
                 {
+                    // Each pass starts at the top of a page of its own.
+                    y = 0;
                     ptr.FontSize = 9;
                     ptr.JustifyHoriz = PrinterCE_NetCF.PrinterCE.JUSTIFY_HORIZ.LEFT;
 
@@ -452,6 +455,7 @@ namespace Pocket_Seller
                     ptr.DrawText("do wystawienia dokumentu", 0, y + 5 * width);
                     ptr.DrawText("Podpis osoby uprawnionej", 55, y + 4 * width);
                     ptr.DrawText("do otrzymania dokumentu", 55, y + 5 * width);
+                    ptr.NewPage();
                 }
                 // EndDoc is called once, after all passes, so the original and copies form a
                 // single print job.

@@ -91,19 +91,70 @@ namespace Pocket_Seller.Tests
 			Assert.Contains(" " + F(12.5m), s);
 		}
 
-		[Fact]
-		public void KpSlipPrintsItsAmount()
+		// The second title, with DEMO, is longer than the 40 columns of the big font.
+		[Theory]
+		[InlineData("KP/00001/24/P01", 5, "DOWÓD WPŁATY nr KP/00001/24/P01")]
+		[InlineData("KW/00001/24/KOWALSKI", 6, "DOWÓD WYPŁATY nr KW/00001/24/KOWALSKI DEMO")]
+		public void CashSlipPrintsItsAmount(string nr, int typ, string title)
 		{
-			AddDoc("KP/00001/24/P01", 5, 123.45m);
+			AddDoc(nr, typ, 123.45m);
 			COptions.PrintType = 0;
 			CPrt prt = new CPrt(true, COptions.PrintType);
-			prt.PrintBaseKpw("KP/00001/24/P01");
+			prt.PrintBaseKpw(nr);
 			prt.ShutDown();
 
 			string s = Prn();
-			Assert.Contains("DOWÓD WPŁATY nr KP/00001/24/P01", s);
+			Assert.Contains(title, s);
 			Assert.Contains("Kwota: " + F(123.45m) + " zł", s);
 			Assert.Contains("Słownie:" + CTools.CenaSlownie(123.45m), s);
+		}
+
+		// One copy more than the original: the small printer draws the second pass as the first,
+		// on a page of its own.
+		[Theory]
+		[InlineData("KP/00001/24/P01", "KP/00001/24/P01")]
+		[InlineData(Fv, "FAKTURA VAT nr " + Fv)]
+		public void SmallPrinterPrintsEachCopyOnAPageOfItsOwn(string nr, string title)
+		{
+			if (nr == Fv)
+				AddFv();
+			else
+				AddDoc(nr, 5, 123.45m);
+			COptions.PrintType = 3;
+			COptions.PrintCopy = 1;
+			CPrt prt = new CPrt(true, COptions.PrintType);
+			prt.PrintDoc(nr, COptions.PrintType);
+			prt.ShutDown();
+
+			string[] lines = File.ReadAllLines(Printout);
+			int first = Array.FindIndex(lines, l => l.StartsWith("TEXT ") && l.EndsWith(" " + title));
+			int second = Array.FindLastIndex(lines, l => l.StartsWith("TEXT ") && l.EndsWith(" " + title));
+			Assert.True(first < second, "Tytuł wydrukowany raz");
+			Assert.Equal(lines[first], lines[second]);
+			Assert.InRange(Array.IndexOf(lines, "PAGE 2"), first, second);
+		}
+
+		// The item rows start under the table's header frame, the first RECT drawn, in both layouts.
+		[Theory]
+		[InlineData(0)]
+		[InlineData(1)]
+		public void GraphicPrintoutPutsTheItemsUnderTheTableHeader(int layout)
+		{
+			AddFv();
+			COptions.PrintType = 2;
+			COptions.PrintLayout = layout;
+			new CPrt(true, COptions.PrintType).PrintDoc(Fv, COptions.PrintType);
+
+			string[] lines = File.ReadAllLines(Printout);
+			double headerBottom = Num(Array.Find(lines, l => l.StartsWith("RECT ")), 4);
+			double firstRow = Num(Array.Find(lines, l => l.StartsWith("TEXT ") && l.EndsWith(" Herbata")), 2);
+			Assert.True(firstRow >= headerBottom, "Pierwszy wiersz na " + firstRow + " cm, nagłówek do " + headerBottom + " cm");
+		}
+
+		// Field i of a printout line, a number.
+		static double Num(string line, int i)
+		{
+			return double.Parse(line.Split(' ')[i], System.Globalization.CultureInfo.InvariantCulture);
 		}
 
 		[Fact]
