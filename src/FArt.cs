@@ -955,7 +955,7 @@ namespace Pocket_Seller
 				nudRabat.UpdateValue();
 				nudNetto.UpdateValue();
 				string Kod = CTools.GetKod(advMain);
-				if (Kod.Length > 0)
+				if (Kod.Length > 0 && !flgPreview)
 				{
 					string strUpdateStan = "UPDATE Art SET Stan=Stan{0}{1} WHERE Kod='{2}'";
 					string KodSql = CTools.GetProperString(Kod);
@@ -999,9 +999,8 @@ namespace Pocket_Seller
 						insertSql.Append(CTools.GetDecimalSql(VatArt) + ",");
 						insertSql.Append(CTools.GetDecimalSql(nudNetto.Value.ToString()) + ")");
 						CBase.ExecuteSql(insertSql.ToString());
-						// DocNr must be at least two characters, or Substring throws and the
-						// handler reports it as a general error after the Pos row has already been
-						// inserted.
+						// DocNr has at least two characters here: in preview mode (empty DocNr)
+						// the handler adds nothing.
 						string DocTyp = DocNr.Substring(0, 2);
 						// For "FZ" documents the entered net price becomes the article's stored
 						// purchase price (Zakup), which the margin calculation later reads.
@@ -1172,10 +1171,10 @@ namespace Pocket_Seller
 					if (COptions.MagCtrl == 1 && (DocTyp != "ZK" || COptions.MagZK != 1))
 					{
 						decimal qtyArt = CTools.GetDecimal(CBase.GetRecordStr(String.Format("SELECT Stan FROM Art WHERE Kod='{0}'", CTools.GetProperString(Kod))));
-						decimal qtyPos = CTools.GetDecimal(CBase.GetRecordStr(String.Format("SELECT Ilosc FROM Pos WHERE DocNr='{0}' AND Kod='{1}'", CTools.GetProperString(DocNr), CTools.GetProperString(Kod))));
-						// Deleting a line reverses its stock effect: for sales the quantity goes
-						// back (Stan 2 + Ilosc 5 = 7), otherwise it is taken away. Stan is written
-						// as an absolute value computed here, not as an increment.
+						decimal qtyPos = CTools.GetDecimal(CBase.GetRecordStr(String.Format("SELECT SUM(Ilosc) FROM Pos WHERE DocNr='{0}' AND Kod='{1}'", CTools.GetProperString(DocNr), CTools.GetProperString(Kod))));
+						// Deleting the article's lines reverses their stock effect: for sales their
+						// quantity goes back (Stan 2 + Ilosc 5 = 7), otherwise it is taken away.
+						// Stan is written as an absolute value computed here, not as an increment.
 						decimal qtySum = flgAddStan ? qtyPos + qtyArt : qtyArt - qtyPos;
 						CBase.ExecuteSql(String.Format("UPDATE Art SET Stan={0} WHERE Kod='{1}'", CTools.GetDecimalSql(qtySum.ToString()), CTools.GetProperString(Kod)));
 						advMain.SelectedRow[3] = CTools.GetDecimal(qtySum);
@@ -1301,6 +1300,7 @@ namespace Pocket_Seller
 						Decimal netto = CTools.GetDecimal(CBase.rdr[2].ToString());
 						nudNetto.Value = netto;
 						Decimal vat = CTools.GetDecimal(CBase.rdr[3].ToString());
+						cVat = vat;
 						Decimal brutto = netto*(100 + vat) / 100;
 					}
 					CBase.rdr.Close();
@@ -1382,8 +1382,8 @@ namespace Pocket_Seller
 			if (tbrBrutto.Pushed)
 			{
 				// Gross after discount applies VAT to the discounted net: 85 with cVat 23 gives
-				// 104.55. cVat is set only when a row not yet on the document is selected, so
-				// other rows use the last value.
+				// 104.55. cVat is the VAT of the selected row: the line's for a row on the
+				// document, the article's otherwise.
 				Decimal bruttoCalc = (netto * ((Decimal)1 - rabat / (Decimal)100)) * ((Decimal)100 + cVat) / (Decimal)100;
 				brutto = (netto * (cVat + (Decimal)100)) / (Decimal)100;
 				txtRabat.Text = CTools.GetDecimal(bruttoCalc);

@@ -1149,20 +1149,24 @@ namespace Pocket_Seller
 			Row drwDelRow = advMain.SelectedRow;
 			if (drwDelRow != null && System.Windows.Forms.DialogResult.Yes == CMessages.MessageDel()) 
 			{
-				if (COptions.MagCtrl == 1) 
+				if (COptions.MagCtrl == 1 && (DocType != 2 || COptions.MagZK != 1)) 
 				{
-					// With stock control on, deleting a line reverses its quantity. When
-					// flgAddStan is set the quantity goes back into stock, otherwise it is taken
-					// out. The stock row is read before the line is deleted, because the quantity
-					// comes from the selected row.
+					// With stock control on (and not for a ZK with MagZK set), deleting a line
+					// reverses the quantity of all the document's lines of its article, as they
+					// are all deleted below. When flgAddStan is set the quantity goes back into
+					// stock, otherwise it is taken out. Both are read before the lines are deleted.
 					decimal stan = CBase.ExecuteDecimal("SELECT Stan FROM Art WHERE Kod='"+CTools.GetProperString(drwDelRow[0].ToString())+"'");
+					SqlCeCommand cmdIlosc = CBase.GetSqlCmd("SELECT SUM(Ilosc) FROM Pos WHERE DocNr=@DocNr AND Kod=@Kod");
+					cmdIlosc.Parameters.AddWithValue("@DocNr", DocNr);
+					cmdIlosc.Parameters.AddWithValue("@Kod", drwDelRow[0].ToString());
+					decimal ilosc = (decimal)cmdIlosc.ExecuteScalar();
 					if (flgAddStan) 
 					{
-						stan = stan + CTools.GetDecimal(drwDelRow[2].ToString());
+						stan = stan + ilosc;
 					} 
 					else 
 					{
-						stan = stan - CTools.GetDecimal(drwDelRow[2].ToString());
+						stan = stan - ilosc;
 					}
 					CBase.ExecuteSql("UPDATE Art SET Stan='"+ CTools.GetDecimal(stan) +"' WHERE Kod='"+CTools.GetProperString(drwDelRow[0].ToString())+"'");
 				}
@@ -1497,11 +1501,12 @@ namespace Pocket_Seller
 						CBase.ExecuteSql("UPDATE Roz SET Saldo=0 WHERE DocNr='"+CTools.GetProperString(DocNr)+"'");
 					}
 				}				
-				// The customer balance is reduced only when the Roz row still held an open amount.
-				// This keeps repeated saves of a cash document from subtracting NewBrutto again.
+				// The customer balance moves only when the Roz row still held an open amount:
+				// down for a receivable, up for a payable (type 4). This keeps repeated saves of a
+				// cash document from moving it by NewBrutto again.
 				if (UpCst)
 				{
-					CBase.ExecuteSql("UPDATE Cst SET Saldo=Saldo -" + CTools.GetDecimal(NewBrutto) + " WHERE Kod ='" + sum + "'");
+					CBase.ExecuteSql("UPDATE Cst SET Saldo=Saldo " + (docTyp == 4 ? "+" : "-") + CTools.GetDecimal(NewBrutto) + " WHERE Kod ='" + sum + "'");
 				}                
 			} 
 			else
@@ -2001,13 +2006,16 @@ namespace Pocket_Seller
 			{
 				try 
 				{
-					// The number is changed in Doc, Pos and the document's own Roz row.
+					// The number is changed in Doc, Pos, the document's own Roz row and the
+					// KP/KW rows that settle it (NrOdw).
 					// If the first update fails, the catch assumes the number is a duplicate.
 					CBase.ExecuteSql("UPDATE Doc SET DocNr='"+CTools.GetProperString(txtDocNr.Text)+"' WHERE DocNr='"+CTools.GetProperString(DocNr)+"'");
 					CBase.ExecuteSql("UPDATE Pos SET DocNr='"+CTools.GetProperString(txtDocNr.Text)+"' WHERE DocNr='"+CTools.GetProperString(DocNr)+"'");
 					SqlCeCommand cmdRoz = CBase.GetSqlCmd("UPDATE Roz SET DocNr=@DocNr WHERE DocNr=@OldNr");
 					cmdRoz.Parameters.AddWithValue("@DocNr", txtDocNr.Text);
 					cmdRoz.Parameters.AddWithValue("@OldNr", DocNr);
+					cmdRoz.ExecuteNonQuery();
+					cmdRoz.CommandText = "UPDATE Roz SET NrOdw=@DocNr WHERE NrOdw=@OldNr";
 					cmdRoz.ExecuteNonQuery();
 					DocNr=txtDocNr.Text;
 				} 

@@ -209,10 +209,9 @@ namespace Pocket_Seller
 			InitializeComponent();
 			DateTime dtpCurDate = DateTime.Today;
 			dtpData1.Value = new DateTime(dtpCurDate.Year, dtpCurDate.Month, 1);
-			// Last day of this month, but the next line keeps only its year and month, so dtpData2
-			// also starts on the 1st of the current month.
-			dtpCurDate = dtpCurDate.AddMonths(1).AddDays(-1);
-			dtpData2.Value = new DateTime(dtpCurDate.Year, dtpCurDate.Month, 1);
+			// Last day of this month.
+			dtpCurDate = dtpData1.Value.AddMonths(1).AddDays(-1);
+			dtpData2.Value = dtpCurDate;
 
 			// A 240-pixel client width means the normal-resolution layout. Any other width is
 			// treated as a double-density screen, and icons are doubled to 32x32.

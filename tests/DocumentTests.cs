@@ -460,5 +460,133 @@ namespace Pocket_Seller.Tests
 			Sql("DELETE FROM Doc WHERE DocNr<>'FV/X'");
 			Assert.Equal("FV/00001/" + month + "/P01", NewDoc("cmnuFV"));
 		}
+
+		[Fact]
+		public void DeletingALineGivesBackTheStockOfAllTheDocumentsLinesOfItsArticle()
+		{
+			// One article on two lines (different prices), as a collective invoice holds it; the
+			// 3 + 2 sold are off the stock. Usuń on the document and in the item picker alike.
+			Sql("UPDATE Art SET Stan=5");
+			foreach (string nr in new string[] { "FV/1", "FV/2", "ZK/1" })
+			{
+				Sql("INSERT INTO Doc (DocNr,RokId,DocId,DocTyp,Usr,DocDta,Status,Cst,PlTyp,PlTrm) VALUES (@p0,2000,1,@p1,'P01',@p2,0,'K1',1,14)", nr, nr == "ZK/1" ? 2 : 0, DateTime.Today);
+				Sql("INSERT INTO Roz (Kod,DocNr,DtaWyst,DtaTerm,Saldo,Rozl,PlTyp,NrOdw) VALUES ('K1',@p0,@p1,@p1,0,0,1,'')", nr, DateTime.Today);
+				Sql("INSERT INTO Pos (DocNr,DocId,Kod,Nazwa,Sww,Jm,Ilosc,Rabat,Vat,Netto) VALUES (@p0,1,@p1,'','','szt',3,0,23,10.00)", nr, nr == "FV/2" ? "A2" : "A1");
+				Sql("INSERT INTO Pos (DocNr,DocId,Kod,Nazwa,Sww,Jm,Ilosc,Rabat,Vat,Netto) VALUES (@p0,1,@p1,'','','szt',2,0,23,9.00)", nr, nr == "FV/2" ? "A2" : "A1");
+			}
+
+			XDoc.frm.LoadDoc(0, "FV/1", CEnums.EnumOpStatus.EDIT);
+			Pick(XDoc.frm, "advMain", "Kod", "A1");
+			Dialogs.Expect(DialogResult.Yes);
+			Press(XDoc.frm, 9);
+			Assert.Equal(0, CBase.GetRecordInt("SELECT COUNT(*) FROM Pos WHERE DocNr='FV/1'"));
+			Assert.Equal(10m, CBase.ExecuteDecimal("SELECT Stan FROM Art WHERE Kod='A1'"));
+
+			XDoc.frm.LoadDoc(0, "FV/2", CEnums.EnumOpStatus.EDIT);
+			Press(XDoc.frm, 8);
+			Pick(XArt.frm, "advMain", "Kod", "A2");
+			Dialogs.Expect(DialogResult.Yes);
+			Call(XArt.frm, "cmnuItmDel_Click", null, EventArgs.Empty);
+			Assert.Equal(0, CBase.GetRecordInt("SELECT COUNT(*) FROM Pos WHERE DocNr='FV/2'"));
+			Assert.Equal(10m, CBase.ExecuteDecimal("SELECT Stan FROM Art WHERE Kod='A2'"));
+
+			// With MagZK an order moves no stock, so deleting its line gives none back.
+			COptions.MagZK = 1;
+			XDoc.frm.LoadDoc(2, "ZK/1", CEnums.EnumOpStatus.EDIT);
+			Pick(XDoc.frm, "advMain", "Kod", "A1");
+			Dialogs.Expect(DialogResult.Yes);
+			Press(XDoc.frm, 9);
+			Assert.Equal(0, CBase.GetRecordInt("SELECT COUNT(*) FROM Pos WHERE DocNr='ZK/1'"));
+			Assert.Equal(10m, CBase.ExecuteDecimal("SELECT Stan FROM Art WHERE Kod='A1'"));
+		}
+
+		[Fact]
+		public void HistoryOpensOnTheWholeCurrentMonth()
+		{
+			DateTime first = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1);
+			Sql("INSERT INTO Doc (DocNr,RokId,DocId,DocTyp,Usr,DocDta,Status,Cst) VALUES ('FV/1',2000,1,0,'P01',@p0,0,'K1')", first.AddMonths(1).AddDays(-1));
+			Sql("INSERT INTO Doc (DocNr,RokId,DocId,DocTyp,Usr,DocDta,Status,Cst) VALUES ('FV/2',2000,2,0,'P01',@p0,0,'K1')", first.AddMonths(1));
+			Sql("INSERT INTO Pos (DocNr,DocId,Kod,Ilosc,Vat,Netto,Rabat) VALUES ('FV/1',1,'A1',3,23,10.00,0)");
+			Sql("INSERT INTO Pos (DocNr,DocId,Kod,Ilosc,Vat,Netto,Rabat) VALUES ('FV/2',2,'A1',1,23,10.00,0)");
+
+			XHis.frm.LoadDoc("K1");
+			((ComboBox)Field(XHis.frm, "cmbMain")).SelectedIndex = 0;
+			((TextBox)Field(XHis.frm, "txtSelect")).Text = "A1";
+			Call(XHis.frm, "btnOK_Click", null, EventArgs.Empty);
+			System.Collections.Generic.List<object[]> rows = (System.Collections.Generic.List<object[]>)Field(Field(XHis.frm, "smartMain"), "data");
+			Assert.Single(rows);
+			Assert.Equal("FV/1", rows[0][1]);
+		}
+
+		[Fact]
+		public void PurchaseSwitchedToCashClearsItsPayableFromTheBalance()
+		{
+			string nr = NewDoc("cmnuFZ");
+			PickCustomer("K1");
+			Line(7, "A1", 2);
+			Press(XDoc.frm, 0);
+			// 2 x 8.00 at 23% = 19.68 owed to the customer
+			Assert.Equal(19.68m, CBase.ExecuteDecimal("SELECT Rozl FROM Roz WHERE DocNr='" + nr + "'"));
+			Assert.Equal(-19.68m, CBase.ExecuteDecimal("SELECT Saldo FROM Cst WHERE Kod='K1'"));
+
+			Pick(XLst.frm, "advMain", "DocNr", nr);
+			Press(XLst.frm, 7);
+			((ComboBox)Field(XDoc.frm, "cmbDocPay")).SelectedIndex = 0;
+			((Resco.Controls.NumericUpDown.NumericUpDown)Field(XDoc.frm, "nudDocTerm")).Value = 0;
+			Press(XDoc.frm, 0);
+
+			Assert.Equal(0m, CBase.ExecuteDecimal("SELECT Rozl FROM Roz WHERE DocNr='" + nr + "'"));
+			Assert.Equal(0m, CBase.ExecuteDecimal("SELECT Saldo FROM Cst WHERE Kod='K1'"));
+		}
+
+		[Fact]
+		public void ItemPickerTakesTheVatOfTheSelectedLineForGross()
+		{
+			NewDoc("cmnuFV");
+			PickCustomer("K1");
+			Line(7, "A1", 1);
+			Press(XDoc.frm, 7);
+			Click(XArt.frm, "buttonSearch");
+			Press(XArt.frm, 8);
+			Pick(XArt.frm, "advMain", "Kod", "A2");
+			Pick(XArt.frm, "advMain", "Kod", "A1");
+			TextBox brutto = (TextBox)Field(XArt.frm, "txtBrutto");
+			Assert.Equal(12.30m, CTools.GetDecimal(brutto.Text));
+			brutto.Text = "24.60";
+			Call(XArt.frm, "txtBrutto_LostFocus", null, EventArgs.Empty);
+			Click(XArt.frm, "buttonAdd");
+			Press(XArt.frm, 0);
+
+			Assert.Equal(20.00m, CBase.ExecuteDecimal("SELECT Netto FROM Pos WHERE Kod='A1'"));
+		}
+
+		[Fact]
+		public void ChangedNumberKeepsTheCashSlipsThatSettleTheDocument()
+		{
+			string nr = Invoice();
+			Pick(XLst.frm, "advMain", "DocNr", nr);
+			Press(XLst.frm, 7);
+			Dialogs.Expect(DialogResult.Yes);
+			Press(XDoc.frm, 12);
+			Press(XKpw.frm, 0);
+			Assert.Equal(0m, CBase.ExecuteDecimal("SELECT Saldo FROM Cst WHERE Kod='K1'"));
+
+			COptions.DocNrChange = 1;
+			Pick(XLst.frm, "advMain", "DocNr", nr);
+			Press(XLst.frm, 7);
+			((TextBox)Field(XDoc.frm, "txtDocNr")).Text = "FV/77/X";
+			Dialogs.Expect(DialogResult.Yes);
+			Click(XDoc.frm, "buttonDocNr");
+			Press(XDoc.frm, 0);
+			Assert.Equal(0m, CBase.ExecuteDecimal("SELECT Saldo FROM Roz WHERE DocNr='FV/77/X'"));
+			Assert.Equal(0m, CBase.ExecuteDecimal("SELECT Saldo FROM Cst WHERE Kod='K1'"));
+
+			Pick(XLst.frm, "advMain", "DocNr", "FV/77/X");
+			Dialogs.Expect(DialogResult.Yes);
+			Press(XLst.frm, 8);
+			Assert.Equal(0, CBase.GetRecordInt("SELECT COUNT(*) FROM Doc"));
+			Assert.Equal(0, CBase.GetRecordInt("SELECT COUNT(*) FROM Roz"));
+			Assert.Equal(0m, CBase.ExecuteDecimal("SELECT Saldo FROM Cst WHERE Kod='K1'"));
+		}
 	}
 }

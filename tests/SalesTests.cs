@@ -431,5 +431,18 @@ namespace Pocket_Seller.Tests
 			Press(XArt.frm, 9);
 			XArt.frm.Hide();
 		}
+
+		[Fact]
+		public void ArticlePreviewAddsNoLine()
+		{
+			AddArt("A1", "Mleko", "", 2m, 1m, "");
+			XArt.frm.LoadDoc();
+			Click(XArt.frm, "btnOK_Click");
+			Pick(XArt.frm, "advMain", 1, "A1");
+			// No box is expected: an error here fails the test at Dispose.
+			Click(XArt.frm, "cmnuItmAdd_Click");
+			Assert.Equal(0, CBase.GetRecordInt("SELECT COUNT(*) FROM Pos"));
+			Assert.Equal(10m, CBase.ExecuteDecimal("SELECT Stan FROM Art WHERE Kod='A1'"));
+		}
 	}
 }
