@@ -146,34 +146,17 @@ namespace Pocket_Seller
                 }
             }
 
-            // A null Cc is skipped, and so are empty segments, as for To.
-            if (message.Cc != null)
+            // Cc and Bcc recipients get the mail alike; no header names the Bcc ones. A null list
+            // is skipped, and so are empty segments, as for To.
+            if (message.Cc != null || message.Bcc != null)
             {
-                string[] arrCc = message.Cc.Split(';');
+                string[] arrCc = (message.Cc + ";" + message.Bcc).Split(';');
 
                 foreach (string Cc in arrCc)
                 {
                     if (Cc.Trim().Length == 0)
                         continue;
                     Senddata(socket, string.Format("RCPT TO: {0}\r\n", Cc));
-                    if (!Check_Response(socket, RESPONSE.GENERIC_SUCCESS))
-                    {
-                        socket.Close();
-                        return false;
-                    }
-                }
-            }
-
-            // Bcc recipients get the mail as Cc ones do, but no header names them.
-            if (message.Bcc != null)
-            {
-                string[] arrBcc = message.Bcc.Split(';');
-
-                foreach (string Bcc in arrBcc)
-                {
-                    if (Bcc.Trim().Length == 0)
-                        continue;
-                    Senddata(socket, string.Format("RCPT TO: {0}\r\n", Bcc));
                     if (!Check_Response(socket, RESPONSE.GENERIC_SUCCESS))
                     {
                         socket.Close();
