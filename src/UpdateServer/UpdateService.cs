@@ -74,7 +74,7 @@ namespace Pocket_Seller.UpdateServer {
         /// <remarks/>
         [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://tempuri.org/GetUpdateInfoExt", RequestNamespace="http://tempuri.org/", ResponseNamespace="http://tempuri.org/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
         public UpdateInfo GetUpdateInfoExt(string App, string Cpu, string Ver, string NrSer, string NrLic, string FrmNazwa, string FrmAdres1, string FrmAdres2, string FrmNip) {
-            // All nine values are sent in exactly this order, including any that are null.
+            // The nine values are sent in exactly this order; one that is null is left out.
             object[] results = this.Invoke("GetUpdateInfoExt", new object[] {
                         App,
                         Cpu,
