@@ -11,7 +11,7 @@ namespace Pocket_Seller
     {
         /// <summary>
         /// Reply codes the server must send at each step of the exchange; any other code aborts the
-        /// send.
+        /// send, except in reply to AUTH LOGIN (a refusal sends the mail without a login) or QUIT.
         /// </summary>
         private enum RESPONSE
         {
