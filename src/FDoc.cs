@@ -1207,8 +1207,7 @@ namespace Pocket_Seller
 			if (advCst.DataRows.Count == 0) 
 			{
 				Cursor.Current = Cursors.WaitCursor;				
-				bool mfrm = true;				
-				XCst.frm.LoadDoc(kod,mfrm);
+				XCst.frm.LoadDoc(kod,true);
 				XCst.frm.Show();
 			}
 
@@ -1453,7 +1452,7 @@ namespace Pocket_Seller
 			string sumKp = "SUM(ROUND((Saldo-Rozl),2))";
 			string dsumKp = (CTools.GetDecimalSql(CBase.GetRecordStr("SELECT SUM(Saldo) FROM Roz WHERE NrOdw='"+CTools.GetProperString(DocNr)+"'")));
 			string dsumKw = (CTools.GetDecimalSql(CBase.GetRecordStr("SELECT SUM(Rozl) FROM Roz WHERE NrOdw='"+CTools.GetProperString(DocNr)+"'")));
-			string sum = CTools.GetProperString(CBase.GetRecordStr("SELECT Cst FROM Doc WHERE DocNr='"+ CTools.GetProperString(DocNr) +"'"));
+			string kodCst = CTools.GetProperString(CBase.GetRecordStr("SELECT Cst FROM Doc WHERE DocNr='"+ CTools.GetProperString(DocNr) +"'"));
 			decimal saldoCst = 0.0M;		
 
 			int docTyp = CBase.GetRecordInt("SELECT DocTyp FROM Doc WHERE DocNr='"+CTools.GetProperString(DocNr)+"'");
@@ -1506,7 +1505,7 @@ namespace Pocket_Seller
 				// cash document from moving it by NewBrutto again.
 				if (UpCst)
 				{
-					CBase.ExecuteSql("UPDATE Cst SET Saldo=Saldo " + (docTyp == 4 ? "+" : "-") + CTools.GetDecimal(NewBrutto) + " WHERE Kod ='" + sum + "'");
+					CBase.ExecuteSql("UPDATE Cst SET Saldo=Saldo " + (docTyp == 4 ? "+" : "-") + CTools.GetDecimal(NewBrutto) + " WHERE Kod ='" + kodCst + "'");
 				}                
 			} 
 			else
@@ -1538,7 +1537,7 @@ namespace Pocket_Seller
 				
 				// The customer balance is rebuilt from scratch, as the sum of open amounts on
 				// every Roz row of this customer that is not itself a KP/KW (NrOdw empty).
-				CBase.rdr = CBase.ExecuteReader("SELECT " + sumKp + " AS WSaldo FROM Roz WHERE Kod ='" + sum + "' AND NrOdw=''");
+				CBase.rdr = CBase.ExecuteReader("SELECT " + sumKp + " AS WSaldo FROM Roz WHERE Kod ='" + kodCst + "' AND NrOdw=''");
 				while (CBase.rdr.Read()) 
 				{
 					saldoCst = saldoCst + CTools.GetDecimal(CBase.rdr["WSaldo"].ToString());
@@ -1547,11 +1546,11 @@ namespace Pocket_Seller
 
 				if (docTyp == 4) 
 				{
-					CBase.ExecuteSql("UPDATE Cst SET Saldo=" + CTools.GetDecimal(saldoCst) + " WHERE Kod ='" + sum + "'");
+					CBase.ExecuteSql("UPDATE Cst SET Saldo=" + CTools.GetDecimal(saldoCst) + " WHERE Kod ='" + kodCst + "'");
 				}        
 				else
 				{
-					CBase.ExecuteSql("UPDATE Cst SET Saldo=" + CTools.GetDecimal(saldoCst) + " WHERE Kod ='" + sum + "'");
+					CBase.ExecuteSql("UPDATE Cst SET Saldo=" + CTools.GetDecimal(saldoCst) + " WHERE Kod ='" + kodCst + "'");
 				}
 			}
 		}
@@ -1635,11 +1634,11 @@ namespace Pocket_Seller
 		/// <returns>true - przekroczył,
 		/// w wypadku wyłączonych limitów limitu kredytu lub problemów z bazą
 		/// zwraca false</returns>
-		private bool LimKredytu(string kod, out decimal limitKredytu, out decimal limitWkorzystany)
+		private bool LimKredytu(string kod, out decimal limitKredytu, out decimal limitWykorzystany)
 		{
 			bool klientPrzekroczyl = false;
 			limitKredytu = 0;
-			limitWkorzystany = 0;
+			limitWykorzystany = 0;
 			try
 			{
 				decimal daneLimitKredytu = CBase.ExecuteDecimal(string.Format("SELECT LimitKredytu FROM Cst WHERE Kod='{0}'", CTools.GetProperString(kod)));
@@ -1657,7 +1656,7 @@ namespace Pocket_Seller
 						wykorzystanyKredyt = CBase.ExecuteDecimal("SELECT SUM(Brutto) FROM Doc WHERE Status = 0 AND Cst = '" + CTools.GetProperString(kod) + "'");
 					}
 					limitKredytu = daneLimitKredytu;
-					limitWkorzystany = wykorzystanyKredyt;
+					limitWykorzystany = wykorzystanyKredyt;
 					// A limit of 0 or less means no limit. Exceeding it means usage strictly
 					// greater than the limit.
 					if (daneLimitKredytu < wykorzystanyKredyt)
