@@ -895,7 +895,7 @@ namespace Pocket_Seller
 			CBase.rdr = CBase.ExecuteReader("SELECT DISTINCT Grupa FROM Art WHERE DATALENGTH(Grupa)>0 ORDER BY Grupa");
 			while (CBase.rdr.Read())
 			{
-				cmbGrp.Items.Add((object)CBase.rdr[0].ToString());
+				cmbGrp.Items.Add(CBase.rdr[0].ToString());
 			}
 			CBase.rdr.Close();
 			cmbGrp.SelectedIndex = 0;
@@ -1301,7 +1301,6 @@ namespace Pocket_Seller
 						nudNetto.Value = netto;
 						Decimal vat = CTools.GetDecimal(CBase.rdr[3].ToString());
 						cVat = vat;
-						Decimal brutto = netto*(100 + vat) / 100;
 					}
 					CBase.rdr.Close();
 				}
@@ -1311,14 +1310,13 @@ namespace Pocket_Seller
 					CBase.rdr = CBase.ExecuteReader(String.Format("SELECT Cena,Vat,Grupa,Zakup FROM Art WHERE Kod='{0}'", CTools.GetProperString(Kod)));
 					if (CBase.rdr.Read())
 					{
-						Decimal netto = new decimal(0);
+						Decimal netto = 0;
 						// For a new line the starting net price is the selling price (Cena) when
 						// removing stock and the purchase price (Zakup) when adding stock.
 						netto = flgAddStan ? CTools.GetDecimal(CBase.rdr[0].ToString()) : CTools.GetDecimal(CBase.rdr[3].ToString());
 						nudNetto.Value = netto;
 						Decimal vat = CTools.GetDecimal(CBase.rdr[1].ToString());
 						cVat = vat;
-						Decimal brutto = netto * (100 + vat) / 100;
 						Grp = CBase.rdr[2].ToString();
 					}
 					CBase.rdr.Close();
@@ -1378,14 +1376,14 @@ namespace Pocket_Seller
 			{
 			}
 			// Net after discount: netto 100 with rabat 15 gives 85.00.
-			Decimal nettoCalc = netto * ((Decimal)1 - rabat / (Decimal)100);
+			Decimal nettoCalc = netto * (1 - rabat / 100);
 			if (tbrBrutto.Pushed)
 			{
 				// Gross after discount applies VAT to the discounted net: 85 with cVat 23 gives
 				// 104.55. cVat is the VAT of the selected row: the line's for a row on the
 				// document, the article's otherwise.
-				Decimal bruttoCalc = (netto * ((Decimal)1 - rabat / (Decimal)100)) * ((Decimal)100 + cVat) / (Decimal)100;
-				brutto = (netto * (cVat + (Decimal)100)) / (Decimal)100;
+				Decimal bruttoCalc = (netto * (1 - rabat / 100)) * (100 + cVat) / 100;
+				brutto = (netto * (cVat + 100)) / 100;
 				txtRabat.Text = CTools.GetDecimal(bruttoCalc);
 				txtBrutto.Text = CTools.GetDecimal(brutto);
 			}
@@ -1399,9 +1397,9 @@ namespace Pocket_Seller
 		{
 			if (flgMarza)
 			{
-				Decimal cenaZakupu = new Decimal(0);
+				Decimal cenaZakupu = 0;
 				txtCenaZak.Text = "0";
-				nudMarza.Value = new Decimal(0);
+				nudMarza.Value = 0;
 				CBase.rdr = CBase.ExecuteReader(String.Format("SELECT Zakup,ROUND(Zakup*(100+Vat)/100,2) FROM Art WHERE Kod='{0}'", CTools.GetProperString(kod)));
 				if (CBase.rdr.Read())
 				{
@@ -1411,7 +1409,7 @@ namespace Pocket_Seller
 					CalculateMarza(cenaZakupu);
 				}
 				CBase.rdr.Close();
-				if (cenaZakupu == new Decimal(0))
+				if (cenaZakupu == 0)
 				{
 					// With no stored purchase price, the most recent net price from a document of
 					// type 4 is used instead.
@@ -1431,9 +1429,9 @@ namespace Pocket_Seller
 			if (flgMarza)
 			{
 				txtCenaZak.Text = "0";
-				nudMarza.Value = new Decimal(0);
-				Decimal cena = new Decimal(0);
-				Decimal marza = new Decimal(0);
+				nudMarza.Value = 0;
+				Decimal cena = 0;
+				Decimal marza = 0;
 				try
 				{
 					if (txtRabat.Text.Length > 0)
@@ -1444,7 +1442,7 @@ namespace Pocket_Seller
 				catch
 				{
 				}
-				if (zakup > new Decimal(0) && cena != new Decimal(0))
+				if (zakup > 0 && cena != 0)
 				{
 					// The margin is measured against the selling price, not the cost: price 125,
 					// cost 100 gives 20%. A zero price or cost leaves it at 0 to avoid division by
@@ -1473,7 +1471,7 @@ namespace Pocket_Seller
 		{
 			// Converts gross entered by hand back to net: 123.00 with cVat 23 gives 100.00.
 			// Setting nudNetto then triggers the recalculation through its ValueChanged handler.
-			netto = CTools.GetDecimal(txtBrutto.Text) / ((cVat + (Decimal)100) / (Decimal)100);
+			netto = CTools.GetDecimal(txtBrutto.Text) / ((cVat + 100) / 100);
 			nudNetto.Value = netto;
 		}
 
