@@ -40,7 +40,7 @@ namespace Pocket_Seller
 		private decimal kwotaRoz=0;
 		private decimal rozliczone=0;
 		private decimal kwotaDoRoz=0;
-		private string CustomertKod="";
+		private string CustomerKod="";
 
 		#region Constructor
 
@@ -85,7 +85,7 @@ namespace Pocket_Seller
 		public void LoadDoc(string kodCst,string docNr, decimal Kwota, int DocTyp, string Rozliczone)
 		{	
 			RozNr = docNr;
-			CustomertKod = kodCst;
+			CustomerKod = kodCst;
 			kwotaRoz = Kwota;
 			rozliczone = Convert.ToDecimal(CTools.GetDecimalFormatted(Rozliczone));
 			kwotaDoRoz = Kwota - rozliczone;
@@ -234,7 +234,7 @@ namespace Pocket_Seller
                 sb = new StringBuilder();
                 /////
                 sb.Append("INSERT INTO Roz (Kod,DocNr,DtaWyst,DtaTerm,Saldo,Rozl,PlTyp,NrOdw) VALUES (");
-                sb.Append("'" + CTools.GetProperString(CustomertKod)+"',");
+                sb.Append("'" + CTools.GetProperString(CustomerKod)+"',");
 				sb.Append("'"+CTools.GetProperString(DocNr)+"',");
                 sb.Append("GETDATE(),GETDATE(),0,0,0");
                 sb.Append(",'");
