@@ -224,7 +224,7 @@ namespace Pocket_Seller
             }
         }
 
-        private void FCst_Closing(object sender, System.ComponentModel.CancelEventArgs e)
+        private void FZbr_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
             // Cancelling the close keeps the form alive so it can be shown again.
             e.Cancel = true;
@@ -279,7 +279,7 @@ namespace Pocket_Seller
         private void menuSelectAll_Click(object sender, System.EventArgs e)
         {
 
-            foreach (Resco.Controls.AdvancedList.Row row in (IEnumerable)advMain.DataRows)
+            foreach (Resco.Controls.AdvancedList.Row row in advMain.DataRows)
             {
                 // Only rows not already in selDoc are added, so selDoc gets no duplicate ids.
                 if (!selDoc.Contains(row["DocNr"]))
@@ -291,7 +291,7 @@ namespace Pocket_Seller
         }
         private void menuUnselectAll_Click(object sender, System.EventArgs e)
         {
-            foreach (Resco.Controls.AdvancedList.Row row in (IEnumerable)advMain.DataRows)
+            foreach (Resco.Controls.AdvancedList.Row row in advMain.DataRows)
             {
                 // Only marked rows have an id in selDoc to remove.
                 if (int.Parse(row[0].ToString()) == 0)
@@ -636,7 +636,7 @@ namespace Pocket_Seller
             this.KeyPreview = true;
             this.Name = "FZbr";
             this.Text = "Ładowanie...";
-            this.Closing += new System.ComponentModel.CancelEventHandler(this.FCst_Closing);
+            this.Closing += new System.ComponentModel.CancelEventHandler(this.FZbr_Closing);
             this.panel1.ResumeLayout(false);
             this.ResumeLayout(false);
 
