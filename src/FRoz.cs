@@ -431,9 +431,9 @@ namespace Pocket_Seller
                     XCst.frm.PopulateList();
                     break;
                 case 2: //kp
-                    string _q;
-                    string _b="0.00";
-                    string _k;
+                    string _pytanie;
+                    string _rozliczone="0.00";
+                    string _kodCst;
                     int _typ=0;
 
                     Resco.Controls.AdvancedList.Row _r = advMain.SelectedRow;
@@ -446,20 +446,20 @@ namespace Pocket_Seller
                         // Saldo sum.
                         if(_typ==4)
                         {//KW
-                            _b = CBase.GetRecordStr("SELECT SUM(Rozl) FROM Roz WHERE NrOdw='" + Esc(DocNr) + "'");
-                            _q = "Wystawić KW?";
+                            _rozliczone = CBase.GetRecordStr("SELECT SUM(Rozl) FROM Roz WHERE NrOdw='" + Esc(DocNr) + "'");
+                            _pytanie = "Wystawić KW?";
                         }
                         else
                         {
-                            _q = "Wystawić KP?";
-                            _b = CBase.GetRecordStr("SELECT SUM(Saldo) FROM Roz WHERE NrOdw='" + Esc(DocNr) + "'");
+                            _pytanie = "Wystawić KP?";
+                            _rozliczone = CBase.GetRecordStr("SELECT SUM(Saldo) FROM Roz WHERE NrOdw='" + Esc(DocNr) + "'");
                         }
 
-                        if (DialogResult.Yes == CMessages.MessageYesNo(_q))
+                        if (DialogResult.Yes == CMessages.MessageYesNo(_pytanie))
                         {   
-                            _k=CBase.GetRecordStr("SELECT Cst FROM Doc WHERE DocNr='" + Esc(DocNr) + "'");
+                            _kodCst=CBase.GetRecordStr("SELECT Cst FROM Doc WHERE DocNr='" + Esc(DocNr) + "'");
                                 System.Windows.Forms.Cursor.Current = Cursors.WaitCursor;
-                                XKpw.frm.LoadDoc(_k, DocNr, CBase.BruttoDoc(DocNr),_typ,_b);
+                                XKpw.frm.LoadDoc(_kodCst, DocNr, CBase.BruttoDoc(DocNr),_typ,_rozliczone);
                                 XKpw.frm.Show();
                         }
                     }
