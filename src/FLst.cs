@@ -610,16 +610,6 @@ namespace Pocket_Seller
 		}
 		
 		/// <summary>
-		/// Podwaja apostrofy w tekście wstawianym do zapytania SQL
-		/// </summary>
-		private static string SqlText(string value)
-		{
-			// Doubling apostrophes keeps a document number containing a quote from ending the SQL
-			// string literal.
-			return value.Replace("'", "''");
-		}
-		
-		/// <summary>
 		/// Metoda różnymi drogami drukuje dokumenty
 		/// </summary>
 		private void PrintItem()
@@ -771,7 +761,7 @@ namespace Pocket_Seller
 			if(rowClicked != null)
 			{
 				string sNr;
-				sNr = CBase.GetRecordStr("SELECT DocNr FROM Roz WHERE NrOdw ='" + SqlText(rowClicked["DocNr"].ToString()) + "'");
+				sNr = CBase.GetRecordStr("SELECT DocNr FROM Roz WHERE NrOdw ='" + CTools.GetProperString(rowClicked["DocNr"].ToString()) + "'");
 				
 				//test roz
 				if(sNr == "")
@@ -792,7 +782,7 @@ namespace Pocket_Seller
 					SqlCeDataReader rdr1;
 					// Every linked cash document found through Roz.NrOdw is deleted before the
 					// document itself, so none are left pointing at a removed number.
-					rdr1 = CBase.ExecuteReader("SELECT DocNr FROM Roz WHERE NrOdw ='" + SqlText(rowClicked["DocNr"].ToString()) + "'");
+					rdr1 = CBase.ExecuteReader("SELECT DocNr FROM Roz WHERE NrOdw ='" + CTools.GetProperString(rowClicked["DocNr"].ToString()) + "'");
 					while(rdr1.Read())
 					{
 						CBase.DelDoc(rdr1["DocNr"].ToString());
@@ -801,7 +791,7 @@ namespace Pocket_Seller
 				
 					//- korekta stanu
 					int DocTyp;
-					DocTyp = CBase.GetRecordInt("SELECT DocTyp FROM Doc WHERE DocNr='" + SqlText(rowClicked["DocNr"].ToString()) + "'");
+					DocTyp = CBase.GetRecordInt("SELECT DocTyp FROM Doc WHERE DocNr='" + CTools.GetProperString(rowClicked["DocNr"].ToString()) + "'");
 					// Types 5 and 6 are cash documents and carry no stock lines, so the stock
 					// correction runs only for the other types.
 					if(DocTyp < 5 || DocTyp > 6)
@@ -819,13 +809,13 @@ namespace Pocket_Seller
 						}
 			
 						int LPos = 0;
-						LPos = CBase.GetRecordInt("SELECT COUNT(*) FROM Pos WHERE DocNr='" + SqlText(rowClicked["DocNr"].ToString()) + "'");
+						LPos = CBase.GetRecordInt("SELECT COUNT(*) FROM Pos WHERE DocNr='" + CTools.GetProperString(rowClicked["DocNr"].ToString()) + "'");
 						// The array is sized from a separate COUNT query, so the read loop below
 						// assumes the line count does not change between the two queries.
 						string[,] arrPodz = new string[2, LPos];
 			
 						int iR = 0;
-						CBase.rdr = CBase.ExecuteReader("SELECT Ilosc,Kod FROM Pos WHERE DocNr='" + SqlText(rowClicked["DocNr"].ToString()) + "'");
+						CBase.rdr = CBase.ExecuteReader("SELECT Ilosc,Kod FROM Pos WHERE DocNr='" + CTools.GetProperString(rowClicked["DocNr"].ToString()) + "'");
 						while(CBase.rdr.Read())
 						{
 							arrPodz[0, iR] = CBase.rdr[0].ToString();
@@ -868,7 +858,7 @@ namespace Pocket_Seller
 				
 				//korekta stanu
 				int DocTypElse;
-				DocTypElse = CBase.GetRecordInt("SELECT DocTyp FROM Doc WHERE DocNr='" + SqlText(rowClicked["DocNr"].ToString()) + "'");
+				DocTypElse = CBase.GetRecordInt("SELECT DocTyp FROM Doc WHERE DocNr='" + CTools.GetProperString(rowClicked["DocNr"].ToString()) + "'");
 				if(DocTypElse < 5 || DocTypElse > 6)
 				{
 					string sControlElse = "";
@@ -882,11 +872,11 @@ namespace Pocket_Seller
 					}
 			
 					int LPosElse = 0;
-					LPosElse = CBase.GetRecordInt("SELECT COUNT(*) FROM Pos WHERE DocNr='" + SqlText(rowClicked["DocNr"].ToString()) + "'");
+					LPosElse = CBase.GetRecordInt("SELECT COUNT(*) FROM Pos WHERE DocNr='" + CTools.GetProperString(rowClicked["DocNr"].ToString()) + "'");
 					string[,] arrPodzElse = new string[2,LPosElse];
 			
 					int iRElse = 0;
-					CBase.rdr = CBase.ExecuteReader("SELECT Ilosc,Kod FROM Pos WHERE DocNr='" + SqlText(rowClicked["DocNr"].ToString()) + "'");
+					CBase.rdr = CBase.ExecuteReader("SELECT Ilosc,Kod FROM Pos WHERE DocNr='" + CTools.GetProperString(rowClicked["DocNr"].ToString()) + "'");
 					while(CBase.rdr.Read())
 					{
 						arrPodzElse[0,iRElse] = CBase.rdr[0].ToString();
@@ -1029,7 +1019,7 @@ namespace Pocket_Seller
 				// The status flips between 0 and 1, and any value other than "0" becomes 0.
 				iStatus = rowClicked["Status"].ToString() == "0" ? "1" : "0";
 				
-				CBase.ExecuteSql("UPDATE Doc SET Status=" + iStatus + " WHERE DocNr='" + SqlText(rowClicked["DocNr"].ToString()) + "'");
+				CBase.ExecuteSql("UPDATE Doc SET Status=" + iStatus + " WHERE DocNr='" + CTools.GetProperString(rowClicked["DocNr"].ToString()) + "'");
 				PopulateList();
 			}
 			else
