@@ -700,14 +700,14 @@ namespace Pocket_Seller
 			this.Controls.Add(this.tbrMain);
 			this.Name = "FKpw";
 			this.Text = "Ładowanie...";
-			this.Closing += new System.ComponentModel.CancelEventHandler(FKasa_Closing);
+			this.Closing += new System.ComponentModel.CancelEventHandler(FKpw_Closing);
 			this.panel1.ResumeLayout(false);
 			this.ResumeLayout(false);
 
 		}
 
 
-        private void FKasa_Closing(object sender, System.ComponentModel.CancelEventArgs e)
+        private void FKpw_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
             e.Cancel = true;
             Hide();
