@@ -28,7 +28,7 @@ namespace Pocket_Seller
         private void SplashScreenThread()
         {
             // The splash form is given appInitialized so it knows when loading is done; 5 is
-            // passed through as given.
+            // its minimum display time in seconds.
             FSplash frm = new FSplash(appInitialized, 5);
             frm.ShowDialog();
         }
@@ -82,12 +82,12 @@ namespace Pocket_Seller
 
             // Removes the installer left behind after setup. A failed delete is ignored so startup
             // still continues.
-            string exePath = CTools.GetExePath() + "\\Pocket Seller STD.CAB";
-            if (System.IO.File.Exists(exePath))
+            string cabPath = CTools.GetExePath() + "\\Pocket Seller STD.CAB";
+            if (System.IO.File.Exists(cabPath))
             {
                 try
                 {
-                    System.IO.File.Delete(exePath);
+                    System.IO.File.Delete(cabPath);
                 }
                 catch { }
             }
@@ -123,8 +123,8 @@ namespace Pocket_Seller
             rDst = new Rectangle(0, 0, Pocket_Seller.Properties.Resources.Main_PPC.Width * scale, Pocket_Seller.Properties.Resources.Main_PPC.Height * scale);
             rSrc = new Rectangle(0, 0, Pocket_Seller.Properties.Resources.Main_PPC.Width, Pocket_Seller.Properties.Resources.Main_PPC.Height);
 
-            // A 3x3 grid of buttons 78 units apart, multiplied by scale, for example 83*2=166 on a
-            // double-resolution screen.
+            // A 3x3 grid of buttons 78 units apart across and 58 down, multiplied by scale, for
+            // example 83*2=166 on a double-resolution screen.
             int buttonX1 = 5 * scale;
             int buttonY1 = 5 * scale;            
             int buttonX2 = 83 * scale;
@@ -233,8 +233,8 @@ namespace Pocket_Seller
 
             this.Text = COptions.AppName;
 
-            // Options must be loaded before the splash closes, so that the title and scale are
-            // ready when the main form appears.
+            // Options must be loaded before the splash closes, so that the title is ready when
+            // the main form appears.
             SplashJoin();            
             
             Application.DoEvents();
@@ -630,11 +630,11 @@ namespace Pocket_Seller
 
                     if (CheckValid())
                     {
-                        notificationMain.Text = GetNotificattionMessage("<b>Wersja demonstracyjna!</b><br>Ważna do: " + dt.ToString("dd-MM-yyyy"));
+                        notificationMain.Text = GetNotificationMessage("<b>Wersja demonstracyjna!</b><br>Ważna do: " + dt.ToString("dd-MM-yyyy"));
                     }
                     else
                     {
-                        notificationMain.Text = GetNotificattionMessage("<b>Okres testowania aplikacji wygasł dnia " + dt.ToString("dd-MM-yyyy") + "</b>" +
+                        notificationMain.Text = GetNotificationMessage("<b>Okres testowania aplikacji wygasł dnia " + dt.ToString("dd-MM-yyyy") + "</b>" +
                             "<br>Jeżeli jesteś zainteresowany zakupem oprogramowania Pocket Seller wejdź na strone www.vendor.example lub " +
                             "<br>skontaktuj się ze sprzedawcą.");
                     }
@@ -648,7 +648,7 @@ namespace Pocket_Seller
         /// <summary>
         /// The notification takes HTML; the Close button is a form input named cmdClose.
         /// </summary>
-        private string GetNotificattionMessage(string message)
+        private string GetNotificationMessage(string message)
         {
             return string.Format("<html><body>" +
                 "{0}" +
