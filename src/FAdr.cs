@@ -167,7 +167,7 @@ namespace Pocket_Seller
             this.Controls.Add(this.tbrMain);
             this.Name = "FAdr";
             this.Text = "Ładowanie...";
-            this.Closing += new System.ComponentModel.CancelEventHandler(this.FCst_Closing);
+            this.Closing += new System.ComponentModel.CancelEventHandler(this.FAdr_Closing);
             this.panel1.ResumeLayout(false);
             this.ResumeLayout(false);
 
@@ -257,7 +257,7 @@ namespace Pocket_Seller
             }
         }
 
-        private void FCst_Closing(object sender, System.ComponentModel.CancelEventArgs e)
+        private void FAdr_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
             // Cancelling the close keeps the instance alive for reuse.
             e.Cancel = true;

@@ -208,7 +208,7 @@ namespace Pocket_Seller
 	this.Controls.Add(this.tbrMain);
 	this.Name = "FGrp";
 	this.Text = "Ładowanie...";
-	this.Closing += new System.ComponentModel.CancelEventHandler(this.FCst_Closing);
+	this.Closing += new System.ComponentModel.CancelEventHandler(this.FGrp_Closing);
 	this.panelMarza.ResumeLayout(false); ((System.ComponentModel.ISupportInitialize)(this.buttonChange)).EndInit();
 	this.ResumeLayout(false);
 
@@ -248,7 +248,7 @@ namespace Pocket_Seller
         }
 
         /// <summary>
-        /// The title stays at its loading text until the list has been filled.
+        /// The title replaces the loading text before the list is filled.
         /// </summary>
         public void LoadDoc()
         {
@@ -311,7 +311,7 @@ namespace Pocket_Seller
         /// Closing is cancelled and the form is only hidden, so the shared instance can be shown
         /// again.
         /// </summary>
-        private void FCst_Closing(object sender, System.ComponentModel.CancelEventArgs e)
+        private void FGrp_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
             e.Cancel = true;
             Hide();
