@@ -18,7 +18,7 @@ namespace Pocket_Seller
         private Rectangle selRec;
         private Bitmap bUnselected;
         private Bitmap bSelected;
-        private float strWidth;
+        private float strLeft;
         private int scale = 1;
         private System.ComponentModel.Container components = null;
 
@@ -64,16 +64,16 @@ namespace Pocket_Seller
             g.DrawImage(imageUnpressed,new Rectangle(0,0,width*scale,height*scale),new Rectangle(0,0,width,height),GraphicsUnit.Pixel);
             // Left offset that centres the caption. For example, a 30-pixel caption on a 74-pixel
             // button gives (74 - 30) / 2 = 22.
-            if (strWidth == 0)
-                strWidth = (width - g.MeasureString(Text, Font).Width)/2;
+            if (strLeft == 0)
+                strLeft = (width - g.MeasureString(Text, Font).Width)/2;
             g.DrawRectangle(deselection, selRec);
-            g.DrawString(Text, Font, fontBrush,  strWidth, 40*scale);
+            g.DrawString(Text, Font, fontBrush,  strLeft, 40*scale);
             g.Dispose();
             // The pressed bitmap starts as a copy of the unpressed one, then gets a grey caption
             // and a white frame drawn over it.
             g = Graphics.FromImage(bSelected);
             g.DrawImage(bUnselected,0,0);
-            g.DrawString(Text, Font, fontBrushSel, strWidth, 40*scale);
+            g.DrawString(Text, Font, fontBrushSel, strLeft, 40*scale);
             g.DrawRectangle(selection, selRec);
 
             g.Dispose();
