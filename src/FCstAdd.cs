@@ -750,14 +750,14 @@ namespace Pocket_Seller
         txtPKod.Text = "";
         txtMiasto.Text = "";
         txtNip.Text = "";
-        nudRabat.Value = new decimal(0);
-        nudDocTerm.Value = new decimal(0);
+        nudRabat.Value = 0;
+        nudDocTerm.Value = 0;
         cmbDocPay.SelectedIndex = 0;
         txtTel.Text = "";
         txtFax.Text = "";
         txtEmail.Text = "";
         txtUwagiG.Text = "";
-        nudLimitKredytowy.Value = new decimal(0);
+        nudLimitKredytowy.Value = 0;
         advMain.DataRows.Clear();
       }
       else
@@ -931,40 +931,40 @@ namespace Pocket_Seller
     /// </summary>
     private bool Check()
     {
-      bool flag1 = true;
+      bool flag = true;
       Color color = Color.LightSalmon;
       if (txtKod.Text.Length == 0)
       {
         txtKod.BackColor = color;
-        flag1 = false;
+        flag = false;
       }
       if (txtNazwa.Text.Length == 0)
       {
         txtNazwa.BackColor = color;
-        flag1 = false;
+        flag = false;
       }
       if (txtAdres.Text.Length == 0)
       {
         txtAdres.BackColor = color;
-        flag1 = false;
+        flag = false;
       }
       if (txtPKod.Text.Length == 0)
       {
         txtPKod.BackColor = color;
-        flag1 = false;
+        flag = false;
       }
       if (txtMiasto.Text.Length == 0)
       {
         txtMiasto.BackColor = color;
-        flag1 = false;
+        flag = false;
       }
       if (txtNip.Text.Length == 0)
       {
         txtNip.BackColor = color;
-        flag1 = false;
+        flag = false;
       }
       
-      return flag1;
+      return flag;
     }
 
     /// <summary>
