@@ -191,11 +191,11 @@ namespace Pocket_Seller
 			int scale = ClientSize.Width == 240 ? 1 : 2;
 
 			COptions.AppScale = scale;
-			ImageList lstImg2 = new ImageList();
+			ImageList lstImg = new ImageList();
 			if( scale == 2 )
-				lstImg2.ImageSize = new System.Drawing.Size( 32, 32 );
-			lstImg2.Images.Add( CTools.GetIcon( "BCancel" ) );
-			tbrMain.ImageList = lstImg2;
+				lstImg.ImageSize = new System.Drawing.Size( 32, 32 );
+			lstImg.Images.Add( CTools.GetIcon( "BCancel" ) );
+			tbrMain.ImageList = lstImg;
 			// Index 0 is the BCancel icon, the only image added above.
 			tbrClose.ImageIndex = 0;
 

@@ -297,8 +297,8 @@ namespace Pocket_Seller
 
 			// A client width of 240 means scale 1 and any other width means scale 2. The value is
 			// stored globally in COptions.AppScale, so other screens see it too.
-			int intTmp = (this.ClientSize.Width == 240) ? 1 : 2;
-			COptions.AppScale = intTmp;
+			int scale = (this.ClientSize.Width == 240) ? 1 : 2;
+			COptions.AppScale = scale;
 			
 			dtpData1.Value = DateTime.Today;
 			dtpData2.Value = DateTime.Today;			
@@ -311,7 +311,7 @@ namespace Pocket_Seller
 
 			// At scale 2 the toolbar icons are 32x32. Otherwise the ImageList keeps its default
 			// size.
-			if(intTmp == 2)
+			if(scale == 2)
 			{
 				imgLst.ImageSize = new Size(32,32);	
 			}
@@ -597,8 +597,8 @@ namespace Pocket_Seller
 								}
 								// The four counts are written into the SQL as literals inside a
 								// CASE, so every row of a document type carries that type's count.
-								object[] objArray2 = new object[13]{ "SELECT SUM(ROUND(Pos.Netto*(1-Pos.Rabat/100),2)*Pos.Ilosc) AS Netto, (SUM(ROUND((ROUND(Netto*(1-Pos.Rabat/100),2)*Ilosc),2))*((", CTools.GetVat(), "+100)/100)) AS Brutto, (CASE DocTyp WHEN 0 Then 'Faktura Vat' WHEN 1 Then 'Wyd Zewnętrzne' WHEN 2 Then 'Zam klienta' WHEN 3 Then 'Sp paragonowa' END) AS Pozycja, (CASE DocTyp WHEN 0 Then ", iIlosc[0], " WHEN 1 Then ", iIlosc[1], " WHEN 2 Then ", iIlosc[2], " WHEN 3 Then ", iIlosc[3], " END) AS Ilość FROM Doc Left JOIN Pos ON Doc.DocNr=Pos.DocNr Where DocTyp<4 AND DocDta ", CTools.GetBetweenDate(this.dtpData1.Value, this.dtpData2.Value), " GROUP BY DocTyp, Vat ORDER BY DocTyp" };
-								strSql = string.Concat(objArray2);
+								object[] objSql = new object[13]{ "SELECT SUM(ROUND(Pos.Netto*(1-Pos.Rabat/100),2)*Pos.Ilosc) AS Netto, (SUM(ROUND((ROUND(Netto*(1-Pos.Rabat/100),2)*Ilosc),2))*((", CTools.GetVat(), "+100)/100)) AS Brutto, (CASE DocTyp WHEN 0 Then 'Faktura Vat' WHEN 1 Then 'Wyd Zewnętrzne' WHEN 2 Then 'Zam klienta' WHEN 3 Then 'Sp paragonowa' END) AS Pozycja, (CASE DocTyp WHEN 0 Then ", iIlosc[0], " WHEN 1 Then ", iIlosc[1], " WHEN 2 Then ", iIlosc[2], " WHEN 3 Then ", iIlosc[3], " END) AS Ilość FROM Doc Left JOIN Pos ON Doc.DocNr=Pos.DocNr Where DocTyp<4 AND DocDta ", CTools.GetBetweenDate(this.dtpData1.Value, this.dtpData2.Value), " GROUP BY DocTyp, Vat ORDER BY DocTyp" };
+								strSql = string.Concat(objSql);
 								this.smartMain.DbConnector.Command = CBase.GetSqlCmd(strSql); this.SmartLoad();
 								break;
 							case 11: //Sprzedaż wg wystawionych dokumentów
