@@ -17,7 +17,7 @@ namespace Pocket_Seller
             ZipArchive archive = new ZipArchive(archiveName, ZipArchiveMode.Create, FileShare.None);
             // The entry is added under an empty folder path, so the archive holds the file at its
             // root.
-            archive.Add(fileName, "", true, new ProgressDelegate(progressDelegate));            
+            archive.Add(fileName, "", true, progressDelegate);
             // Update writes the added entry to disk; CleanTemp then removes the temporary files
             // that step produced.
             archive.Update();
@@ -36,7 +36,7 @@ namespace Pocket_Seller
             // being extracted.
             ZipArchive archive = new ZipArchive(archiveName, ZipArchiveMode.Open, FileShare.None);
             // Extracts everything from the archive root into fileWhere, keeping any subfolders.
-            archive.Extract("\\", fileWhere, new ProgressDelegate(progressDelegate));
+            archive.Extract("\\", fileWhere, progressDelegate);
             archive.CleanTemp();
             archive.Close();
         }
