@@ -10,7 +10,7 @@ namespace Pocket_Seller
 		/// <summary>
 		/// Window command value 6 minimises the window.
 		/// </summary>
-		private const int SW_MINIMIZED = 6;
+		private const int SW_MINIMIZE = 6;
 
 		[DllImport("coredll.dll")]
 		private static extern int ShowWindow(IntPtr hWnd, int nCmdShow);
@@ -46,7 +46,7 @@ namespace Pocket_Seller
 			frm.ControlBox = true;
 			frm.MinimizeBox = true;
 			frm.MaximizeBox = true;
-			ShowWindow( frm.Handle , SW_MINIMIZED);
+			ShowWindow( frm.Handle , SW_MINIMIZE);
 		}
 
 		private static void RunProcess( string str)
@@ -70,7 +70,7 @@ namespace Pocket_Seller
 				if( File.Exists( sExe))
 				{
 					sAppPath = sExe;
-					break;;
+					break;
 				}
 			}
 			if( sAppPath.Length > 0)

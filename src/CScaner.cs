@@ -10,7 +10,7 @@ namespace Pocket_Seller
     class CScaner
     {
         [DllImport("ScanAPI.dll")]
-        public static extern int ScanInit(IntPtr hWnd, uint wmInseriton, uint wmRemoval);
+        public static extern int ScanInit(IntPtr hWnd, uint wmInsertion, uint wmRemoval);
 
         [DllImport("ScanAPI.dll")]
         public static extern int ScanDeinit();
