@@ -18,12 +18,9 @@ namespace Pocket_Seller
           /// </summary>
           public int GetMemory()
         {
-            int at_int=0;
             GlobalMemoryStatus(ref ms);
             // dwMemoryLoad is a percentage, so it fits in an int.
-            at_int = Int32.Parse(ms.dwMemoryLoad.ToString());
-
-            return at_int;
+            return (int)ms.dwMemoryLoad;
         }
 
         /// <summary>

@@ -41,9 +41,8 @@ namespace Pocket_Seller
             int ret = 0;
             if (GetSystemPowerStatusEx(ref ps, true))
             {
-                // Converts the byte to int through its text form. Unknown (255) comes back as 255,
-                // which FMain_Paint filters out.
-                ret = (int)Int16.Parse(ps.BatteryLifePercent.ToString());
+                // Unknown (255) comes back as 255, which FMain_Paint filters out.
+                ret = ps.BatteryLifePercent;
             }
 
             // Returns 0 when the native call fails.
