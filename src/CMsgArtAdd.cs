@@ -21,16 +21,16 @@ namespace Pocket_Seller
         {
             switch (msg.Msg)
             {
-                case 1025:  // Device Inserted
+                case (int)CEnums.EnumScanner.WM_INSERTED:  // Device Inserted
                     // The parameter goes through int to uint, so the bit pattern is kept as is.
                     frm.Inserted((uint)(int)msg.LParam);
                     break;
 
-                case 1026:  // Device Removed
+                case (int)CEnums.EnumScanner.WM_REMOVED:  // Device Removed
                     frm.Removed((uint)(int)msg.LParam);
                     break;
 
-                case 1027:  // Device Change- Scanner
+                case (int)CEnums.EnumScanner.WM_SCANDATA:  // Device Change- Scanner
                     frm.ScanData((uint)(int)msg.LParam, (uint)(int)msg.WParam);
                     break;
             }
