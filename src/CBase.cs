@@ -232,7 +232,7 @@ namespace Pocket_Seller
 				int docTyp = GetRecordInt("SELECT DocTyp FROM Doc WHERE DocNr='" + key + "'");
 				// Types 5 and 6 are settled against the document named in NrOdw. Every other type
 				// only reverses its own effect on the customer balance.
-				if (docTyp != 5 && docTyp != 6)
+				if (docTyp != (int)DOCUMENT_TYPE.DT_WKP && docTyp != (int)DOCUMENT_TYPE.DT_RKP)
 				{
 					// Dots are stripped before conversion. The value is only used to test whether
 					// the amount is above zero.
@@ -406,25 +406,25 @@ namespace Pocket_Seller
 			int idVal = 0;
 			switch (docTyp)
 			{
-				case 0:
+				case (int)DocType.dtGFVA:
 					retVal = COptions.NrFV;
 					break;
-				case 1:
+				case (int)DocType.dtWZ:
 					retVal = COptions.NrWZ;
 					break;
-				case 2:
+				case (int)DocType.dtZS:
 					retVal = COptions.NrZK;
 					break;
-				case 3:
+				case (int)DocType.dtGFVS:
 					retVal = COptions.NrSP;
 					break;
-				case 4:
+				case (int)DocType.dtPZ:
 					retVal = COptions.NrFZ;
 					break;
-				case 5:
+				case (int)DOCUMENT_TYPE.DT_WKP:
 					retVal = COptions.NrKP;
 					break;
-				case 6:
+				case (int)DOCUMENT_TYPE.DT_RKP:
 					retVal = COptions.NrKW;
 					break;
 				case 7:

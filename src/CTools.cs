@@ -453,9 +453,9 @@ namespace Pocket_Seller
 			CPrt prt = new CPrt( false,0);
 			switch( typDok)
 			{
-				case 5: 
+				case (int)CBase.DOCUMENT_TYPE.DT_WKP:
 				// Types 5 and 6 go through PrintKpw; every other document type is printed as text.
-				case 6: prt.PrintKpw(nrDok);break;
+				case (int)CBase.DOCUMENT_TYPE.DT_RKP: prt.PrintKpw(nrDok);break;
 				default: prt.PrintDocTxt(nrDok);break;
 			}
 			prt.ShutDown();
