@@ -327,9 +327,9 @@ namespace Pocket_Seller
 				rdr = ExecuteReader(_SqlRes);
 				while (rdr.Read())
 				{
-					Sn += CTools.GetDecimal((rdr["WNetto"].ToString()));
+					Sn += CTools.GetDecimal(rdr["WNetto"].ToString());
 					cenaBrutto += CTools.GetDecimal(rdr["WBrutto"].ToString());
-					Rn += CTools.GetDecimal((rdr["RNetto"].ToString())); ;
+					Rn += CTools.GetDecimal(rdr["RNetto"].ToString());
 					Rb += CTools.GetDecimal(rdr["RBrutto"].ToString());
 				}
 				rdr.Close();
@@ -493,18 +493,18 @@ namespace Pocket_Seller
 		/// </summary>
 		static public string GetRecordStr(string sql)
 		{
-			string iRes = "";
+			string sRes = "";
 			try
 			{
 				rdr = ExecuteReader(sql);
 				if (rdr.Read())
 				{
-					iRes = rdr.GetValue(0).ToString();
+					sRes = rdr.GetValue(0).ToString();
 				}
 				rdr.Close();
 			}
 			catch { }
-			return iRes;
+			return sRes;
 		}
 		/// <summary>
 		/// Pobranie ilości zwrotnych rekordów przekazanego polecenia Sql
@@ -740,7 +740,7 @@ namespace Pocket_Seller
 				{
 					// The result is true only when the Status of the highest Wrk Id equals 0. A
 					// missing table or row gives false.
-					b = (1 == (int.Parse(rdr[0].ToString()) == 0 ? 1 : 0) ? true : false);
+					b = int.Parse(rdr[0].ToString()) == 0;
 				}
 				rdr.Close();
 			}
@@ -858,7 +858,7 @@ namespace Pocket_Seller
 						lNetto[iPos] = cenaNettoZst.ToString();
 						lBrutto[iPos] = cenaBruttoZst.ToString();
 						lIlosc[iPos] = cenaIloscZst.ToString();
-						lPozycja[iPos] = cenaPozycjaZst.ToString();
+						lPozycja[iPos] = cenaPozycjaZst;
 					}
 					bufStr = rdr.GetValue(2).ToString();
 				}
@@ -965,7 +965,7 @@ namespace Pocket_Seller
 			string sql = "";
 			// Payment rows are rebuilt only for type 0 documents with a positive remainder. Rozl
 			// is 0 and NrOdw is empty in each rebuilt row.
-			ExecuteSql(string.Format("DELETE Roz",new object[0]));
+			ExecuteSql("DELETE Roz");
 			rdr = ExecuteReader("SELECT *,Brutto-Zaplata AS SaldoBrutto FROM Doc WHERE DocTyp=0 AND (Brutto-Zaplata)>0");
 			while (rdr.Read())
 			{
