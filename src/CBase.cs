@@ -72,7 +72,7 @@ namespace Pocket_Seller
 		static public SqlCeConnection GetCnn()
 		{ return cnn; }
 		/// <summary>
-		/// Sprawdzenie czy baza danych istnieje je¿eli tak to czy posiada wszystkie wymagane tabele
+		/// Sprawdzenie czy baza danych istnieje jeżeli tak to czy posiada wszystkie wymagane tabele
 		/// </summary>
 		static public bool CheckDataBase()
 		{
@@ -661,7 +661,7 @@ namespace Pocket_Seller
 					sql += "Rabat NUMERIC(12,2) NOT NULL";
 					sql += ")";
 					ExecuteSql(sql);
-					//Tabela Rab - rabaty wg indiwidualnych ustaleñ
+					//Tabela Rab - rabaty wg indiwidualnych ustaleń
 					sql = "CREATE TABLE Rab (";
 					sql += "Kod NVARCHAR(20) NOT NULL,";
 					sql += "Cst NVARCHAR(20) NOT NULL,";
