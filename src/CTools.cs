@@ -169,8 +169,7 @@ namespace Pocket_Seller
 			int grosz = (int)((cena - zlote) * 100);
 
 			// Zero still produces words, so 0.05 reads as zero złotych followed by five groszy.
-			string txtCena = GetSlownie(zlote) + GetZlotych(zlote) + GetSlownie(grosz) + GetGroszy(grosz);
-			return txtCena;
+			return GetSlownie(zlote) + GetZlotych(zlote) + GetSlownie(grosz) + GetGroszy(grosz);
 		}
 
 		private static string GetZlotych(int cena)
@@ -181,7 +180,7 @@ namespace Pocket_Seller
 			// Polish plural: 1 takes złoty, a last digit of 2 to 4 takes złote unless the tens
 			// digit is 1 (12 to 14), and everything else takes złotych. For example 22 gives
 			// złote, 12 gives złotych and 25 gives złotych.
-			if(cena == 1) return ((" złoty"));
+			if(cena == 1) return " złoty";
 			if(int.Parse(arr[0].ToString()) > 1 && int.Parse(arr[0].ToString()) < 5)
 			{
 				int i = 0;
@@ -189,9 +188,9 @@ namespace Pocket_Seller
 				{
 					i = int.Parse(arr[1].ToString());
 				}
-				if(i != 1) return ((" złote"));
+				if(i != 1) return " złote";
 			}
-			return ((" złotych"));
+			return " złotych";
 		}
 
 		private static string GetGroszy(int cena)
@@ -201,7 +200,7 @@ namespace Pocket_Seller
 
 			// Same plural rule as for złoty: 1 grosz, 2 to 4 and 22 to 24 grosze, 12 to 14 and the
 			// rest groszy.
-			if(cena == 1) return (" grosz");
+			if(cena == 1) return " grosz";
 			if(int.Parse(arr[0].ToString()) > 1 && int.Parse(arr[0].ToString()) < 5)
 			{
 				int i = 0;
@@ -209,9 +208,9 @@ namespace Pocket_Seller
 				{
 					i = int.Parse(arr[1].ToString());
 				}
-				if(i != 1) return ((" grosze"));
+				if(i != 1) return " grosze";
 			}
-			return ((" groszy"));
+			return " groszy";
 		}
 
 		/// <summary>
