@@ -341,7 +341,7 @@ public class COptions
                                             name.Version.Minor.ToString()  + "." +
                                             name.Version.Build.ToString();
         } else {
-            prodname = name.Name.ToString() + " " +
+            prodname = name.Name + " " +
                                 name.Version.Major.ToString() + "." +
                                 name.Version.Minor.ToString()  + "." +
                                 name.Version.Build.ToString();
@@ -352,10 +352,9 @@ public class COptions
     public static  string GetProductVer() {
         Assembly myAssembly = Assembly.GetExecutingAssembly();
         AssemblyName name = myAssembly.GetName();
-        string prodver= name.Version.Major.ToString() + "." +
+        return name.Version.Major.ToString() + "." +
                                  name.Version.Minor.ToString()  + "." +
                                  name.Version.Build.ToString();
-        return prodver;
     }
 }
 }

@@ -56,7 +56,7 @@ namespace Pocket_Seller
 
                 // Unknown errors show their native number so they can be reported.
                 default:
-                    ShowErrMsg("Krytyczny wyjątek nr: " + err.NativeError.ToString() + ". " + err.Message.ToString());
+                    ShowErrMsg("Krytyczny wyjątek nr: " + err.NativeError.ToString() + ". " + err.Message);
                     break;
             }
         }
@@ -65,7 +65,7 @@ namespace Pocket_Seller
         {
             // Resets the wait cursor before showing the message, as for database errors.
             Cursor.Current = Cursors.Default;
-            ShowErrMsg(err.Message.ToString());
+            ShowErrMsg(err.Message);
         }
 
         public static void ShowErrMsg(string str)
