@@ -798,8 +798,8 @@ namespace Pocket_Seller
 				cenaNettoZst = 0;
 				cenaBruttoZst = 0;
 				bool isFirst = true;
-				decimal cenaIloscZst = 0;
-				string cenaPozycjaZst = "";
+				decimal iloscZst = 0;
+				string pozycjaZst = "";
 				// An argument longer than 100 characters is treated as a complete query. The
 				// grouping expression then becomes DocTyp for the generated SQL below.
 				if (PartSqlOfTypeZst.Length > 100)
@@ -834,13 +834,13 @@ namespace Pocket_Seller
 						}
 						cenaNettoZst += decimal.Parse(CTools.GetDecimalFormatted(rdr.GetValue(0).ToString()));
 						cenaBruttoZst += decimal.Parse(CTools.GetDecimalFormatted(rdr.GetValue(1).ToString()));
-						cenaPozycjaZst = rdr.GetValue(2).ToString();
-						cenaIloscZst += decimal.Parse(CTools.GetDecimalFormatted(rdr.GetValue(3).ToString()));
+						pozycjaZst = rdr.GetValue(2).ToString();
+						iloscZst += decimal.Parse(CTools.GetDecimalFormatted(rdr.GetValue(3).ToString()));
 						first = false;
 						lNetto[iPos] = cenaNettoZst.ToString();
 						lBrutto[iPos] = cenaBruttoZst.ToString();
-						lIlosc[iPos] = cenaIloscZst.ToString();
-						lPozycja[iPos] = cenaPozycjaZst;
+						lIlosc[iPos] = iloscZst.ToString();
+						lPozycja[iPos] = pozycjaZst;
 					}
 					else
 					{
@@ -853,12 +853,12 @@ namespace Pocket_Seller
 						lPozycja.Add(iPos.ToString());
 						cenaNettoZst = decimal.Parse(CTools.GetDecimalFormatted(rdr.GetValue(0).ToString()));
 						cenaBruttoZst = decimal.Parse(CTools.GetDecimalFormatted(rdr.GetValue(1).ToString()));
-						cenaPozycjaZst = rdr.GetValue(2).ToString();
-						cenaIloscZst = decimal.Parse(CTools.GetDecimalFormatted(rdr.GetValue(3).ToString()));
+						pozycjaZst = rdr.GetValue(2).ToString();
+						iloscZst = decimal.Parse(CTools.GetDecimalFormatted(rdr.GetValue(3).ToString()));
 						lNetto[iPos] = cenaNettoZst.ToString();
 						lBrutto[iPos] = cenaBruttoZst.ToString();
-						lIlosc[iPos] = cenaIloscZst.ToString();
-						lPozycja[iPos] = cenaPozycjaZst;
+						lIlosc[iPos] = iloscZst.ToString();
+						lPozycja[iPos] = pozycjaZst;
 					}
 					bufStr = rdr.GetValue(2).ToString();
 				}
