@@ -107,7 +107,7 @@ namespace Pocket_Seller
 
 		public static decimal GetDecimal(string s)
 		{
-			decimal val= new decimal(0) ;
+			decimal val = 0;
 			try
 			{
 				val = Convert.ToDecimal( GetDecimalSeparator(s ));
