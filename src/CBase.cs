@@ -72,7 +72,7 @@ namespace Pocket_Seller
 		static public SqlCeConnection GetCnn()
 		{ return cnn; }
 		/// <summary>
-		/// Sprawdzenie czy baza danych istnieje je¿eli tak to czy posiada wszystkie wymagane tabele
+		/// Sprawdzenie czy baza danych istnieje jeżeli tak to czy posiada wszystkie wymagane tabele
 		/// </summary>
 		static public bool CheckDataBase()
 		{
@@ -232,7 +232,7 @@ namespace Pocket_Seller
 				int docTyp = GetRecordInt("SELECT DocTyp FROM Doc WHERE DocNr='" + key + "'");
 				// Types 5 and 6 are settled against the document named in NrOdw. Every other type
 				// only reverses its own effect on the customer balance.
-				if (docTyp != 5 && docTyp != 6)
+				if (docTyp != (int)DOCUMENT_TYPE.DT_WKP && docTyp != (int)DOCUMENT_TYPE.DT_RKP)
 				{
 					// Dots are stripped before conversion. The value is only used to test whether
 					// the amount is above zero.
@@ -327,9 +327,9 @@ namespace Pocket_Seller
 				rdr = ExecuteReader(_SqlRes);
 				while (rdr.Read())
 				{
-					Sn += CTools.GetDecimal((rdr["WNetto"].ToString()));
+					Sn += CTools.GetDecimal(rdr["WNetto"].ToString());
 					cenaBrutto += CTools.GetDecimal(rdr["WBrutto"].ToString());
-					Rn += CTools.GetDecimal((rdr["RNetto"].ToString())); ;
+					Rn += CTools.GetDecimal(rdr["RNetto"].ToString());
 					Rb += CTools.GetDecimal(rdr["RBrutto"].ToString());
 				}
 				rdr.Close();
@@ -406,25 +406,25 @@ namespace Pocket_Seller
 			int idVal = 0;
 			switch (docTyp)
 			{
-				case 0:
+				case (int)DocType.dtGFVA:
 					retVal = COptions.NrFV;
 					break;
-				case 1:
+				case (int)DocType.dtWZ:
 					retVal = COptions.NrWZ;
 					break;
-				case 2:
+				case (int)DocType.dtZS:
 					retVal = COptions.NrZK;
 					break;
-				case 3:
+				case (int)DocType.dtGFVS:
 					retVal = COptions.NrSP;
 					break;
-				case 4:
+				case (int)DocType.dtPZ:
 					retVal = COptions.NrFZ;
 					break;
-				case 5:
+				case (int)DOCUMENT_TYPE.DT_WKP:
 					retVal = COptions.NrKP;
 					break;
-				case 6:
+				case (int)DOCUMENT_TYPE.DT_RKP:
 					retVal = COptions.NrKW;
 					break;
 				case 7:
@@ -493,18 +493,18 @@ namespace Pocket_Seller
 		/// </summary>
 		static public string GetRecordStr(string sql)
 		{
-			string iRes = "";
+			string sRes = "";
 			try
 			{
 				rdr = ExecuteReader(sql);
 				if (rdr.Read())
 				{
-					iRes = rdr.GetValue(0).ToString();
+					sRes = rdr.GetValue(0).ToString();
 				}
 				rdr.Close();
 			}
 			catch { }
-			return iRes;
+			return sRes;
 		}
 		/// <summary>
 		/// Pobranie ilości zwrotnych rekordów przekazanego polecenia Sql
@@ -661,7 +661,7 @@ namespace Pocket_Seller
 					sql += "Rabat NUMERIC(12,2) NOT NULL";
 					sql += ")";
 					ExecuteSql(sql);
-					//Tabela Rab - rabaty wg indiwidualnych ustaleñ
+					//Tabela Rab - rabaty wg indiwidualnych ustaleń
 					sql = "CREATE TABLE Rab (";
 					sql += "Kod NVARCHAR(20) NOT NULL,";
 					sql += "Cst NVARCHAR(20) NOT NULL,";
@@ -740,7 +740,7 @@ namespace Pocket_Seller
 				{
 					// The result is true only when the Status of the highest Wrk Id equals 0. A
 					// missing table or row gives false.
-					b = (1 == (int.Parse(rdr[0].ToString()) == 0 ? 1 : 0) ? true : false);
+					b = int.Parse(rdr[0].ToString()) == 0;
 				}
 				rdr.Close();
 			}
@@ -798,8 +798,8 @@ namespace Pocket_Seller
 				cenaNettoZst = 0;
 				cenaBruttoZst = 0;
 				bool isFirst = true;
-				decimal cenaIloscZst = 0;
-				string cenaPozycjaZst = "";
+				decimal iloscZst = 0;
+				string pozycjaZst = "";
 				// An argument longer than 100 characters is treated as a complete query. The
 				// grouping expression then becomes DocTyp for the generated SQL below.
 				if (PartSqlOfTypeZst.Length > 100)
@@ -834,13 +834,13 @@ namespace Pocket_Seller
 						}
 						cenaNettoZst += decimal.Parse(CTools.GetDecimalFormatted(rdr.GetValue(0).ToString()));
 						cenaBruttoZst += decimal.Parse(CTools.GetDecimalFormatted(rdr.GetValue(1).ToString()));
-						cenaPozycjaZst = rdr.GetValue(2).ToString();
-						cenaIloscZst += decimal.Parse(CTools.GetDecimalFormatted(rdr.GetValue(3).ToString()));
+						pozycjaZst = rdr.GetValue(2).ToString();
+						iloscZst += decimal.Parse(CTools.GetDecimalFormatted(rdr.GetValue(3).ToString()));
 						first = false;
 						lNetto[iPos] = cenaNettoZst.ToString();
 						lBrutto[iPos] = cenaBruttoZst.ToString();
-						lIlosc[iPos] = cenaIloscZst.ToString();
-						lPozycja[iPos] = cenaPozycjaZst;
+						lIlosc[iPos] = iloscZst.ToString();
+						lPozycja[iPos] = pozycjaZst;
 					}
 					else
 					{
@@ -853,12 +853,12 @@ namespace Pocket_Seller
 						lPozycja.Add(iPos.ToString());
 						cenaNettoZst = decimal.Parse(CTools.GetDecimalFormatted(rdr.GetValue(0).ToString()));
 						cenaBruttoZst = decimal.Parse(CTools.GetDecimalFormatted(rdr.GetValue(1).ToString()));
-						cenaPozycjaZst = rdr.GetValue(2).ToString();
-						cenaIloscZst = decimal.Parse(CTools.GetDecimalFormatted(rdr.GetValue(3).ToString()));
+						pozycjaZst = rdr.GetValue(2).ToString();
+						iloscZst = decimal.Parse(CTools.GetDecimalFormatted(rdr.GetValue(3).ToString()));
 						lNetto[iPos] = cenaNettoZst.ToString();
 						lBrutto[iPos] = cenaBruttoZst.ToString();
-						lIlosc[iPos] = cenaIloscZst.ToString();
-						lPozycja[iPos] = cenaPozycjaZst.ToString();
+						lIlosc[iPos] = iloscZst.ToString();
+						lPozycja[iPos] = pozycjaZst;
 					}
 					bufStr = rdr.GetValue(2).ToString();
 				}
@@ -965,7 +965,7 @@ namespace Pocket_Seller
 			string sql = "";
 			// Payment rows are rebuilt only for type 0 documents with a positive remainder. Rozl
 			// is 0 and NrOdw is empty in each rebuilt row.
-			ExecuteSql(string.Format("DELETE Roz",new object[0]));
+			ExecuteSql("DELETE Roz");
 			rdr = ExecuteReader("SELECT *,Brutto-Zaplata AS SaldoBrutto FROM Doc WHERE DocTyp=0 AND (Brutto-Zaplata)>0");
 			while (rdr.Read())
 			{

@@ -107,7 +107,7 @@ namespace Pocket_Seller
 
 		public static decimal GetDecimal(string s)
 		{
-			decimal val= new decimal(0) ;
+			decimal val = 0;
 			try
 			{
 				val = Convert.ToDecimal( GetDecimalSeparator(s ));
@@ -169,8 +169,7 @@ namespace Pocket_Seller
 			int grosz = (int)((cena - zlote) * 100);
 
 			// Zero still produces words, so 0.05 reads as zero złotych followed by five groszy.
-			string txtCena = GetSlownie(zlote) + GetZlotych(zlote) + GetSlownie(grosz) + GetGroszy(grosz);
-			return txtCena;
+			return GetSlownie(zlote) + GetZlotych(zlote) + GetSlownie(grosz) + GetGroszy(grosz);
 		}
 
 		private static string GetZlotych(int cena)
@@ -181,7 +180,7 @@ namespace Pocket_Seller
 			// Polish plural: 1 takes złoty, a last digit of 2 to 4 takes złote unless the tens
 			// digit is 1 (12 to 14), and everything else takes złotych. For example 22 gives
 			// złote, 12 gives złotych and 25 gives złotych.
-			if(cena == 1) return ((" złoty"));
+			if(cena == 1) return " złoty";
 			if(int.Parse(arr[0].ToString()) > 1 && int.Parse(arr[0].ToString()) < 5)
 			{
 				int i = 0;
@@ -189,9 +188,9 @@ namespace Pocket_Seller
 				{
 					i = int.Parse(arr[1].ToString());
 				}
-				if(i != 1) return ((" złote"));
+				if(i != 1) return " złote";
 			}
-			return ((" złotych"));
+			return " złotych";
 		}
 
 		private static string GetGroszy(int cena)
@@ -201,7 +200,7 @@ namespace Pocket_Seller
 
 			// Same plural rule as for złoty: 1 grosz, 2 to 4 and 22 to 24 grosze, 12 to 14 and the
 			// rest groszy.
-			if(cena == 1) return (" grosz");
+			if(cena == 1) return " grosz";
 			if(int.Parse(arr[0].ToString()) > 1 && int.Parse(arr[0].ToString()) < 5)
 			{
 				int i = 0;
@@ -209,9 +208,9 @@ namespace Pocket_Seller
 				{
 					i = int.Parse(arr[1].ToString());
 				}
-				if(i != 1) return ((" grosze"));
+				if(i != 1) return " grosze";
 			}
-			return ((" groszy"));
+			return " groszy";
 		}
 
 		/// <summary>
@@ -453,9 +452,9 @@ namespace Pocket_Seller
 			CPrt prt = new CPrt( false,0);
 			switch( typDok)
 			{
-				case 5: 
+				case (int)CBase.DOCUMENT_TYPE.DT_WKP:
 				// Types 5 and 6 go through PrintKpw; every other document type is printed as text.
-				case 6: prt.PrintKpw(nrDok);break;
+				case (int)CBase.DOCUMENT_TYPE.DT_RKP: prt.PrintKpw(nrDok);break;
 				default: prt.PrintDocTxt(nrDok);break;
 			}
 			prt.ShutDown();
