@@ -99,9 +99,9 @@ namespace Pocket_Seller
 
 			try
 			{
-				HttpWebRequest request1 = (HttpWebRequest)WebRequest.Create("http://www.vendor.example/update/update.txt");
-				System.Net.WebResponse response1 = request1.GetResponse();
-				StreamReader reader = new StreamReader(response1.GetResponseStream());
+				HttpWebRequest request = (HttpWebRequest)WebRequest.Create("http://www.vendor.example/update/update.txt");
+				System.Net.WebResponse response = request.GetResponse();
+				StreamReader reader = new StreamReader(response.GetResponseStream());
 				string urlString = reader.ReadToEnd();
 				reader.Close();
 

@@ -241,8 +241,8 @@ namespace Pocket_Seller
 		private void tbrMain_ButtonClick(object sender, System.Windows.Forms.ToolBarButtonClickEventArgs e)
 		{
 			// Handle the ButtonClick event to determine which button was clicked.
-			int s=tbrMain.Buttons.IndexOf(e.Button);
-			switch (s)
+			int index=tbrMain.Buttons.IndexOf(e.Button);
+			switch (index)
 			{
 				// Close button.
 				case 0: 
