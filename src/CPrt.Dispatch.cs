@@ -70,8 +70,8 @@ namespace Pocket_Seller
         private int NewPage(int licznik)
         {
             PrinterCE pr = new PrinterCE(License);
-            pr.PrOrientation = PrinterCE_Base.ORIENTATION.PRORIENT_PORTRAIT;
-            pr.ScaleMode = PrinterCE_Base.MEASUREMENT_UNITS.SCALE_CM;
+            pr.PrOrientation = PrinterCE_Base.ORIENTATION.PORTRAIT;
+            pr.ScaleMode = PrinterCE_Base.MEASUREMENT_UNITS.CM;
 
             pr.NewPage();
             // The counter is incremented before drawing, so the first page printed is labelled
@@ -82,7 +82,7 @@ namespace Pocket_Seller
             pr.FontSize = 10;
             pr.DrawText("Strona " + licznik, 0, 0.3175);
 
-            // Coordinates are in centimetres because ScaleMode is SCALE_CM. The footer rule sits
+            // Coordinates are in centimetres because ScaleMode is CM. The footer rule sits
             // at 25.908 cm.
             pr.DrawLine(0, 25.908, 19, 25.908);
             pr.FontSize = 6;
@@ -94,10 +94,10 @@ namespace Pocket_Seller
         private int NewPageSipix(int licznik)
         {
             PrinterCE pr = new PrinterCE(License);
-            pr.PrOrientation = PrinterCE_Base.ORIENTATION.PRORIENT_PORTRAIT;
+            pr.PrOrientation = PrinterCE_Base.ORIENTATION.PORTRAIT;
             // Units are millimetres here, so the footer at 144 and width 93 fit the compact
             // printer's page.
-            pr.ScaleMode = PrinterCE_Base.MEASUREMENT_UNITS.SCALE_MM;
+            pr.ScaleMode = PrinterCE_Base.MEASUREMENT_UNITS.MILLIMETERS;
 
             pr.NewPage();
             licznik++;

@@ -119,10 +119,10 @@ namespace Pocket_Seller
                 printer.SelectPrinter(true);
 
                 // set paper layout
-                printer.PrOrientation = PrinterCE_NetCF.PrinterCE_Base.ORIENTATION.ORIENTATION_PORTRAIT;
+                printer.PrOrientation = PrinterCE_NetCF.PrinterCE_Base.ORIENTATION.PORTRAIT;
 
                 // Set all units in centimeters
-                printer.ScaleMode = PrinterCE_NetCF.PrinterCE_Base.MEASUREMENT_UNITS.cmm_cm;
+                printer.ScaleMode = PrinterCE_NetCF.PrinterCE_Base.MEASUREMENT_UNITS.CM;
 
                 // Set margin values
                 printer.PrLeftMargin = 1.27;
@@ -152,7 +152,7 @@ namespace Pocket_Seller
                     // From here X is the right edge of the text, so the title and marker end at
                     // about 9.5 cm and 9 cm. Justification is reset to left before the body is
                     // drawn.
-                    printer.JustifyHoriz = PrinterCE_NetCF.PrinterCE_Base.JUSTIFY_HORIZ.JUSTIFY_RIGHT;
+                    printer.JustifyHoriz = PrinterCE_NetCF.PrinterCE_Base.JUSTIFY_HORIZ.RIGHT;
 
                     printer.FontSize = 20;
                     printer.DrawText(nazwaDokumentu + " nr " + nrDoc, 9.5, 0.4);
@@ -180,7 +180,7 @@ namespace Pocket_Seller
                         printer.DrawText("DEMO ", 9, 1.2);
                     }
 
-                    printer.JustifyHoriz = PrinterCE_NetCF.PrinterCE_Base.JUSTIFY_HORIZ.JUSTIFY_LEFT;
+                    printer.JustifyHoriz = PrinterCE_NetCF.PrinterCE_Base.JUSTIFY_HORIZ.LEFT;
 
                     printer.FontSize = 10;
 
@@ -458,7 +458,7 @@ namespace Pocket_Seller
                         {
                             // From here X is the center of each number, so values stay centered in
                             // their columns whatever their width.
-                            printer.JustifyHoriz = PrinterCE_NetCF.PrinterCE_Base.JUSTIFY_HORIZ.JUSTIFY_CENTER;
+                            printer.JustifyHoriz = PrinterCE_NetCF.PrinterCE_Base.JUSTIFY_HORIZ.CENTER;
 
                             ss = CTools.GetDecimalFormatted(rdr["Ilosc"].ToString() );
                             printer.DrawText(ss, ShrinkKod + 9.91, DrawHeight - 0.1524 - height0 - height2);
@@ -484,7 +484,7 @@ namespace Pocket_Seller
                             ss = CTools.GetDecimalFormatted(rdr["WBrutto"].ToString());
                             printer.DrawText(ss, ShrinkKod + 19, DrawHeight - 0.1524 - height0 - height2);
 
-                            printer.JustifyHoriz = PrinterCE_NetCF.PrinterCE_Base.JUSTIFY_HORIZ.JUSTIFY_LEFT;
+                            printer.JustifyHoriz = PrinterCE_NetCF.PrinterCE_Base.JUSTIFY_HORIZ.LEFT;
 
                             printer.DrawLine(0, ShrinkHeight, 0, DrawHeight + 0.2794);
                             printer.DrawLine(0.8, ShrinkHeight, 0.8, DrawHeight + 0.2794);
@@ -507,7 +507,7 @@ namespace Pocket_Seller
                             ss = rdr["Jm"].ToString();
                             printer.DrawText(ss, ShrinkKod + 8.6 - 0.05, DrawHeight - 0.1524 - height0 - height2);
 
-                            printer.JustifyHoriz = PrinterCE_NetCF.PrinterCE_Base.JUSTIFY_HORIZ.JUSTIFY_CENTER;
+                            printer.JustifyHoriz = PrinterCE_NetCF.PrinterCE_Base.JUSTIFY_HORIZ.CENTER;
 
                             ss = CTools.GetDecimalFormatted(rdr["CRabat"].ToString());
                             printer.DrawText(ss, ShrinkKod + 10.7, DrawHeight - 0.1524 - height0 - height2);
@@ -528,7 +528,7 @@ namespace Pocket_Seller
                             ss = CTools.GetDecimalFormatted(rdr["WBrutto"].ToString());
                             printer.DrawText(ss, ShrinkKod + 18.6 + 0.2, DrawHeight - 0.1524 - height0 - height2);
 
-                            printer.JustifyHoriz = PrinterCE_NetCF.PrinterCE_Base.JUSTIFY_HORIZ.JUSTIFY_LEFT;
+                            printer.JustifyHoriz = PrinterCE_NetCF.PrinterCE_Base.JUSTIFY_HORIZ.LEFT;
 
                             printer.DrawLine(0, ShrinkHeight, 0, DrawHeight + 0.2794);
                             printer.DrawLine(0.8, ShrinkHeight, 0.8, DrawHeight + 0.2794);
@@ -584,7 +584,7 @@ namespace Pocket_Seller
                     // The totals are added up from the rounded group values, so Razem is always
                     // the sum of the printed rows.
                     rdr = CBase.ExecuteReader(SQL0);
-                    printer.JustifyHoriz = PrinterCE_NetCF.PrinterCE_Base.JUSTIFY_HORIZ.JUSTIFY_CENTER;
+                    printer.JustifyHoriz = PrinterCE_NetCF.PrinterCE_Base.JUSTIFY_HORIZ.CENTER;
 
                     // Together with the +0.6 in the loop, the first group row is placed 0.254 cm
                     // below where the header box starts.
@@ -640,7 +640,7 @@ namespace Pocket_Seller
                     ss = CTools.GetDecimalFormatted(SumaBrutto.ToString());
                     printer.DrawText(ss, 18.9, DrawHeight + 1.6256);
 
-                    printer.JustifyHoriz = PrinterCE_NetCF.PrinterCE_Base.JUSTIFY_HORIZ.JUSTIFY_LEFT;
+                    printer.JustifyHoriz = PrinterCE_NetCF.PrinterCE_Base.JUSTIFY_HORIZ.LEFT;
                     printer.DrawLine(11, ShrinkHeight + 1.6002, 11, DrawHeight + 2.032);
                     printer.DrawLine(13.335, ShrinkHeight + 1.6002, 13.335, DrawHeight + 2.032);
                     printer.DrawLine(14.224, ShrinkHeight + 1.6002, 14.224, DrawHeight + 2.032);

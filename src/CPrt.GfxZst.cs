@@ -61,17 +61,17 @@ namespace Pocket_Seller
             // Lets the user choose the printer. The page setup below assumes portrait with margins
             // of 1.27 cm on the sides and 1.778 cm at top and bottom.
             printer.SelectPrinter(true);
-            printer.PrOrientation = PrinterCE.ORIENTATION.Portrait;
+            printer.PrOrientation = PrinterCE.ORIENTATION.PORTRAIT;
             // Centimetres are set before any coordinate is used. Every number passed to DrawLine
             // and DrawText below depends on this unit.
-            printer.ScaleMode = PrinterCE.MEASUREMENT_UNITS.Centimeters;
+            printer.ScaleMode = PrinterCE.MEASUREMENT_UNITS.CM;
             printer.PrLeftMargin = 1.27;
             printer.PrTopMargin = 1.778;
             printer.PrRightMargin = 1.27;
             printer.PrBottomMargin = 1.778;
             printer.DrawWidth = 0.02032;
 
-            printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_LEFT;
+            printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.LEFT;
 
             // Footer line and text for the first page only. Later pages get whatever NewPage
             // draws.
@@ -87,11 +87,11 @@ namespace Pocket_Seller
 
 
             /////////// TYTUL ///////////////
-            printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_CENTER;
+            printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.CENTER;
             // Titles are centred both ways, so each report's title x (9.144 or 10.16) is the
             // centre of the text. Cases that do not reset justification also draw their rows
             // centred.
-            printer.JustifyVert = PrinterCE.JUSTIFY_VERT.JUSTIFY_CENTER;
+            printer.JustifyVert = PrinterCE.JUSTIFY_VERT.CENTER;
 
             printer.FontSize = 16;
 
@@ -405,7 +405,7 @@ namespace Pocket_Seller
                             // Amounts are right-justified at 7.6, 13.5 and 19 cm, so those x
                             // values are the right edges of their columns. Justification stays
                             // right for the header labels drawn after the loop.
-                            printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_RIGHT;
+                            printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.RIGHT;
                             Field = CTools.GetDecimalFormatted(CBase.rdr["S3"].ToString());
                             printer.DrawText(Field, 7.6, ypos);
 
@@ -512,7 +512,7 @@ namespace Pocket_Seller
                         // header position at 5.08 cm.
                         printer.DrawText("Sprzedaż wg Towarów", 10.16, 1.778);
 
-                        printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_LEFT;
+                        printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.LEFT;
 
                         // No space comes before GROUP BY. The SQL stays valid only if
                         // GetBetweenDate's text ends in a way that allows direct concatenation.
@@ -573,7 +573,7 @@ namespace Pocket_Seller
 
                             // Name is left-aligned. The three amounts are centred on their x, then
                             // left justification is restored for the grid lines and the next row.
-                            printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_CENTER;
+                            printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.CENTER;
 
                             Field = CTools.GetDecimalFormatted(CBase.rdr["S3"].ToString());
                             printer.DrawText(Field, x2 + 9.652, ypos);
@@ -582,7 +582,7 @@ namespace Pocket_Seller
                             Field = CTools.GetDecimalFormatted(CBase.rdr["S2"].ToString());
                             printer.DrawText(Field, x2 + 17.018, ypos);
 
-                            printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_LEFT;
+                            printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.LEFT;
 
                             printer.DrawLine(0, x1, 0, ypos + 0.2794);
                             printer.DrawLine(1.016, x1, 1.016, ypos + 0.2794);
@@ -598,7 +598,7 @@ namespace Pocket_Seller
                     case 7:    // raport kasowy
                         printer.DrawText("Raport kasowy", 9.906, 1.778);
 
-                        printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_LEFT;
+                        printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.LEFT;
                         // Only DocTyp 5 documents count toward the cash report. The query sums
                         // Zaplata into one row with the single column S1.
                         SqlWhere = " WHERE DocTyp=5 AND DocDta " + CTools.GetBetweenDate(DateAccount, DateBeg) + "";
@@ -641,7 +641,7 @@ namespace Pocket_Seller
                             Field = counter.ToString();
                             printer.DrawText(Field, x2 + 0.381, ypos);
 
-                            printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_CENTER;
+                            printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.CENTER;
                             // The query's one row is the cash taken on DocTyp 5 documents, in S1.
                             Field = "Gotówka";
                             printer.DrawText(Field, x2 + 2.921, ypos);
@@ -649,7 +649,7 @@ namespace Pocket_Seller
                             Field = CTools.GetDecimalFormatted(CBase.rdr["S1"].ToString());
                             printer.DrawText(Field, x2 + 8.382, ypos);
 
-                            printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_LEFT;
+                            printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.LEFT;
 
                             printer.DrawLine(0, x1, 0, ypos + 0.2794);
                             printer.DrawLine(1.016, x1, 1.016, ypos + 0.2794);
@@ -663,7 +663,7 @@ namespace Pocket_Seller
                     case 8:    /// Stan magazynowy
                         printer.DrawText("Stan magazynowy", 10.16, 1.778);
 
-                        printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_LEFT;
+                        printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.LEFT;
 
                         // Lists every article regardless of the date range, ordered by code.
                         // Brutto uses the article's rate from GetVatArt but is not printed; the
@@ -710,7 +710,7 @@ namespace Pocket_Seller
                             }
                             printer.DrawText(Field, x2 + 1.2192, ypos);
 
-                            printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_CENTER;
+                            printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.CENTER;
 
                             Field = CBase.rdr["Nazwa"].ToString();
                             printer.DrawText(Field, x2 + 9.652, ypos);
@@ -719,7 +719,7 @@ namespace Pocket_Seller
                             Field = CTools.GetDecimalFormatted(CBase.rdr["Cena"].ToString());
                             printer.DrawText(Field, x2 + 17.018, ypos);
 
-                            printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_LEFT;
+                            printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.LEFT;
 
                             printer.DrawLine(0, x1, 0, ypos + 0.2794);
                             printer.DrawLine(1.016, x1, 1.016, ypos + 0.2794);
@@ -736,7 +736,7 @@ namespace Pocket_Seller
 
                         printer.DrawText("Sprzedaż wg stawek vat", 10.16, 1.778);
 
-                        printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_LEFT;
+                        printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.LEFT;
 
                         // GetVat() is spliced into the select list, the GROUP BY and the ORDER BY,
                         // so it must be one SQL expression valid in all three places. Brutto is
@@ -791,7 +791,7 @@ namespace Pocket_Seller
                             }
                             printer.DrawText(Field, x2 + 1.2192, ypos);
 
-                            printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_CENTER;
+                            printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.CENTER;
 
                             Field = CTools.GetDecimalFormatted(CBase.rdr["Netto"].ToString());
                             printer.DrawText(Field, x2 + 9.652, ypos);
@@ -800,7 +800,7 @@ namespace Pocket_Seller
                             Field = CTools.GetDecimalFormatted(CBase.rdr["Vat"].ToString());
                             printer.DrawText(Field, x2 + 17.018, ypos);
 
-                            printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_LEFT;
+                            printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.LEFT;
 
                             printer.DrawLine(0, x1, 0, ypos + 0.2794);
                             printer.DrawLine(1.016, x1, 1.016, ypos + 0.2794);
@@ -816,7 +816,7 @@ namespace Pocket_Seller
                     case 10:   /// sprzedarz wg dokumentow
                         printer.DrawText("Sprzedaż wg dokumentów", 10.16, 1.778);
 
-                        printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_LEFT;
+                        printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.LEFT;
 
                         // Document counts per type 0–3, filled first and then spliced as literals
                         // into the next query. SQL Server Compact is given the counts as constants
@@ -898,7 +898,7 @@ namespace Pocket_Seller
                                     }
                                     printer.DrawText(Field, x2 + 1.2192, ypos);
 
-                                    printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_CENTER;
+                                    printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.CENTER;
 
                                     Field = CTools.GetDecimalFormatted(CBase.rdr["S3"].ToString());
                                     printer.DrawText(Field, x2 + 9.652, ypos);
@@ -907,7 +907,7 @@ namespace Pocket_Seller
                                     Field = CTools.GetDecimalFormatted(CBase.rdr["S2"].ToString());
                                     printer.DrawText(Field, x2 + 17.018, ypos);
 
-                                    printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_LEFT;
+                                    printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.LEFT;
 
                                     printer.DrawLine(0, x1, 0, ypos + 0.2794);
                                     printer.DrawLine(1.016, x1, 1.016, ypos + 0.2794);
@@ -932,7 +932,7 @@ namespace Pocket_Seller
                                 printer.DrawText(string.Format("w okresie od {0:dd-MM-yyyy} do {1:dd-MM-yyyy}",
                                     sDateBeg, sDateEnd), 9.144, 0.5);
 
-                                printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_LEFT;
+                                printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.LEFT;
 
                                 // One row per document. Here VAT is computed from the net position
                                 // total rounded per line, not from the rounded unit gross price
@@ -953,7 +953,7 @@ namespace Pocket_Seller
                                 x1 = 1.008;
                                 ypos = 1.0334;
 
-                                printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_CENTER;
+                                printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.CENTER;
 
                                 printer.FontSize = 9;
                                 printer.DrawRect(0, ypos - 0.286, 19.304, ypos + 0.302);
@@ -1008,7 +1008,7 @@ namespace Pocket_Seller
                                         Nip = rdr_Cst[3].ToString();
                                     }
 
-                                    printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_CENTER;
+                                    printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.CENTER;
 
                                     Field = counter.ToString();
                                     printer.DrawText(Field, x2 + 0.4, ypos);
@@ -1033,7 +1033,7 @@ namespace Pocket_Seller
                                     Field = CTools.GetDecimalFormatted(CBase.rdr["Brutto"].ToString());
                                     printer.DrawText(Field, x2 + 9.45, ypos);
 
-                                    printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_LEFT;
+                                    printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.LEFT;
 
                                     Field = Nazwa;
                                     if (Field.Length > 50)
@@ -1104,7 +1104,7 @@ namespace Pocket_Seller
                                         printer.DrawText("", x2 + 1.891, ypos);
                                         printer.DrawText("", x2 + 3.9, ypos);
 
-                                        printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_CENTER;
+                                        printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.CENTER;
 
                                         Field = CTools.GetDecimalFormatted(drv["WNetto"].ToString());
                                         printer.DrawText(Field, x2 + 5.55, ypos);
@@ -1121,7 +1121,7 @@ namespace Pocket_Seller
                                         Field = CTools.GetDecimalFormatted(drv["WBrutto"].ToString());
                                         printer.DrawText(Field, x2 + 9.45, ypos);
 
-                                        printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_LEFT;
+                                        printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.LEFT;
 
                                         Field = (i == 1 ? Adres + ", " + Miasto : "");
                                         if (Field.Length > 62)
@@ -1199,7 +1199,7 @@ namespace Pocket_Seller
 
                     // Summary figures are right-justified, so each x is the right edge of its
                     // cell.
-                    printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_RIGHT;
+                    printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.RIGHT;
 
                     while (rdrSum.Read())
                     {
@@ -1260,7 +1260,7 @@ namespace Pocket_Seller
                     Field = CTools.GetDecimalFormatted(y4.ToString());
                     printer.DrawText(Field, 18.90, ypos + 1.6256);
 
-                    printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_LEFT;
+                    printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.LEFT;
                     printer.DrawLine(11.1252, x1 + 1.5002, 11.1252, ypos + 1.8320);
                     printer.DrawLine(12.8000, x1 + 1.5002, 12.8000, ypos + 1.8320);
                     printer.DrawLine(13.5000, x1 + 1.5002, 13.5000, ypos + 1.8320);
@@ -1276,7 +1276,7 @@ namespace Pocket_Seller
                     // row, again with no page-break check.
                     printer.FontSize = 9;
 
-                    printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_LEFT;
+                    printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.LEFT;
 
                     printer.DrawLine(0.0, ypos + 3.048, 7.366, ypos + 3.048);
 

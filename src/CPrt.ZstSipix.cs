@@ -33,9 +33,9 @@ namespace Pocket_Seller {
             x = new PrinterCE(License);
             x.PrDialogBoxText("Trwa drukowanie", "Drukowanie...", "Anuluj");
             x.SelectPrinter(true);
-            x.PrOrientation = PrinterCE.ORIENTATION.ORIENTATION_PORTRAIT;
+            x.PrOrientation = PrinterCE.ORIENTATION.PORTRAIT;
             // From here on, every coordinate and size passed to the printer is in millimetres.
-            x.ScaleMode = PrinterCE.MEASUREMENT_UNITS.MU_MILLIMETER;
+            x.ScaleMode = PrinterCE.MEASUREMENT_UNITS.MILLIMETERS;
             x.PrLeftMargin = Convert.ToDouble(0);
             x.PrTopMargin = Convert.ToDouble(0);
             x.PrRightMargin = Convert.ToDouble(0);
@@ -46,8 +46,8 @@ namespace Pocket_Seller {
             // With right and bottom justification, the point given to DrawText is the text's
             // bottom-right corner until the justification is changed. Later cases switch to left
             // and toggle it per column.
-            x.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_HORIZ_RIGHT;
-            x.JustifyVert = PrinterCE.JUSTIFY_VERT.JUSTIFY_VERT_BOTTOM;
+            x.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.RIGHT;
+            x.JustifyVert = PrinterCE.JUSTIFY_VERT.BOTTOM;
             x.DrawLine(Convert.ToDouble(0), Convert.ToDouble(25.908),
                 Convert.ToDouble(19.304), Convert.ToDouble(25.908));
             x.FontSize = 8;
@@ -257,7 +257,7 @@ namespace Pocket_Seller {
                             x.DrawText(txtDrukuj, 7.0D, add_hgth);
                             // From the first data row on, justification stays centred for the rest
                             // of this report. Only the signature block resets it.
-                            x.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_HORIZ_CENTER;
+                            x.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.CENTER;
                             txtDrukuj = CTools.GetDecimalFormatted(CBase.rdr["S3"].ToString());
                             x.DrawText(txtDrukuj, 41.0D, add_hgth);
                             txtDrukuj = CTools.GetDecimalFormatted(CBase.rdr["S1"].ToString());
@@ -332,7 +332,7 @@ namespace Pocket_Seller {
                         // The title of this report and the later ones is placed at a fixed
                         // position rather than relative to the page header.
                         x.DrawText("Sprzedaż wg Towarów", 10.16D, 1.778D);
-                        x.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_HORIZ_LEFT;
+                        x.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.LEFT;
                         a_where = " WHERE DocTyp < 4 AND DocDta " + CTools.GetBetweenDate(a_d1, a_d2) + "GROUP BY Nazwa";
                         CBase.rdr = CBase.GetReader("SELECT Nazwa AS D1," +
                             "SUM(ROUND(Pos.Netto*(1-Pos.Rabat/100),2)*Pos.Ilosc) AS S1," +
@@ -380,14 +380,14 @@ namespace Pocket_Seller {
                             // Numbers are drawn right-justified at the column's right edge.
                             // Justification is switched back to left after the row, so the next
                             // row's number and name start from their left x.
-                            x.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_HORIZ_RIGHT;
+                            x.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.RIGHT;
                             txtDrukuj = CTools.GetDecimalFormatted(CBase.rdr["S3"].ToString());
                             x.DrawText(txtDrukuj, aStart + 9.652D, aLine);
                             txtDrukuj = CTools.GetDecimalFormatted(CBase.rdr["S1"].ToString());
                             x.DrawText(txtDrukuj, aStart + 13.208D, aLine);
                             txtDrukuj = CTools.GetDecimalFormatted(CBase.rdr["S2"].ToString());
                             x.DrawText(txtDrukuj, aStart + 17.018D, aLine);
-                            x.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_HORIZ_LEFT;
+                            x.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.LEFT;
                             x.DrawLine(0, aLineBack, 0, aLine + 0.2794);
                             x.DrawLine(1.016D, aLineBack, 1.016D, aLine + 0.2794);
                             x.DrawLine(8.382D, aLineBack, 8.382D, aLine + 0.2794);
@@ -400,7 +400,7 @@ namespace Pocket_Seller {
                         break;
                     case 6:
                         x.DrawText("Raport kasowy", 9.906D, 1.778D);
-                        x.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_HORIZ_LEFT;
+                        x.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.LEFT;
                         // The cash report sums Zaplata over documents with DocTyp 5 only, as a
                         // single aggregate row. The sales reports filter on DocTyp below 4
                         // instead.
@@ -431,13 +431,13 @@ namespace Pocket_Seller {
                             aLine = aLine + 0.508;
                             txtDrukuj = a_Lp.ToString();
                             x.DrawText(txtDrukuj, aStart + 0.381D, aLine);
-                            x.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_HORIZ_RIGHT;
+                            x.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.RIGHT;
                             // The query's one row is the cash taken on DocTyp 5 documents, in S1.
                             txtDrukuj = "Gotówka";
                             x.DrawText(txtDrukuj, aStart + 2.921D, aLine);
                             txtDrukuj = CTools.GetDecimalFormatted(CBase.rdr["S1"].ToString());
                             x.DrawText(txtDrukuj, aStart + 8.382D, aLine);
-                            x.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_HORIZ_LEFT;
+                            x.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.LEFT;
                             x.DrawLine(0, aLineBack, 0, aLine + 0.2794);
                             x.DrawLine(1.016D, aLineBack, 1.016D, aLine + 0.2794);
                             x.DrawLine(5.842D, aLineBack, 5.842D, aLine + 0.2794);
@@ -448,7 +448,7 @@ namespace Pocket_Seller {
                         break;
                     case 7:
                         x.DrawText("Stan magazynowy", 10.16D, 1.778D);
-                        x.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_HORIZ_LEFT;
+                        x.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.LEFT;
                         // The stock report ignores the date range and lists every article ordered
                         // by Kod. Brutto adds the article's VAT rate from CTools.GetVatArt() and
                         // rounds to 2 decimals.
@@ -485,14 +485,14 @@ namespace Pocket_Seller {
                             if (txtDrukuj.Length > 32)
                                 txtDrukuj = txtDrukuj.Substring(0, 32);
                             x.DrawText(txtDrukuj, aStart + 1.2192D, aLine);
-                            x.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_HORIZ_RIGHT;
+                            x.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.RIGHT;
                             txtDrukuj = CBase.rdr["Nazwa"].ToString();
                             x.DrawText(txtDrukuj, aStart + 9.652D, aLine);
                             txtDrukuj = CTools.GetDecimalFormatted(CBase.rdr["Stan"].ToString());
                             x.DrawText(txtDrukuj, aStart + 13.208D, aLine);
                             txtDrukuj = CTools.GetDecimalFormatted(CBase.rdr["Cena"].ToString());
                             x.DrawText(txtDrukuj, aStart + 17.018D, aLine);
-                            x.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_HORIZ_LEFT;
+                            x.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.LEFT;
                             x.DrawLine(0, aLineBack, 0, aLine + 0.2794);
                             x.DrawLine(1.016D, aLineBack, 1.016D, aLine + 0.2794);
                             x.DrawLine(8.382D, aLineBack, 8.382D, aLine + 0.2794);
@@ -505,7 +505,7 @@ namespace Pocket_Seller {
                         break;
                     case 8:
                         x.DrawText("Sprzedaż wg stawek vat", 10.16D, 1.778D);
-                        x.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_HORIZ_LEFT;
+                        x.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.LEFT;
                         // Rows are grouped and ordered by the expression returned by
                         // CTools.GetVat(), and that value is printed as the rate. Brutto is built
                         // as Netto plus the VAT column, with the VAT of each position rounded to 2
@@ -549,14 +549,14 @@ namespace Pocket_Seller {
                             if (txtDrukuj.Length > 32)
                                 txtDrukuj = txtDrukuj.Substring(0, 32);
                             x.DrawText(txtDrukuj, aStart + 1.2192D, aLine);
-                            x.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_HORIZ_RIGHT;
+                            x.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.RIGHT;
                             txtDrukuj = CTools.GetDecimalFormatted(CBase.rdr["Netto"].ToString());
                             x.DrawText(txtDrukuj, aStart + 9.652D, aLine);
                             txtDrukuj = CTools.GetDecimalFormatted(CBase.rdr["Brutto"].ToString());
                             x.DrawText(txtDrukuj, aStart + 13.208D, aLine);
                             txtDrukuj = CTools.GetDecimalFormatted(CBase.rdr["Vat"].ToString());
                             x.DrawText(txtDrukuj, aStart + 17.018D, aLine);
-                            x.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_HORIZ_LEFT;
+                            x.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.LEFT;
                             x.DrawLine(0, aLineBack, 0, aLine + 0.2794);
                             x.DrawLine(1.016D, aLineBack, 1.016D, aLine + 0.2794);
                             x.DrawLine(8.382D, aLineBack, 8.382D, aLine + 0.2794);
@@ -576,7 +576,7 @@ namespace Pocket_Seller {
                     // The signature block is placed 3.048 below the last aLine, in font 9 and
                     // left-justified, whichever report was printed.
                     x.FontSize = 9;
-                    x.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_HORIZ_LEFT;
+                    x.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.LEFT;
                     // Two signature lines: the left one for the person issuing the document, the
                     // right one for the person receiving it.
                     x.DrawLine(0, aLine + 3.048, 7.366, aLine + 3.048);

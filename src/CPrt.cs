@@ -1113,7 +1113,7 @@ namespace Pocket_Seller
                 prtCE = new PrinterCE(License);
                 prtCE.PrDialogBoxText("Trwa drukowanie", "Drukowanie...", "Anuluj");
                 prtCE.SelectPrinter(true);
-                prtCE.PrOrientation = PrinterCE.ORIENTATION.VERTICAL;
+                prtCE.PrOrientation = PrinterCE.ORIENTATION.PORTRAIT;
                 prtCE.ScaleMode = PrinterCE.MEASUREMENT_UNITS.CM;
                 prtCE.PrLeftMargin = 1.27;
                 prtCE.PrTopMargin = 1.27;
@@ -1124,7 +1124,7 @@ namespace Pocket_Seller
 
                 double ypos = 0;
                 prtCE.FontSize = 8;
-                prtCE.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_RIGHT;
+                prtCE.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.RIGHT;
                 // With right justification, the x value 19.4 is the right edge of the text. That
                 // is about the page width left after the 1.27 cm margins on A4.
                 prtCE.DrawText("Data wystawienia: " + Data, 19.4, 0);
@@ -1132,7 +1132,7 @@ namespace Pocket_Seller
                 // One line height is measured at 10 pt and reused for every step of ypos,
                 // including the 13 pt number line, so the lines keep even spacing.
                 double stringheight = prtCE.GetStringHeight;
-                prtCE.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_LEFT;
+                prtCE.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.LEFT;
                 ypos = ypos + stringheight;
                 prtCE.DrawText(COptions.FrmNazwa, 0, ypos);
                 ypos = ypos + stringheight;
@@ -1141,7 +1141,7 @@ namespace Pocket_Seller
                 prtCE.DrawText(COptions.FrmAdres2, 0, ypos);
                 ypos = ypos + stringheight;
                 prtCE.DrawText(COptions.FrmNip, 0, ypos);
-                prtCE.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_CENTER;
+                prtCE.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.CENTER;
 
                 ypos = ypos + stringheight;
                 prtCE.FontSize = 13;
@@ -1151,7 +1151,7 @@ namespace Pocket_Seller
                 prtCE.FontBold = false;
                 prtCE.FontSize = 10;
 
-                prtCE.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_LEFT;
+                prtCE.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.LEFT;
                 ypos = ypos + stringheight;
                 prtCE.DrawText("DLA:", 0, ypos);
                 

@@ -19,20 +19,15 @@ namespace FieldSoftware.PrinterCE_NetCF
 
 	public class PrinterCE_Base
 	{
-		public enum ORIENTATION { PORTRAIT = 1, Portrait = 1, VERTICAL = 1, ORIENTATION_PORTRAIT = 1, PRORIENT_PORTRAIT = 1 }
+		public enum ORIENTATION { PORTRAIT = 1 }
 
 		// The value is the number of millimetres in one unit.
-		public enum MEASUREMENT_UNITS { MILLIMETERS = 1, MU_MILLIMETER = 1, SCALE_MM = 1, CM = 10, Centimeters = 10, SCALE_CM = 10, cmm_cm = 10 }
+		public enum MEASUREMENT_UNITS { MILLIMETERS = 1, CM = 10 }
 
-		public enum JUSTIFY_HORIZ
-		{
-			LEFT = 0, JUSTIFY_LEFT = 0, JUSTIFY_HORIZ_LEFT = 0,
-			RIGHT = 1, JUSTIFY_RIGHT = 1, JUSTIFY_HORIZ_RIGHT = 1,
-			CENTER = 2, JUSTIFY_CENTER = 2, JUSTIFY_HORIZ_CENTER = 2
-		}
+		public enum JUSTIFY_HORIZ { LEFT = 0, RIGHT = 1, CENTER = 2 }
 
 		// 0 (the default) puts the text's top at y.
-		public enum JUSTIFY_VERT { JUSTIFY_CENTER = 1, JUSTIFY_VERT_BOTTOM = 2 }
+		public enum JUSTIFY_VERT { CENTER = 1, BOTTOM = 2 }
 
 		// FLOW_CLIP cuts a word wider than the column.
 		public enum FLOW_OPTIONS { FLOW_CLIP = 1 }
@@ -183,7 +178,7 @@ namespace FieldSoftware.PrinterCE_NetCF
 			{
 				double w = GetStringWidth(lines[i]);
 				double left = x - (JustifyHoriz == JUSTIFY_HORIZ.RIGHT ? w : JustifyHoriz == JUSTIFY_HORIZ.CENTER ? w / 2 : 0);
-				double top = y + i * h - (JustifyVert == JUSTIFY_VERT.JUSTIFY_VERT_BOTTOM ? h : JustifyVert == JUSTIFY_VERT.JUSTIFY_CENTER ? h / 2 : 0);
+				double top = y + i * h - (JustifyVert == JUSTIFY_VERT.BOTTOM ? h : JustifyVert == JUSTIFY_VERT.CENTER ? h / 2 : 0);
 				if (lines[i].Length > 0)
 				{
 					if (font != jobFont)
