@@ -23,15 +23,15 @@ namespace Pocket_Seller
         {
             StringBuilder sbBody, sbHead;
             string Netto, Brutto, Vat, Ilosc, Nazwa, Miasto, Adres, NIP, Text, NrDokumentu, kod_klienta;
-            int czu, pzycja_peczatkowa, il_pozycji, wys_druku;
+            int lp, pozycja_poczatkowa, il_pozycji, wys_druku;
             decimal TotNetto, TotBrutto, TotVat, wartosc_zap, wplaty, wplaty1lub2, TotIlosc, TotZysk, TotZyskBrutto;
             DateTime DtaDocDo, DtaWyst;
             SqlCeDataReader rdrKl;
             sbHead = new StringBuilder("");
             sbBody = new StringBuilder("");
             Text = "";
-            czu = 0;
-            pzycja_peczatkowa = 0;
+            lp = 0;
+            pozycja_poczatkowa = 0;
             wys_druku = 44;
             DtaDocDo = DateTime.Today;
 
@@ -73,15 +73,15 @@ namespace Pocket_Seller
                     CBase.rdr = CBase.ExecuteReader(CBase.sqlZst);
                     while (CBase.rdr.Read())
                     {
-                        // Paging window: a row is printed only while czu lies in
-                        // [pzycja_peczatkowa*wys_druku, (pzycja_peczatkowa+1)*wys_druku). With 0
-                        // and 44 that means rows 1-44 are printed, and from the 45th row on czu is
+                        // Paging window: a row is printed only while lp lies in
+                        // [pozycja_poczatkowa*wys_druku, (pozycja_poczatkowa+1)*wys_druku). With 0
+                        // and 44 that means rows 1-44 are printed, and from the 45th row on lp is
                         // only counted. The same test is repeated in cases 1, 2, 4, 5, 6, 9 and
-                        // 10, so changing wys_druku or pzycja_peczatkowa changes all of them.
-                        if (czu >= pzycja_peczatkowa * wys_druku && czu < (pzycja_peczatkowa + 1) * wys_druku)
+                        // 10, so changing wys_druku or pozycja_poczatkowa changes all of them.
+                        if (lp >= pozycja_poczatkowa * wys_druku && lp < (pozycja_poczatkowa + 1) * wys_druku)
                         {
-                            czu++;
-                            Text = czu.ToString();
+                            lp++;
+                            Text = lp.ToString();
                             sbBody = new StringBuilder();
                             sbBody.Append("|" + Text.PadLeft(3));
                             Text = CBase.rdr["Pozycja"].ToString();
@@ -100,7 +100,7 @@ namespace Pocket_Seller
                             // check after the loop relies on this.
                             sbHead = new StringBuilder("+---+-----------------+---------+----------+----------+");
                         }
-                        else czu++;
+                        else lp++;
                     }
                     CBase.rdr.Close();
                     if (sbHead.ToString().Length > 0) WriteLine(sbHead.ToString());
@@ -119,10 +119,10 @@ namespace Pocket_Seller
                     CBase.rdr = CBase.ExecuteReader(CBase.sqlZst);
                     while (CBase.rdr.Read())
                     {
-                        if (czu >= pzycja_peczatkowa * wys_druku && czu < (pzycja_peczatkowa + 1) * wys_druku)
+                        if (lp >= pozycja_poczatkowa * wys_druku && lp < (pozycja_poczatkowa + 1) * wys_druku)
                         {
-                            czu++;
-                            Text = czu.ToString();
+                            lp++;
+                            Text = lp.ToString();
                             sbBody = new StringBuilder();
                             sbBody.Append("|" + Text.PadLeft(3));
                             Text = CBase.rdr["Pozycja"].ToString();
@@ -138,7 +138,7 @@ namespace Pocket_Seller
                             WriteLine(sbBody.ToString());
                             sbHead = new StringBuilder("+---+-----------------+---------+----------+----------+");
                         }
-                        else czu++;
+                        else lp++;
                     }
                     CBase.rdr.Close();
                     if (sbHead.Length > 0) WriteLine(sbHead.ToString());
@@ -157,10 +157,10 @@ namespace Pocket_Seller
                     CBase.rdr = CBase.ExecuteReader(CBase.sqlZst);
                     while (CBase.rdr.Read())
                     {
-                        if (czu >= pzycja_peczatkowa * wys_druku && czu < (pzycja_peczatkowa + 1) * wys_druku)
+                        if (lp >= pozycja_poczatkowa * wys_druku && lp < (pozycja_poczatkowa + 1) * wys_druku)
                         {
-                            czu++;
-                            Text = czu.ToString();
+                            lp++;
+                            Text = lp.ToString();
                             sbBody = new StringBuilder();
                             sbBody.Append("|" + Text.PadLeft(3));
                             Text = CBase.rdr["Pozycja"].ToString();
@@ -176,7 +176,7 @@ namespace Pocket_Seller
                             WriteLine(sbBody.ToString());
                             sbHead = new StringBuilder("+---+-----------------+---------+----------+----------+");
                         }
-                        else czu++;
+                        else lp++;
                     }
                     CBase.rdr.Close();
                     if (sbHead.Length > 0) WriteLine(sbHead.ToString());
@@ -230,10 +230,10 @@ namespace Pocket_Seller
                     CBase.rdr = CBase.ExecuteReader(CBase.sqlZst);
                     while (CBase.rdr.Read())
                     {
-                        if (czu >= pzycja_peczatkowa * wys_druku && czu < (pzycja_peczatkowa + 1) * wys_druku)
+                        if (lp >= pozycja_poczatkowa * wys_druku && lp < (pozycja_poczatkowa + 1) * wys_druku)
                         {
-                            czu++;
-                            Text = czu.ToString();
+                            lp++;
+                            Text = lp.ToString();
                             sbBody = new StringBuilder();
                             sbBody.Append("|" + Text.PadLeft(3));
                             Text = CBase.rdr["Pozycja"].ToString();
@@ -248,7 +248,7 @@ namespace Pocket_Seller
                             WriteLine(sbBody.ToString());
                             sbHead = new StringBuilder("+---+--------------------------------------------------------------------------------------+---------+--------------+--------------+");
                         }
-                        else czu++;
+                        else lp++;
                     }
                     CBase.rdr.Close();
                     if (sbHead.Length > 0) WriteLine(sbHead.ToString());
@@ -267,10 +267,10 @@ namespace Pocket_Seller
                     CBase.rdr = CBase.ExecuteReader(CBase.sqlZst);
                     while (CBase.rdr.Read())
                     {
-                        if (czu >= pzycja_peczatkowa * wys_druku && czu < (pzycja_peczatkowa + 1) * wys_druku)
+                        if (lp >= pozycja_poczatkowa * wys_druku && lp < (pozycja_poczatkowa + 1) * wys_druku)
                         {
-                            czu++;
-                            Text = czu.ToString();
+                            lp++;
+                            Text = lp.ToString();
                             sbBody = new StringBuilder();
                             sbBody.Append("|" + Text.PadLeft(3));
                             Text = CBase.rdr["Pozycja"].ToString();
@@ -285,7 +285,7 @@ namespace Pocket_Seller
                             WriteLine(sbBody.ToString());
                             sbHead = new StringBuilder("+---+-----------------+---------+----------+----------+");
                         }
-                        else czu++;
+                        else lp++;
                     }
                     CBase.rdr.Close();
                     if (sbHead.Length > 0) WriteLine(sbHead.ToString());
@@ -304,10 +304,10 @@ namespace Pocket_Seller
                     CBase.rdr = CBase.ExecuteReader(CBase.sqlZst);
                     while (CBase.rdr.Read())
                     {
-                        if (czu >= pzycja_peczatkowa * wys_druku && czu < (pzycja_peczatkowa + 1) * wys_druku)
+                        if (lp >= pozycja_poczatkowa * wys_druku && lp < (pozycja_poczatkowa + 1) * wys_druku)
                         {
-                            czu++;
-                            Text = czu.ToString();
+                            lp++;
+                            Text = lp.ToString();
                             sbBody = new StringBuilder();
                             sbBody.Append("|" + Text.PadLeft(3));
                             Text = CBase.rdr["Pozycja"].ToString();
@@ -322,7 +322,7 @@ namespace Pocket_Seller
                             WriteLine(sbBody.ToString());
                             sbHead = new StringBuilder("+---+-----------------+---------+----------+----------+");
                         }
-                        else czu++;
+                        else lp++;
                     }
                     CBase.rdr.Close();
                     if (sbHead.Length > 0) WriteLine(sbHead.ToString());
@@ -378,8 +378,8 @@ namespace Pocket_Seller
                     CBase.rdr = CBase.ExecuteReader("SELECT Kod,Nazwa,Stan,Cena,ROUND(Cena*(1+" + CTools.GetVatArt() + "/100),2) AS Brutto FROM Art ORDER BY Kod");
                     while (CBase.rdr.Read())
                     {
-                        czu++;
-                        Text = czu.ToString();
+                        lp++;
+                        Text = lp.ToString();
                         sbBody = new StringBuilder();
                         sbBody.Append("|" + Text.PadLeft(3));
                         Text = CBase.rdr["Kod"].ToString();
@@ -419,10 +419,10 @@ namespace Pocket_Seller
                     CBase.rdr = CBase.GetReader("SELECT " + CTools.GetVat() + " AS Stawka,SUM(ROUND(Pos.Netto*(1-Pos.Rabat/100),2)*Pos.Ilosc) AS Netto,(SUM(ROUND((ROUND(Pos.Netto*(1-Pos.Rabat/100),2)*Ilosc),2))*((" + CTools.GetVat() + "+100)/100)) AS Brutto,SUM(ROUND(ROUND(Pos.Netto*(1-Pos.Rabat/100),2)*(" + CTools.GetVat() + "/100),2)*Pos.Ilosc) AS Vat FROM Pos INNER JOIN Doc ON Pos.DocNr=Doc.DocNr " + Text + " GROUP BY " + CTools.GetVat() + ",Vat ORDER BY " + CTools.GetVat());
                     while (CBase.rdr.Read())
                     {
-                        if (czu >= pzycja_peczatkowa * wys_druku && czu < (pzycja_peczatkowa + 1) * wys_druku)
+                        if (lp >= pozycja_poczatkowa * wys_druku && lp < (pozycja_poczatkowa + 1) * wys_druku)
                         {
-                            czu++;
-                            Text = czu.ToString();
+                            lp++;
+                            Text = lp.ToString();
                             sbBody = new StringBuilder();
                             sbBody.Append("|" + Text.PadLeft(3));
                             Text = CBase.rdr["Stawka"].ToString();
@@ -437,7 +437,7 @@ namespace Pocket_Seller
                             WriteLine(sbBody.ToString());
                             sbHead = new StringBuilder("+---+-----------------+---------+----------+----------+");
                         }
-                        else czu++;
+                        else lp++;
                     }
                     CBase.rdr.Close();
                     if (sbHead.Length > 0) WriteLine(sbHead.ToString());
@@ -475,10 +475,10 @@ namespace Pocket_Seller
                     CBase.rdr = CBase.ExecuteReader(CBase.sqlZst);
                     while (CBase.rdr.Read())
                     {
-                        if (czu >= pzycja_peczatkowa * wys_druku && czu < (pzycja_peczatkowa + 1) * wys_druku)
+                        if (lp >= pozycja_poczatkowa * wys_druku && lp < (pozycja_poczatkowa + 1) * wys_druku)
                         {
-                            czu++;
-                            Text = czu.ToString();
+                            lp++;
+                            Text = lp.ToString();
                             sbBody = new StringBuilder();
                             sbBody.Append("|" + Text.PadLeft(3));
                             Text = CBase.rdr["Pozycja"].ToString();
@@ -493,7 +493,7 @@ namespace Pocket_Seller
                             WriteLine(sbBody.ToString());
                             sbHead = new StringBuilder("+---+-------------------+---------+----------+----------+");
                         }
-                        else czu++;
+                        else lp++;
                     }
                     CBase.rdr.Close();
                     if (sbHead.Length > 0) WriteLine(sbHead.ToString());
@@ -535,7 +535,7 @@ namespace Pocket_Seller
                         rdrKl.Close();
 
                         // właściwa pętla zbierająca dane do wyliczeń
-                        czu++;
+                        lp++;
                         // il_pozycji counts the rate lines printed for the current document and
                         // picks their layout. The first line carries number, date, name and NIP,
                         // the second the postcode, city and address, and any further lines leave
@@ -562,7 +562,7 @@ namespace Pocket_Seller
                             switch (il_pozycji)
                             {
                                 case 0:
-                                    Text = czu.ToString();
+                                    Text = lp.ToString();
                                     sbBody = new StringBuilder();
                                     sbBody.Append("|" + Text.PadLeft(3)); //1
                                     Text = NrDokumentu;
@@ -676,8 +676,8 @@ namespace Pocket_Seller
                     CBase.rdr = CBase.ExecuteReader("SELECT Kod,Nazwa,Vat,Cena,ROUND(Cena*(1+" + CTools.GetVatArt() + "/100),2) AS Brutto FROM Art ORDER BY Kod");
                     while (CBase.rdr.Read())
                     {
-                        czu++;
-                        Text = czu.ToString();
+                        lp++;
+                        Text = lp.ToString();
                         sbBody = new StringBuilder();
                         sbBody.Append("|" + Text.PadLeft(3));
                         Text = CBase.rdr["Kod"].ToString();
@@ -711,8 +711,8 @@ namespace Pocket_Seller
                     CBase.rdr = CBase.ExecuteReader("SELECT Cst.Nazwa AS [Klient],CASE WHEN (Roz.Saldo > Roz.Rozl) THEN 'Wn' ELSE 'Ma' END AS [WM],DocNr,CONVERT(NVARCHAR(10),DtaWyst,120) AS [Data wyst.],CONVERT(NVARCHAR(10),DtaTerm,120) AS [Termin],Roz.Saldo AS [Kwota],Roz.Saldo-Roz.Rozl AS [Rozl] FROM Roz INNER JOIN Cst ON Roz.Kod=Cst.Kod WHERE (Roz.Saldo-Roz.Rozl)<> 0 AND NrOdw ='' ORDER BY Cst.Nazwa,DtaTerm");
                     while (CBase.rdr.Read())
                     {
-                        czu++;
-                        Text = czu.ToString();
+                        lp++;
+                        Text = lp.ToString();
                         sbBody = new StringBuilder();
                         sbBody.Append("|" + Text.PadLeft(3));
                         Text = CBase.rdr["Klient"].ToString();
@@ -747,10 +747,10 @@ namespace Pocket_Seller
                     CBase.rdr = CBase.ExecuteReader("SELECT Nazwa,Jm,Stan,Cena,ROUND(Cena*Stan,2) AS WNetto FROM Art ORDER BY Nazwa");
                     while (CBase.rdr.Read())
                     {
-                        czu++;
+                        lp++;
                         // A direct cast is used; WNetto must arrive as a decimal.
                         SumaCalosc += (decimal)CBase.rdr["WNetto"];
-                        Text = czu.ToString();
+                        Text = lp.ToString();
                         sbBody = new StringBuilder();
                         sbBody.Append("|" + Text.PadLeft(3));
                         Text = CBase.rdr["Nazwa"].ToString();
@@ -769,9 +769,9 @@ namespace Pocket_Seller
                     }
                     CBase.rdr.Close();
                     if (sbHead.Length > 0) WriteLine(sbHead.ToString());
-                    // czu equals the number of items listed, so it is also the last position
+                    // lp equals the number of items listed, so it is also the last position
                     // number.
-                    WriteLine(string.Format("Remanent zakończono na pozycji: {0}", czu));
+                    WriteLine(string.Format("Remanent zakończono na pozycji: {0}", lp));
                     WriteLine(string.Format("Wartość remanentu: {0:0.00} zł", SumaCalosc));
                     WriteLine(string.Format("Słownie: {0}", CTools.CenaSlownie(SumaCalosc)));
                     break;
