@@ -19,9 +19,7 @@ namespace Pocket_Seller
         {
             DateTime DateNow;
             string sDateNow;
-            DateTime DateAccount;
             string sDateEnd;
-            DateTime DateBeg;
             string sDateBeg;
 
             PrinterCE printer;
@@ -39,19 +37,14 @@ namespace Pocket_Seller
                        DateNow.Month.ToString("00") + "-" +
                        DateNow.Year.ToString("0000");
 
-            // DateStart and DateEnd are already DateTime values, so these conversions only copy
-            // them. DateAccount holds the start and DateBeg holds the end, despite the names.
-            // Every query that uses GetBetweenDate receives them in that order.
-            DateAccount = System.Convert.ToDateTime(DateStart);
             // The start date as yyyy-MM-dd, for example 2024-03-05. Cases 3 and 11 print it.
-            sDateBeg = DateAccount.Year.ToString("0000") + "-" +
-                        DateAccount.Month.ToString("00") + "-" +
-                        DateAccount.Day.ToString("00");
+            sDateBeg = DateStart.Year.ToString("0000") + "-" +
+                        DateStart.Month.ToString("00") + "-" +
+                        DateStart.Day.ToString("00");
 
-            DateBeg = System.Convert.ToDateTime(DateEnd);
-            sDateEnd = DateBeg.Year.ToString("0000") + "-" +
-                        DateBeg.Month.ToString("00") + "-" +
-                        DateBeg.Day.ToString("00");
+            sDateEnd = DateEnd.Year.ToString("0000") + "-" +
+                        DateEnd.Month.ToString("00") + "-" +
+                        DateEnd.Day.ToString("00");
 
             printer = null;
             // A new printer object is created for each report. The finally block shuts it down on
@@ -130,7 +123,7 @@ namespace Pocket_Seller
                                                     "SUM(Pos.Ilosc) AS S3 " +
                                                     "FROM Pos INNER JOIN Doc ON Pos.DocNr=Doc.DocNr " +
                                                     "WHERE DocTyp<4 AND DocDta " +
-                                                    CTools.GetBetweenDate(DateAccount, DateBeg) +
+                                                    CTools.GetBetweenDate(DateStart, DateEnd) +
                                                     " GROUP BY CONVERT(NVARCHAR(10),Doc.DocDta,120)");
                         Strings = "";
                         Field = "";
@@ -227,7 +220,7 @@ namespace Pocket_Seller
                                                     "SUM(Pos.Ilosc) AS S3 " +
                                                     "FROM Pos INNER JOIN Doc ON Pos.DocNr=Doc.DocNr " +
                                                     "WHERE DocTyp<4 AND DocDta " +
-                                                    CTools.GetBetweenDate(DateAccount, DateBeg) +
+                                                    CTools.GetBetweenDate(DateStart, DateEnd) +
                                                     " GROUP BY CONVERT(NVARCHAR(7),Doc.DocDta,120)");
                         Strings = "";
                         Field = "";
@@ -381,7 +374,7 @@ namespace Pocket_Seller
                                                     "SUM(Pos.Ilosc) AS S3 " +
                                                     "FROM Pos INNER JOIN Doc ON Pos.DocNr=Doc.DocNr " +
                                                     "WHERE DocTyp<4 AND DocDta " +
-                                                    CTools.GetBetweenDate(DateAccount, DateBeg));
+                                                    CTools.GetBetweenDate(DateStart, DateEnd));
                         Strings = "";
                         Field = "";
                         counter = 0;
@@ -399,7 +392,7 @@ namespace Pocket_Seller
 
                             // The period column always shows the requested range as yyyy-MM-dd,
                             // not dates found in the data.
-                            Field = sDateBeg.ToString() + " do " + sDateEnd.ToString();
+                            Field = sDateBeg + " do " + sDateEnd;
                             printer.DrawText(Field, 3.0988, ypos);
 
                             // Amounts are right-justified at 7.6, 13.5 and 19 cm, so those x
@@ -450,7 +443,7 @@ namespace Pocket_Seller
                                                     "SUM(Pos.Ilosc) AS S3 " +
                                                     "FROM Pos INNER JOIN Doc ON Pos.DocNr=Doc.DocNr " +
                                                     "WHERE DocTyp<4 AND DocDta " +
-                                                    CTools.GetBetweenDate(DateAccount, DateBeg)+
+                                                    CTools.GetBetweenDate(DateStart, DateEnd)+
                                                     " GROUP BY CstName");
                         Strings = "";
                         Field = "";
@@ -516,7 +509,7 @@ namespace Pocket_Seller
 
                         // No space comes before GROUP BY. The SQL stays valid only if
                         // GetBetweenDate's text ends in a way that allows direct concatenation.
-                        SqlWhere = " WHERE DocTyp<4 AND DocDta " + CTools.GetBetweenDate(DateAccount, DateBeg) + "GROUP BY Nazwa";
+                        SqlWhere = " WHERE DocTyp<4 AND DocDta " + CTools.GetBetweenDate(DateStart, DateEnd) + "GROUP BY Nazwa";
 
                         CBase.rdr = CBase.GetReader("SELECT Nazwa AS D1," +
                                             "SUM(ROUND(Pos.Netto*(1-Pos.Rabat/100),2)*Pos.Ilosc) AS S1," +
@@ -601,7 +594,7 @@ namespace Pocket_Seller
                         printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.LEFT;
                         // Only DocTyp 5 documents count toward the cash report. The query sums
                         // Zaplata into one row with the single column S1.
-                        SqlWhere = " WHERE DocTyp=5 AND DocDta " + CTools.GetBetweenDate(DateAccount, DateBeg) + "";
+                        SqlWhere = " WHERE DocTyp=5 AND DocDta " + CTools.GetBetweenDate(DateStart, DateEnd) + "";
 
                         CBase.rdr = CBase.GetReader("SELECT SUM(Zaplata) AS S1 " +
                                                     "FROM Doc" + SqlWhere);
@@ -748,7 +741,7 @@ namespace Pocket_Seller
                                                     "SUM(ROUND(ROUND(Pos.Netto*(1-Pos.Rabat/100),2)*(" + CTools.GetVat() + "/100),2)*Pos.Ilosc) AS Brutto," +
                                                     "SUM(ROUND(ROUND(Pos.Netto*(1-Pos.Rabat/100),2)*(" + CTools.GetVat() + "/100),2)*Pos.Ilosc) AS Vat " +
                                                     "FROM Pos INNER JOIN Doc ON Pos.DocNr=Doc.DocNr WHERE DocTyp<4 AND DocDta " +
-                                                    CTools.GetBetweenDate(DateAccount, DateBeg) +
+                                                    CTools.GetBetweenDate(DateStart, DateEnd) +
                                                     " GROUP BY " + CTools.GetVat() + " ORDER BY " + CTools.GetVat());
                         Strings = "";
                         Field = "";
@@ -830,7 +823,7 @@ namespace Pocket_Seller
                             // No space comes before AND. This relies on the SQL parser accepting
                             // "=0AND". Each loop iteration replaces CBase.rdr without closing the
                             // previous reader; only the last one is closed below.
-                            CBase.rdr = CBase.ExecuteReader("SELECT Count(DocTyp) From Doc Where DocTyp =" + i + "AND DocDta " + CTools.GetBetweenDate(DateAccount, DateBeg));
+                            CBase.rdr = CBase.ExecuteReader("SELECT Count(DocTyp) From Doc Where DocTyp =" + i + "AND DocDta " + CTools.GetBetweenDate(DateStart, DateEnd));
 
                             if (CBase.rdr.Read())
                             {
@@ -861,7 +854,7 @@ namespace Pocket_Seller
                                                 " WHEN 1 Then " + DocCount[1] + " WHEN 2 Then " + DocCount[2] +
                                                 " WHEN 3 Then " + DocCount[3] + " END) AS S3 FROM Doc " +
                                                 "Left JOIN Pos ON Doc.DocNr=Pos.DocNr " +
-                                                "Where DocTyp<4 AND DocDta " + CTools.GetBetweenDate(DateAccount, DateBeg) + " GROUP BY DocTyp ORDER BY DocTyp");
+                                                "Where DocTyp<4 AND DocDta " + CTools.GetBetweenDate(DateStart, DateEnd) + " GROUP BY DocTyp ORDER BY DocTyp");
 
                                 Strings = "";
                                 Field = "";
@@ -944,7 +937,7 @@ namespace Pocket_Seller
                                         "ROUND((SUM(ROUND((ROUND(Netto*(1-Pos.Rabat/100),2)*Ilosc),2)*((CASE Vat WHEN -1 THEN 0 ELSE Vat END)/100))),2) AS Vat, " +
                                         "ROUND(SUM(ROUND((ROUND(Netto*(1-Pos.Rabat/100),2)*Ilosc),2)*(((CASE Vat WHEN -1 THEN 0 ELSE Vat END)+100)/100)),2) AS Brutto, " +
                                         "Cst AS Kod_Klienta FROM Doc Left JOIN Pos ON Doc.DocNr=Pos.DocNr " +
-                                        "WHERE DocTyp<4 AND DocDta " + CTools.GetBetweenDate(DateAccount, DateBeg) +
+                                        "WHERE DocTyp<4 AND DocDta " + CTools.GetBetweenDate(DateStart, DateEnd) +
                                         " GROUP BY Doc.DocDta,Doc.DocNr,Cst ORDER BY Doc.DocDta";
                                 CBase.rdr = CBase.GetReader(Field);
                                 Strings = "";
@@ -1195,7 +1188,7 @@ namespace Pocket_Seller
                     rdrSum = CBase.GetReader("SELECT " + WNetto + " AS WNetto,Vat," + WVat + " AS WVat," +
                                                WBrutto + " AS WBrutto," + WIlosc + " AS WIlosc FROM Pos " +
                                                "INNER JOIN Doc ON Pos.DocNr=Doc.DocNr INNER JOIN Cst ON Doc.Cst=Cst.Kod " +
-                                               "WHERE DocTyp<4 AND DocDta " + CTools.GetBetweenDate(DateAccount, DateBeg) + " GROUP BY Vat");
+                                               "WHERE DocTyp<4 AND DocDta " + CTools.GetBetweenDate(DateStart, DateEnd) + " GROUP BY Vat");
 
                     // Summary figures are right-justified, so each x is the right edge of its
                     // cell.

@@ -59,7 +59,7 @@ namespace Pocket_Seller
                     // documents stamped during the last day still fall inside. DtaDocDo is also
                     // used by the VAT summary after the switch, so every case that prints that
                     // summary sets it first.
-                    DtaDocDo = Convert.ToDateTime(End).AddHours(23).AddMinutes(59);
+                    DtaDocDo = End.AddHours(23).AddMinutes(59);
                     WriteLine("+---+-----------------+---------+----------+----------+");
                     WriteLine("|   |                 |         |  Cena    |  Cena    |");
                     WriteLine("|Lp.|     Pozycja     |  Ilość  |  netto   |  brutto  |");
@@ -110,7 +110,7 @@ namespace Pocket_Seller
                     // Ewidencja Transakcji Wg Pozyc Miesiace
                     // -------------------------------------------
                     FontCondensed(false);
-                    DtaDocDo = Convert.ToDateTime(End).AddHours(23).AddMinutes(59);
+                    DtaDocDo = End.AddHours(23).AddMinutes(59);
                     WriteLine("+---+-----------------+---------+----------+----------+");
                     WriteLine("|   |                 |         |  Cena    |  Cena    |");
                     WriteLine("|Lp.|     Pozycja     |  Ilość  |  netto   |  brutto  |");
@@ -148,7 +148,7 @@ namespace Pocket_Seller
                     // Ewidencja Transakcji Wg Pozyc Roki
                     // -------------------------------------------
                     FontCondensed(false);
-                    DtaDocDo = Convert.ToDateTime(End).AddHours(23).AddMinutes(59);
+                    DtaDocDo = End.AddHours(23).AddMinutes(59);
                     WriteLine("+---+-----------------+---------+----------+----------+");
                     WriteLine("|   |                 |         |  Cena    |  Cena    |");
                     WriteLine("|Lp.|     Pozycja     |  Ilość  |  netto   |  brutto  |");
@@ -222,7 +222,7 @@ namespace Pocket_Seller
                     // Ewidencja Transakcji Wg Kontrahentow
                     // --------------------------------------------
                     FontCondensed(true);
-                    DtaDocDo = Convert.ToDateTime(End).AddHours(23).AddMinutes(59);
+                    DtaDocDo = End.AddHours(23).AddMinutes(59);
                     WriteLine("+---+--------------------------------------------------------------------------------------+---------+--------------+--------------+");
                     WriteLine("|Lp.|                                        Klient                                        |  Ilość  |  Cene netto  |  Cena brutto |");
                     WriteLine("+---+--------------------------------------------------------------------------------------+---------+--------------+--------------+");
@@ -258,7 +258,7 @@ namespace Pocket_Seller
                     // Ewidencja Transakcji Wg Towaru
                     // --------------------------------------------
                     FontCondensed(false);
-                    DtaDocDo = Convert.ToDateTime(End).AddHours(23).AddMinutes(59);
+                    DtaDocDo = End.AddHours(23).AddMinutes(59);
                     WriteLine("+---+-----------------+---------+----------+----------+");
                     WriteLine("|   |                 |         |  Cena    |  Cena    |");
                     WriteLine("|Lp.|     Pozycja     |  Ilość  |  netto   |  brutto  |");
@@ -295,7 +295,7 @@ namespace Pocket_Seller
                     // Ewidencja Transakcji Wg Grup
                     // --------------------------------------------
                     FontCondensed(false);
-                    DtaDocDo = Convert.ToDateTime(End).AddHours(23).AddMinutes(59);
+                    DtaDocDo = End.AddHours(23).AddMinutes(59);
                     WriteLine("+---+-----------------+---------+----------+----------+");
                     WriteLine("|   |                 |         |  Cena    |  Cena    |");
                     WriteLine("|Lp.|     Pozycja     |  Ilość  |  netto   |  brutto  |");
@@ -404,7 +404,7 @@ namespace Pocket_Seller
                     // Ewidencja Transakcji Wg Podatke
                     // --------------------------------------------
                     FontCondensed(false);
-                    DtaDocDo = Convert.ToDateTime(End).AddHours(23).AddMinutes(59);
+                    DtaDocDo = End.AddHours(23).AddMinutes(59);
                     WriteLine("+---+-----------------+---------+----------+----------+");
                     WriteLine("|   |                 |  Cena   |  Cena    |          |");
                     WriteLine("|Lp.|   Stawka VAT    |  netto  |  brutto  |    VAT   |");
@@ -447,7 +447,7 @@ namespace Pocket_Seller
                     // Ewidencja Transakcji Wg Rodzaju Dokumentu
                     // ---------------------------------------------
                     FontCondensed(false);
-                    DtaDocDo = Convert.ToDateTime(End).AddHours(23).AddMinutes(59);
+                    DtaDocDo = End.AddHours(23).AddMinutes(59);
                     WriteLine("+---+-------------------+---------+----------+----------+");
                     WriteLine("|   |                   |         |  Cena    |  Cena    |");
                     WriteLine("|Lp.|      Dokument     |  Ilość  |  netto   |  brutto  |");

@@ -16,19 +16,17 @@ namespace Pocket_Seller {
         /// block is still printed and the page is still sent.
         /// </summary>
         public void PrintZstSipix(DateTime DateStart, DateTime DateEnd, int WhoDoc) {
-            double aStart = Convert.ToDouble(0);
-            double aLine = Convert.ToDouble(0);
-            double aLineBack = Convert.ToDouble(0);
+            double aStart = 0;
+            double aLine = 0;
+            double aLineBack = 0;
             // Day-month-year with no zero padding, so day 5 of month 3 prints as "5-3-" followed
             // by the year.
             string timeNow = DateTime.Now.ToLocalTime().Day + "-" + DateTime.Now.ToLocalTime().Month + "-" + DateTime.Now.ToLocalTime().Year;
 
-            DateTime a_d1 = Convert.ToDateTime(DateStart);
             // Year-month-day with no zero padding. It is used only as the printed label of the
             // period report.
-            string a_d1_ = a_d1.Year + "-" + a_d1.Month + "-" + a_d1.Day;
-            DateTime a_d2 = Convert.ToDateTime(DateEnd);
-            string a_d2_ = a_d2.Year + "-" + a_d2.Month + "-" + a_d2.Day;
+            string sDateBeg = DateStart.Year + "-" + DateStart.Month + "-" + DateStart.Day;
+            string sDateEnd = DateEnd.Year + "-" + DateEnd.Month + "-" + DateEnd.Day;
             PrinterCE x = null;
             x = new PrinterCE(License);
             x.PrDialogBoxText("Trwa drukowanie", "Drukowanie...", "Anuluj");
@@ -36,10 +34,10 @@ namespace Pocket_Seller {
             x.PrOrientation = PrinterCE.ORIENTATION.PORTRAIT;
             // From here on, every coordinate and size passed to the printer is in millimetres.
             x.ScaleMode = PrinterCE.MEASUREMENT_UNITS.MILLIMETERS;
-            x.PrLeftMargin = Convert.ToDouble(0);
-            x.PrTopMargin = Convert.ToDouble(0);
-            x.PrRightMargin = Convert.ToDouble(0);
-            x.PrBottomMargin = Convert.ToDouble(0);
+            x.PrLeftMargin = 0;
+            x.PrTopMargin = 0;
+            x.PrRightMargin = 0;
+            x.PrBottomMargin = 0;
             string drukuj = "";
             double hghtText = 0;
             double add_hgth = 0;
@@ -48,17 +46,17 @@ namespace Pocket_Seller {
             // and toggle it per column.
             x.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.RIGHT;
             x.JustifyVert = PrinterCE.JUSTIFY_VERT.BOTTOM;
-            x.DrawLine(Convert.ToDouble(0), Convert.ToDouble(25.908),
-                Convert.ToDouble(19.304), Convert.ToDouble(25.908));
+            x.DrawLine(0, 25.908,
+                19.304, 25.908);
             x.FontSize = 8;
-            x.DrawText("Strona 1", Convert.ToDouble(0), Convert.ToDouble(0));
+            x.DrawText("Strona 1", 0, 0);
             // The height of one line at font size 8 is the row pitch for the daily, monthly,
             // yearly and period tables.
             hghtText = x.GetStringHeight;
             // drukuj is still empty here, so the x position is 94 minus the width of an empty
             // string.
-            x.DrawText("Data wystawienia: " + timeNow, (Convert.ToDouble(94) -
-                x.GetStringWidth(drukuj)), Convert.ToDouble(0));
+            x.DrawText("Data wystawienia: " + timeNow, (94 -
+                x.GetStringWidth(drukuj)), 0);
             add_hgth = add_hgth + hghtText;
             String txtDrukuj = "";
             int a_Lp = 0;
@@ -80,7 +78,7 @@ namespace Pocket_Seller {
                                 "SUM(ROUND(Pos.Netto*(1-Pos.Rabat/100),2)*Pos.Ilosc) AS S1," +
                                 "SUM(ROUND(ROUND(Pos.Netto*(1-Pos.Rabat/100),2)*(1+(CASE Vat WHEN -1 THEN 0 ELSE Vat END)/100),2)*Pos.Ilosc) AS S2," +
                                 "SUM(Pos.Ilosc) AS S3 " +
-                                "FROM Pos INNER JOIN Doc ON Pos.DocNr = Doc.DocNr WHERE DocTyp < 4 AND DocDta " + CTools.GetBetweenDate(a_d1, a_d2) +
+                                "FROM Pos INNER JOIN Doc ON Pos.DocNr = Doc.DocNr WHERE DocTyp < 4 AND DocDta " + CTools.GetBetweenDate(DateStart, DateEnd) +
                                 " GROUP BY CONVERT(NVARCHAR(7), Doc.DocDta, 120)");
                         // The table header row sits one line below the title. The row counter
                         // restarts for each report.
@@ -135,7 +133,7 @@ namespace Pocket_Seller {
                             "SUM(ROUND(ROUND(Pos.Netto*(1-Pos.Rabat/100),2)*(1+(CASE Vat WHEN -1 THEN 0 ELSE Vat END)/100),2)*Pos.Ilosc) AS S2," +
                             "SUM(Pos.Ilosc) AS S3 " +
                             "FROM Pos INNER JOIN Doc ON Pos.DocNr = Doc.DocNr " +
-                            "WHERE DocTyp < 4 AND DocDta " + CTools.GetBetweenDate(a_d1, a_d2) + " GROUP BY CONVERT(NVARCHAR(10), Doc.DocDta, 120)");
+                            "WHERE DocTyp < 4 AND DocDta " + CTools.GetBetweenDate(DateStart, DateEnd) + " GROUP BY CONVERT(NVARCHAR(10), Doc.DocDta, 120)");
                         txtDrukuj = "";
                         a_Lp = 0;
                         add_hgth = add_hgth + hghtText;
@@ -183,7 +181,7 @@ namespace Pocket_Seller {
                             "SUM(ROUND(ROUND(Pos.Netto*(1-Pos.Rabat/100),2)*(1+(CASE Vat WHEN -1 THEN 0 ELSE Vat END)/100),2)*Pos.Ilosc) AS S2," +
                             "SUM(Pos.Ilosc) AS S3 " +
                             "FROM Pos INNER JOIN Doc ON Pos.DocNr = Doc.DocNr  " +
-                            "WHERE DocTyp < 4 AND DocDta " + CTools.GetBetweenDate(a_d1, a_d2) +
+                            "WHERE DocTyp < 4 AND DocDta " + CTools.GetBetweenDate(DateStart, DateEnd) +
                             " GROUP BY CONVERT(NVARCHAR(4), Doc.DocDta, 120)");
                         txtDrukuj = "";
                         a_Lp = 0;
@@ -233,7 +231,7 @@ namespace Pocket_Seller {
                             "SUM(ROUND(ROUND(Pos.Netto*(1-Pos.Rabat/100),2)*(1+" + CTools.GetVat() + "/100),2)*Pos.Ilosc) AS S2," +
                             "SUM(Pos.Ilosc) AS S3 " +
                             "FROM Pos INNER JOIN Doc ON Pos.DocNr = Doc.DocNr " +
-                            "WHERE DocTyp < 4 AND DocDta " + CTools.GetBetweenDate(a_d1, a_d2));
+                            "WHERE DocTyp < 4 AND DocDta " + CTools.GetBetweenDate(DateStart, DateEnd));
                         txtDrukuj = "";
                         a_Lp = 0;
                         // This header is drawn at the title line itself, because add_hgth is not
@@ -253,7 +251,7 @@ namespace Pocket_Seller {
                             add_hgth = add_hgth + hghtText;
                             txtDrukuj = a_Lp.ToString();
                             x.DrawText(txtDrukuj, 1, add_hgth);
-                            txtDrukuj = a_d1_.ToString() + " do " + a_d2_.ToString();
+                            txtDrukuj = sDateBeg + " do " + sDateEnd;
                             x.DrawText(txtDrukuj, 7.0D, add_hgth);
                             // From the first data row on, justification stays centred for the rest
                             // of this report. Only the signature block resets it.
@@ -282,7 +280,7 @@ namespace Pocket_Seller {
                             "SUM(ROUND(ROUND(Pos.Netto*(1-Pos.Rabat/100),2)*(1+(CASE Vat WHEN -1 THEN 0 ELSE Vat END)/100),2)*Pos.Ilosc) AS S2," +
                             "SUM(Pos.Ilosc) AS S3 " +
                             "FROM Pos INNER JOIN Doc ON Pos.DocNr = Doc.DocNr WHERE DocTyp < 4 AND DocDta " +
-                            CTools.GetBetweenDate(a_d1, a_d2) + " GROUP BY CstName");
+                            CTools.GetBetweenDate(DateStart, DateEnd) + " GROUP BY CstName");
                         txtDrukuj = "";
                         a_Lp = 0;
                         while (CBase.rdr.Read()) {
@@ -292,7 +290,7 @@ namespace Pocket_Seller {
                             // restarts at 1.524, under a new top rule.
                             if (aLine >= 20.828D) {
                                 iPage = NewPage(iPage);
-                                aLine = Convert.ToDouble(1.524);
+                                aLine = 1.524;
                                 x.DrawLine(0, aLine + 0.2413, 19.304, aLine + 0.2413);
                             }
                             aLineBack = aLine + 0.2032;
@@ -333,7 +331,7 @@ namespace Pocket_Seller {
                         // position rather than relative to the page header.
                         x.DrawText("Sprzedaż wg Towarów", 10.16D, 1.778D);
                         x.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.LEFT;
-                        a_where = " WHERE DocTyp < 4 AND DocDta " + CTools.GetBetweenDate(a_d1, a_d2) + "GROUP BY Nazwa";
+                        a_where = " WHERE DocTyp < 4 AND DocDta " + CTools.GetBetweenDate(DateStart, DateEnd) + "GROUP BY Nazwa";
                         CBase.rdr = CBase.GetReader("SELECT Nazwa AS D1," +
                             "SUM(ROUND(Pos.Netto*(1-Pos.Rabat/100),2)*Pos.Ilosc) AS S1," +
                             "SUM(ROUND(ROUND(Pos.Netto*(1-Pos.Rabat/100),2)*(1+(CASE Vat WHEN -1 THEN 0 ELSE Vat END)/100),2)*Pos.Ilosc) AS S2," +
@@ -363,7 +361,7 @@ namespace Pocket_Seller {
                             a_Lp = a_Lp + 1;
                             if (aLine >= 20.828D) {
                                 iPage = NewPage(iPage);
-                                aLine = Convert.ToDouble(1.524);
+                                aLine = 1.524;
                                 x.DrawLine(0, aLine + 0.2413, 19.304, aLine + 0.2413);
                             }
                             // Each row starts 0.2032 below the previous baseline, which is where
@@ -404,7 +402,7 @@ namespace Pocket_Seller {
                         // The cash report sums Zaplata over documents with DocTyp 5 only, as a
                         // single aggregate row. The sales reports filter on DocTyp below 4
                         // instead.
-                        CBase.rdr = CBase.GetReader("SELECT SUM(Zaplata) AS S1 FROM Doc WHERE DocTyp = 5 AND DocDta " + CTools.GetBetweenDate(a_d1, a_d2));
+                        CBase.rdr = CBase.GetReader("SELECT SUM(Zaplata) AS S1 FROM Doc WHERE DocTyp = 5 AND DocDta " + CTools.GetBetweenDate(DateStart, DateEnd));
                         txtDrukuj = "";
                         a_Lp = 0;
                         aLineBack = 5.08;
@@ -421,7 +419,7 @@ namespace Pocket_Seller {
                             a_Lp = a_Lp + 1;
                             if (aLine >= 20.828D) {
                                 iPage = NewPage(iPage);
-                                aLine = Convert.ToDouble(1.524);
+                                aLine = 1.524;
                                 // Only the cash report prints a page number again after a page
                                 // break.
                                 x.DrawText("Strona " + iPage, 0, 0.3175);
@@ -474,7 +472,7 @@ namespace Pocket_Seller {
                             a_Lp = a_Lp + 1;
                             if (aLine >= 20.828D) {
                                 iPage = NewPage(iPage);
-                                aLine = Convert.ToDouble(1.524);
+                                aLine = 1.524;
                                 x.DrawLine(0, aLine + 0.2413, 19.304, aLine + 0.2413);
                             }
                             aLineBack = aLine + 0.2032;
@@ -516,7 +514,7 @@ namespace Pocket_Seller {
                             "SUM(ROUND(Pos.Netto*(1-Pos.Rabat/100),2)*Pos.Ilosc)+SUM(ROUND(ROUND(Pos.Netto*(1-Pos.Rabat/100),2)*(" + CTools.GetVat() + "/100),2)*Pos.Ilosc) AS Brutto," +
                             "SUM(ROUND(ROUND(Pos.Netto*(1-Pos.Rabat/100),2)*(" + CTools.GetVat() + "/100),2)*Pos.Ilosc) AS Vat " +
                             "FROM Pos INNER JOIN Doc ON Pos.DocNr = Doc.DocNr " +
-                            "WHERE DocTyp<4 AND DocDta " + CTools.GetBetweenDate(a_d1, a_d2) +
+                            "WHERE DocTyp<4 AND DocDta " + CTools.GetBetweenDate(DateStart, DateEnd) +
                             " GROUP BY " + CTools.GetVat() + " ORDER BY " + CTools.GetVat());
                         txtDrukuj = "";
                         a_Lp = 0;
@@ -538,7 +536,7 @@ namespace Pocket_Seller {
                             a_Lp = a_Lp + 1;
                             if (aLine >= 20.828D) {
                                 iPage = NewPage(iPage);
-                                aLine = Convert.ToDouble(1.524);
+                                aLine = 1.524;
                                 x.DrawLine(0, aLine + 0.2413, 19.304, aLine + 0.2413);
                             }
                             aLineBack = aLine + 0.2032;

@@ -502,24 +502,24 @@ namespace Pocket_Seller
                     {
                         switch (inter[i])
                         {
-                            case 165: inter[i] = (byte)0x8F; break; // Ą
-                            case 198: inter[i] = (byte)0x95; break; // Ć
-                            case 140: inter[i] = (byte)0x98; break; // Ś
-                            case 143: inter[i] = (byte)0xA0; break; // Ź
-                            case 202: inter[i] = (byte)0x90; break; // Ę
-                            case 163: inter[i] = (byte)0x9C; break; // Ł
-                            case 209: inter[i] = (byte)0xA5; break; // Ń
-                            case 211: inter[i] = (byte)0xA3; break; // Ó
-                            case 175: inter[i] = (byte)0xA1; break; // Ż
-                            case 185: inter[i] = (byte)0x86; break; // ą - zamienione
-                            case 230: inter[i] = (byte)0x8D; break; // ć - zamienione
-                            case 156: inter[i] = (byte)0x9E; break; // ś - zamienione
-                            case 159: inter[i] = (byte)0xA6; break; // ź - zamienione
-                            case 191: inter[i] = (byte)0xA7; break; // ż - zamienione
-                            case 234: inter[i] = (byte)0x91; break; // ę - zamienione
-                            case 179: inter[i] = (byte)0x92; break; // ł - zamienione
-                            case 241: inter[i] = (byte)0xA4; break; // ń - zamienione
-                            case 243: inter[i] = (byte)0xA2; break; // ó - zamienione
+                            case 165: inter[i] = 0x8F; break; // Ą
+                            case 198: inter[i] = 0x95; break; // Ć
+                            case 140: inter[i] = 0x98; break; // Ś
+                            case 143: inter[i] = 0xA0; break; // Ź
+                            case 202: inter[i] = 0x90; break; // Ę
+                            case 163: inter[i] = 0x9C; break; // Ł
+                            case 209: inter[i] = 0xA5; break; // Ń
+                            case 211: inter[i] = 0xA3; break; // Ó
+                            case 175: inter[i] = 0xA1; break; // Ż
+                            case 185: inter[i] = 0x86; break; // ą - zamienione
+                            case 230: inter[i] = 0x8D; break; // ć - zamienione
+                            case 156: inter[i] = 0x9E; break; // ś - zamienione
+                            case 159: inter[i] = 0xA6; break; // ź - zamienione
+                            case 191: inter[i] = 0xA7; break; // ż - zamienione
+                            case 234: inter[i] = 0x91; break; // ę - zamienione
+                            case 179: inter[i] = 0x92; break; // ł - zamienione
+                            case 241: inter[i] = 0xA4; break; // ń - zamienione
+                            case 243: inter[i] = 0xA2; break; // ó - zamienione
                             case 210: break; // " - brak
                             case 164: break; // ' - brak
                             case 242: break; // - brak
@@ -562,24 +562,24 @@ namespace Pocket_Seller
                     {
                         switch (inter[i])
                         {
-                            case 165: inter[i] = (byte)0xA4; break; // Ą
-                            case 198: inter[i] = (byte)0x8F; break; // Ć
-                            case 140: inter[i] = (byte)0x97; break; // Ś
-                            case 143: inter[i] = (byte)0x8D; break; // Ź
-                            case 202: inter[i] = (byte)0xA8; break; // Ę
-                            case 163: inter[i] = (byte)0x9D; break; // Ł
-                            case 209: inter[i] = (byte)0xE3; break; // Ń
-                            case 211: inter[i] = (byte)0xE0; break; // Ó
-                            case 175: inter[i] = (byte)0xBD; break; // Ż
-                            case 185: inter[i] = (byte)0xA5; break; // ą - zamienione
-                            case 230: inter[i] = (byte)0x86; break; // ć - zamienione
-                            case 156: inter[i] = (byte)0x98; break; // ś - zamienione
-                            case 159: inter[i] = (byte)0xAB; break; // ź - zamienione
-                            case 191: inter[i] = (byte)0xBE; break; // ż - zamienione
-                            case 234: inter[i] = (byte)0xA9; break; // ę - brak
-                            case 179: inter[i] = (byte)0x88; break; // ł - brak
-                            case 241: inter[i] = (byte)0xE4; break; // ń - brak
-                            case 243: inter[i] = (byte)0xA2; break; // ó - brak
+                            case 165: inter[i] = 0xA4; break; // Ą
+                            case 198: inter[i] = 0x8F; break; // Ć
+                            case 140: inter[i] = 0x97; break; // Ś
+                            case 143: inter[i] = 0x8D; break; // Ź
+                            case 202: inter[i] = 0xA8; break; // Ę
+                            case 163: inter[i] = 0x9D; break; // Ł
+                            case 209: inter[i] = 0xE3; break; // Ń
+                            case 211: inter[i] = 0xE0; break; // Ó
+                            case 175: inter[i] = 0xBD; break; // Ż
+                            case 185: inter[i] = 0xA5; break; // ą - zamienione
+                            case 230: inter[i] = 0x86; break; // ć - zamienione
+                            case 156: inter[i] = 0x98; break; // ś - zamienione
+                            case 159: inter[i] = 0xAB; break; // ź - zamienione
+                            case 191: inter[i] = 0xBE; break; // ż - zamienione
+                            case 234: inter[i] = 0xA9; break; // ę - brak
+                            case 179: inter[i] = 0x88; break; // ł - brak
+                            case 241: inter[i] = 0xE4; break; // ń - brak
+                            case 243: inter[i] = 0xA2; break; // ó - brak
                             case 210: break; // " - brak
                             case 164: break; // ' - brak
                             case 242: break; // - brak
@@ -612,7 +612,7 @@ namespace Pocket_Seller
                     str = str.Replace("ź", "z\x08'");
                     str = str.Replace("ż", "Z\x08-");
                     // Returns early, so the inter bytes computed above are not used for this case.
-                    return str.ToString();
+                    return str;
                 default: break;
             }
             bu = new StringBuilder();
