@@ -11,7 +11,7 @@ namespace Pocket_Seller
             // falls back to the text layout.
             switch (COptions.PrintType)
             {
-                case 2:
+                case (int)CBase.PRINT_TYPE.PT_BITMAP:
                     this.PrintKpwGfx(dokId);
                     break;
 
@@ -50,7 +50,7 @@ namespace Pocket_Seller
                 // printout.
                 switch (printType)
                 {
-                    case 2:
+                    case (int)CBase.PRINT_TYPE.PT_BITMAP:
                         this.PrintGfx(dokId);
                         return;
 

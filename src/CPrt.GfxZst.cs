@@ -108,7 +108,7 @@ namespace Pocket_Seller
             {
                 switch (WhoDoc)
                 {
-                    case 0:    /// Sprzedarz dzienna
+                    case (int)CBase.STATISTIC.ST_DAY:    /// Sprzedarz dzienna
                         printer.DrawText("Sprzedaż dzienna", 9.144, 1.778);
                         // Net value per position is the unit net price less the discount percent,
                         // rounded to 2 places, times quantity. Gross applies the VAT percent to
@@ -210,7 +210,7 @@ namespace Pocket_Seller
                         CBase.rdr.Close();
                         break;
 
-                    case 1:    /// Sprzedarz miesieczna
+                    case (int)CBase.STATISTIC.ST_MONTH:    /// Sprzedarz miesieczna
                         printer.DrawText("Sprzedaż miesięczna", 9.144, 1.778);
                         // Same totals as case 0, but NVARCHAR(7) cuts style 120 to yyyy-mm, so
                         // rows group by month.
@@ -286,7 +286,7 @@ namespace Pocket_Seller
                         CBase.rdr.Close();
                         break;
 
-                    case 2:    /// Sprzedarz roczna
+                    case (int)CBase.STATISTIC.ST_YEAR:    /// Sprzedarz roczna
                         printer.DrawText("Sprzedaż roczna", 9.144, 1.778);
                         // Unlike the other cases, the range is written inline with full times
                         // taken from DateStart and DateEnd. A time part on DateEnd therefore
@@ -363,7 +363,7 @@ namespace Pocket_Seller
                         printer.DrawText("Cena brutto", 16.002, 5.334);
                         break;
 
-                    case 3:    /// Sprzedarz okresowa
+                    case (int)CBase.STATISTIC.ST_PERIOD:    /// Sprzedarz okresowa
                         printer.DrawText("Sprzedaż w okresie", 9.144, 1.778);
                         // No GROUP BY, so the aggregate query returns exactly one row, even when
                         // no sales match. In that case the sums are NULL and the row still prints.
@@ -433,7 +433,7 @@ namespace Pocket_Seller
                         printer.DrawText("Cena brutto", 17.0, 5.334);
                         break;
 
-                    case 4:    /// Sprzedarz wg kontrachentów
+                    case (int)CBase.STATISTIC.ST_CST:    /// Sprzedarz wg kontrachentów
                         printer.DrawText("Sprzedaż wg kontrahentów", 9.144, 1.778);
                         // Groups by the customer name stored on the document, not by the customer
                         // code.
@@ -499,7 +499,7 @@ namespace Pocket_Seller
                         CBase.rdr.Close();
                         break;
 
-                    case 5:    /// Sprzedarz wg towarów
+                    case (int)CBase.STATISTIC.ST_ART:    /// Sprzedarz wg towarów
                         // Case 5 and the cases after it also draw their header before the rows,
                         // then reset ypos on each new page. Rows start at 5.893 cm, under the fixed
                         // header position at 5.08 cm.
@@ -588,7 +588,7 @@ namespace Pocket_Seller
                         CBase.rdr.Close();
                         break;
 
-                    case 7:    // raport kasowy
+                    case (int)CBase.STATISTIC.ST_RAPORTKASOWY:    // raport kasowy
                         printer.DrawText("Raport kasowy", 9.906, 1.778);
 
                         printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.LEFT;
@@ -653,7 +653,7 @@ namespace Pocket_Seller
                         CBase.rdr.Close();
                         break;
 
-                    case 8:    /// Stan magazynowy
+                    case (int)CBase.STATISTIC.ST_ARTMAGAZYN:    /// Stan magazynowy
                         printer.DrawText("Stan magazynowy", 10.16, 1.778);
 
                         printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.LEFT;
@@ -725,7 +725,7 @@ namespace Pocket_Seller
                         CBase.rdr.Close();
                         break;
 
-                    case 9:    /// Stawki Vat
+                    case (int)CBase.STATISTIC.ST_VAT:    /// Stawki Vat
 
                         printer.DrawText("Sprzedaż wg stawek vat", 10.16, 1.778);
 
@@ -806,7 +806,7 @@ namespace Pocket_Seller
                         CBase.rdr.Close();
                         break;
 
-                    case 10:   /// sprzedarz wg dokumentow
+                    case (int)CBase.STATISTIC.ST_DOC:   /// sprzedarz wg dokumentow
                         printer.DrawText("Sprzedaż wg dokumentów", 10.16, 1.778);
 
                         printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.LEFT;
@@ -914,7 +914,7 @@ namespace Pocket_Seller
                                 break;
 
                     ///// raport dla księgowosci. /////////
-                    case 11:
+                    case (int)CBase.STATISTIC.ST_DOCKSIEGOWY:
                                 // Title at y 0 and the period line at 0.5 both sit above the
                                 // table. ypos is then restarted at 1.0334 so the table header sits
                                 // just under them.
@@ -1161,7 +1161,7 @@ namespace Pocket_Seller
                 // The accounting report ends with a rate summary in place of signatures. It is
                 // placed relative to the last ypos, with no page-break check, so near the bottom
                 // it can run off the page.
-                if (WhoDoc == 11)
+                if (WhoDoc == (int)CBase.STATISTIC.ST_DOCKSIEGOWY)
                 {
                     // Moves 0.5 cm up so the summary box sits close under the last document block.
                     ypos -= 0.5;

@@ -57,15 +57,15 @@ namespace Pocket_Seller
                 // type leaves the title empty, so the line starts with " nr ".
                 switch (System.Convert.ToInt32(r["DocTyp"].ToString()))
                 {
-                    case 0:
+                    case (int)DocType.dtGFVA:
                         DocNo = "FAKTURA VAT"; break;
-                    case 1:
+                    case (int)DocType.dtWZ:
                         DocNo = (COptions.PrintWZ == 0) ? "WYDANIE ZEWNĘTRZNE" : "DOWÓD DOSTAWY"; break;
-                    case 2:
+                    case (int)DocType.dtZS:
                         DocNo = "ZAMÓWIENIE KLIENTA"; break;
-                    case 3:
+                    case (int)DocType.dtGFVS:
                         DocNo = "SPRZEDAŻ PARAGONOWA"; break;
-                    case 4:
+                    case (int)DocType.dtPZ:
                         DocNo = "FAKTURA ZAKUPU"; break;
                     default:
                         break;

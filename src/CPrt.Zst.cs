@@ -47,10 +47,10 @@ namespace Pocket_Seller
 
             // idx 12 is a price list and does not depend on the date range, so it gets no period
             // line.
-            if (idx != 12) WriteLine("W okresie od  " + Begin.ToString("dd-MM-yyyy") + " do " + End.ToString("dd-MM-yyyy"));
+            if (idx != (int)CBase.STATISTIC.ST_CENNIK) WriteLine("W okresie od  " + Begin.ToString("dd-MM-yyyy") + " do " + End.ToString("dd-MM-yyyy"));
             switch (idx)
             {
-                case 0:
+                case (int)CBase.STATISTIC.ST_DAY:
                     // -------------------------------------------
                     // Ewidencja Transakcji Wg Pozyc
                     // -------------------------------------------
@@ -105,7 +105,7 @@ namespace Pocket_Seller
                     CBase.rdr.Close();
                     if (sbHead.ToString().Length > 0) WriteLine(sbHead.ToString());
                     break;
-                case 1:
+                case (int)CBase.STATISTIC.ST_MONTH:
                     // -------------------------------------------
                     // Ewidencja Transakcji Wg Pozyc Miesiace
                     // -------------------------------------------
@@ -143,7 +143,7 @@ namespace Pocket_Seller
                     CBase.rdr.Close();
                     if (sbHead.Length > 0) WriteLine(sbHead.ToString());
                     break;
-                case 2:
+                case (int)CBase.STATISTIC.ST_YEAR:
                     // -------------------------------------------
                     // Ewidencja Transakcji Wg Pozyc Roki
                     // -------------------------------------------
@@ -181,7 +181,7 @@ namespace Pocket_Seller
                     CBase.rdr.Close();
                     if (sbHead.Length > 0) WriteLine(sbHead.ToString());
                     break;
-                case 3:
+                case (int)CBase.STATISTIC.ST_PERIOD:
                     // -------------------------------------------
                     // Ewidencja Transakcji Skrot
                     // -------------------------------------------
@@ -217,7 +217,7 @@ namespace Pocket_Seller
                     WriteLine("Sprzedana ilość: " + CTools.GetDecimalFormatted(TotIlosc.ToString()));
                     WriteLine("-----------------------------------------------------");
                     break;
-                case 4:
+                case (int)CBase.STATISTIC.ST_CST:
                     // --------------------------------------------
                     // Ewidencja Transakcji Wg Kontrahentow
                     // --------------------------------------------
@@ -253,7 +253,7 @@ namespace Pocket_Seller
                     CBase.rdr.Close();
                     if (sbHead.Length > 0) WriteLine(sbHead.ToString());
                     break;
-                case 5:
+                case (int)CBase.STATISTIC.ST_ART:
                     // --------------------------------------------
                     // Ewidencja Transakcji Wg Towaru
                     // --------------------------------------------
@@ -290,7 +290,7 @@ namespace Pocket_Seller
                     CBase.rdr.Close();
                     if (sbHead.Length > 0) WriteLine(sbHead.ToString());
                     break;
-                case 6:
+                case (int)CBase.STATISTIC.ST_ARTGRP:
                     // --------------------------------------------
                     // Ewidencja Transakcji Wg Grup
                     // --------------------------------------------
@@ -327,7 +327,7 @@ namespace Pocket_Seller
                     CBase.rdr.Close();
                     if (sbHead.Length > 0) WriteLine(sbHead.ToString());
                     break;
-                case 7:
+                case (int)CBase.STATISTIC.ST_RAPORTKASOWY:
                     // --------------------------------------------
                     // Ewidencja Transakcji Wg Kasa
                     // --------------------------------------------
@@ -366,7 +366,7 @@ namespace Pocket_Seller
                     CBase.rdr.Close();
                     WriteLine("-----------------------------------------------------");
                     break;
-                case 8:
+                case (int)CBase.STATISTIC.ST_ARTMAGAZYN:
                     // -------------------------------------------
                     // Stany Magazynowe Br
                     // -------------------------------------------
@@ -399,7 +399,7 @@ namespace Pocket_Seller
                     CBase.rdr.Close();
                     if (sbHead.Length > 0) WriteLine(sbHead.ToString());
                     break;
-                case 9:
+                case (int)CBase.STATISTIC.ST_VAT:
                     // --------------------------------------------
                     // Ewidencja Transakcji Wg Podatke
                     // --------------------------------------------
@@ -442,7 +442,7 @@ namespace Pocket_Seller
                     CBase.rdr.Close();
                     if (sbHead.Length > 0) WriteLine(sbHead.ToString());
                     break;
-                case 10:
+                case (int)CBase.STATISTIC.ST_DOC:
                     // ---------------------------------------------
                     // Ewidencja Transakcji Wg Rodzaju Dokumentu
                     // ---------------------------------------------
@@ -498,7 +498,7 @@ namespace Pocket_Seller
                     CBase.rdr.Close();
                     if (sbHead.Length > 0) WriteLine(sbHead.ToString());
                     break;
-                case 11:
+                case (int)CBase.STATISTIC.ST_DOCKSIEGOWY:
                     // -------------------------------------------
                     // Ewidencja dokumentów
                     // -------------------------------------------
@@ -663,7 +663,7 @@ namespace Pocket_Seller
                     CBase.rdr.Close();
                     if (sbHead.Length > 0) WriteLine(sbHead.ToString());
                     break;
-                case 12:
+                case (int)CBase.STATISTIC.ST_CENNIK:
                     // -------------------------------------------
                     // Stany Magazynowe Nt
                     // -------------------------------------------
@@ -697,7 +697,7 @@ namespace Pocket_Seller
                     CBase.rdr.Close();
                     if (sbHead.Length > 0) WriteLine(sbHead.ToString());
                     break;
-                case 13:
+                case (int)CBase.STATISTIC.ST_NALEZNOSCI:
                     // -------------------------------------------
                     // Rozliczenie Płatności Bez Vat
                     // -------------------------------------------
@@ -733,7 +733,7 @@ namespace Pocket_Seller
                     CBase.rdr.Close();
                     if (sbHead.Length > 0) WriteLine(sbHead.ToString());
                     break;
-                case 14:
+                case (int)CBase.STATISTIC.ST_REMANENT:
                     // -------------------------------------------
                     // Inwentaryzacje
                     // -------------------------------------------
@@ -777,7 +777,7 @@ namespace Pocket_Seller
                     break;
             }
             //Ewidencja transakcji na koniec dnia
-            if ((idx == 0) || (idx == 1) || (idx == 2) || (idx == 4) || (idx == 5) || (idx == 6) || (idx == 9) || (idx == 10))
+            if ((idx == (int)CBase.STATISTIC.ST_DAY) || (idx == (int)CBase.STATISTIC.ST_MONTH) || (idx == (int)CBase.STATISTIC.ST_YEAR) || (idx == (int)CBase.STATISTIC.ST_CST) || (idx == (int)CBase.STATISTIC.ST_ART) || (idx == (int)CBase.STATISTIC.ST_ARTGRP) || (idx == (int)CBase.STATISTIC.ST_VAT) || (idx == (int)CBase.STATISTIC.ST_DOC))
             {
                 FontCondensed(true);
                 WriteLine("".PadLeft(32) + "|  NETTO   | % |   VAT   |  BRUTTO  |");

@@ -652,8 +652,8 @@ namespace Pocket_Seller
                     // title before "nr".
                     switch(int.Parse(CBase.rdr["DocTyp"].ToString()))
                         {
-                        case 5: Tytul = "DOWÓD WPŁATY"; break;
-                        case 6: Tytul = "DOWÓD WYPŁATY"; break;
+                        case (int)CBase.DOCUMENT_TYPE.DT_WKP: Tytul = "DOWÓD WPŁATY"; break;
+                        case (int)CBase.DOCUMENT_TYPE.DT_RKP: Tytul = "DOWÓD WYPŁATY"; break;
                         }
                     Uwagi = CBase.rdr["Uwagi"].ToString();
                     CstKod = CBase.rdr["Cst"].ToString();
@@ -1078,8 +1078,8 @@ namespace Pocket_Seller
                 Data = dta.ToString("dd-MM-yyyy");
                 switch (int.Parse(CBase.rdr["DocTyp"].ToString()))
                 {
-                    case 5: Tytul = "DOWÓD WPŁATY"; break;
-                    case 6: Tytul = "DOWÓD WYPŁATY"; break;
+                    case (int)CBase.DOCUMENT_TYPE.DT_WKP: Tytul = "DOWÓD WPŁATY"; break;
+                    case (int)CBase.DOCUMENT_TYPE.DT_RKP: Tytul = "DOWÓD WYPŁATY"; break;
                 }
                 Uwagi = CBase.rdr["Uwagi"].ToString();
                 CstKod = CBase.rdr["Cst"].ToString();
