@@ -195,22 +195,22 @@ namespace Pocket_Seller
                     // The leading space after each line break indents the lines under the
                     // SPRZEDAWCA: heading. The second address line is added only when it is not
                     // empty.
-                    string strsss = "\nSPRZEDAWCA:\n " + COptions.FrmNazwa + "\n " + COptions.FrmAdres1 + "\n ";
+                    string txtSprzedawca = "\nSPRZEDAWCA:\n " + COptions.FrmNazwa + "\n " + COptions.FrmAdres1 + "\n ";
                     if (COptions.FrmAdres2.Length > 0)
                     {
-                        strsss = strsss + COptions.FrmAdres2 + "\n ";
+                        txtSprzedawca = txtSprzedawca + COptions.FrmAdres2 + "\n ";
                     }
-                    strsss = strsss + COptions.FrmNip + "\n " + COptions.FrmInfo1 + "\n " + COptions.FrmInfo2 + "\n " + COptions.FrmInfo3;
+                    txtSprzedawca = txtSprzedawca + COptions.FrmNip + "\n " + COptions.FrmInfo1 + "\n " + COptions.FrmInfo2 + "\n " + COptions.FrmInfo3;
                     // DrawTextFlow returns how many characters it placed. The loop stops when
                     // nothing fits or everything fits; otherwise it drops the printed part and
                     // flows the rest again with the same arguments.
-                    while (strsss.Length > 0)
+                    while (txtSprzedawca.Length > 0)
                     {
-                        draw = printer.DrawTextFlow(strsss, 0, 1.4, top, -1, width_r, -1,  -1, PrinterCE_NetCF.PrinterCE.FLOW_OPTIONS.FLOW_CLIP);
-                        if (draw == 0 || draw >= strsss.Length)
+                        draw = printer.DrawTextFlow(txtSprzedawca, 0, 1.4, top, -1, width_r, -1,  -1, PrinterCE_NetCF.PrinterCE.FLOW_OPTIONS.FLOW_CLIP);
+                        if (draw == 0 || draw >= txtSprzedawca.Length)
                             break;
 
-                        strsss = strsss.Remove(0, draw);
+                        txtSprzedawca = txtSprzedawca.Remove(0, draw);
                     }
 
                     // DANE NABYWCY
@@ -218,15 +218,15 @@ namespace Pocket_Seller
 
                     // The payment term line shows both the computed due date and the raw day
                     // count, e.g. "15-03-2024 (14 dni)".
-                    string strzz = "\nNABYWCA:\n " + payerName1 + "\n " + payerName2 + "\n " + payerZipCode + " " + payerCity + ", " + payerAddress + "\n NIP:" + payerNIP + " \nSPRZEDAŻ:\n Data sprzedaży: " + txtDataWystawienia + "\n Płatność: " + txtFormaPlatnosci + "\n Termin płatności: " + txtTerminPlatnosci + " (" + PlTrm + " dni)";
+                    string txtNabywca = "\nNABYWCA:\n " + payerName1 + "\n " + payerName2 + "\n " + payerZipCode + " " + payerCity + ", " + payerAddress + "\n NIP:" + payerNIP + " \nSPRZEDAŻ:\n Data sprzedaży: " + txtDataWystawienia + "\n Płatność: " + txtFormaPlatnosci + "\n Termin płatności: " + txtTerminPlatnosci + " (" + PlTrm + " dni)";
 
-                    while (strzz.Length > 0)
+                    while (txtNabywca.Length > 0)
                     {
-                        draw = printer.DrawTextFlow(strzz, 0, 1.4, top, -1, width_r, -1, -1, PrinterCE_NetCF.PrinterCE.FLOW_OPTIONS.FLOW_CLIP);
-                        if (draw == 0 || draw >= strzz.Length)
+                        draw = printer.DrawTextFlow(txtNabywca, 0, 1.4, top, -1, width_r, -1, -1, PrinterCE_NetCF.PrinterCE.FLOW_OPTIONS.FLOW_CLIP);
+                        if (draw == 0 || draw >= txtNabywca.Length)
                             break;
 
-                        strzz = strzz.Remove(0, draw);
+                        txtNabywca = txtNabywca.Remove(0, draw);
                     }
 
                     // Each line price is the net price after its discount, rounded to 2 places,

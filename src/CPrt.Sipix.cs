@@ -14,7 +14,7 @@ namespace Pocket_Seller
         private void PrintSipix(string nrDoc)
         {
             int pageNu = 1;
-            string Date = "", Pay = "", Date_plan = "", DocNo = "";
+            string Date = "", Pay = "", Date_plan = "", DocName = "";
             string CustomerCode = "";
             string text = "", temptxt1 = "", temptxt2 = "";
             string customerName = "", customerName2 = "", customerAdres = "", customerKod = "", customerCity = "", customerNIP = "";
@@ -58,15 +58,15 @@ namespace Pocket_Seller
                 switch (System.Convert.ToInt32(r["DocTyp"].ToString()))
                 {
                     case (int)DocType.dtGFVA:
-                        DocNo = "FAKTURA VAT"; break;
+                        DocName = "FAKTURA VAT"; break;
                     case (int)DocType.dtWZ:
-                        DocNo = (COptions.PrintWZ == 0) ? "WYDANIE ZEWNĘTRZNE" : "DOWÓD DOSTAWY"; break;
+                        DocName = (COptions.PrintWZ == 0) ? "WYDANIE ZEWNĘTRZNE" : "DOWÓD DOSTAWY"; break;
                     case (int)DocType.dtZS:
-                        DocNo = "ZAMÓWIENIE KLIENTA"; break;
+                        DocName = "ZAMÓWIENIE KLIENTA"; break;
                     case (int)DocType.dtGFVS:
-                        DocNo = "SPRZEDAŻ PARAGONOWA"; break;
+                        DocName = "SPRZEDAŻ PARAGONOWA"; break;
                     case (int)DocType.dtPZ:
-                        DocNo = "FAKTURA ZAKUPU"; break;
+                        DocName = "FAKTURA ZAKUPU"; break;
                     default:
                         break;
                 }
@@ -110,8 +110,8 @@ namespace Pocket_Seller
                 ptr.PrTopMargin = 0;
                 ptr.PrRightMargin = 0;
                 ptr.PrBottomMargin = 0;
-                string adrs;
-                double width;
+                string pageLabel;
+                double lineHeight;
                 double y = 0;
                 // Export prints one pass. Otherwise the original is followed by PrintCopy copies,
                 // so PrintCopy 2 gives three passes.
@@ -125,27 +125,27 @@ namespace Pocket_Seller
 
                     // The second number is the pass index plus one: the first pass reads 1/1, the
                     // second 1/2.
-                    adrs = string.Format("Strona 1/{0}", i + 1);
-                    ptr.DrawText(adrs, 0, 0);
+                    pageLabel = string.Format("Strona 1/{0}", i + 1);
+                    ptr.DrawText(pageLabel, 0, 0);
                     ptr.JustifyHoriz = PrinterCE_NetCF.PrinterCE.JUSTIFY_HORIZ.RIGHT;
 
                     // The date is right-justified at 102 mm minus the width of the page label.
-                    ptr.DrawText("Data wystawienia: " + Date, 102 - ptr.GetStringWidth(adrs), 0);
+                    ptr.DrawText("Data wystawienia: " + Date, 102 - ptr.GetStringWidth(pageLabel), 0);
 
                     ptr.JustifyHoriz = PrinterCE_NetCF.PrinterCE.JUSTIFY_HORIZ.CENTER;
                     // This is the line height of the 9-point font at this moment. It is the
                     // vertical step for every row below, even where the font size changes.
-                    width = ptr.GetStringHeight;
-                    y = y + 2 * width;
+                    lineHeight = ptr.GetStringHeight;
+                    y = y + 2 * lineHeight;
 
                     ptr.FontSize = 11;
                     ptr.FontBold = true;
                     // x 52 with centre justification places the title in the middle of the page.
-                    ptr.DrawText(DocNo + " nr " + nrDoc, 52, y);
+                    ptr.DrawText(DocName + " nr " + nrDoc, 52, y);
 
                     ptr.FontSize = 10;
                     ptr.FontBold = false;
-                    y = y + 3 * width;
+                    y = y + 3 * lineHeight;
                     // The original/copy label needs a valid licence; otherwise DEMO is printed. A
                     // non-zero PrtOrgNo prints no label. PrtOrgKop 0 marks the first pass ORYGINAŁ
                     // and later passes KOPIA; any other value prints the combined label on every
@@ -175,40 +175,40 @@ namespace Pocket_Seller
                     ptr.FontSize = 10;
                     ptr.FontBold = true;
                     ptr.JustifyHoriz = PrinterCE_NetCF.PrinterCE.JUSTIFY_HORIZ.LEFT;
-                    y = y + 3 * width;
+                    y = y + 3 * lineHeight;
                     // Two columns: the seller comes from the options at x 0, the buyer from the
                     // Cst row at x 52.
                     ptr.DrawText("SPRZEDAWCA:", 0, y);
                     ptr.DrawText("NABYWCA:", 52, y);
                     ptr.FontBold = false;
                     ptr.JustifyHoriz = PrinterCE_NetCF.PrinterCE.JUSTIFY_HORIZ.LEFT;
-                    y = y + width;
+                    y = y + lineHeight;
                     ptr.DrawText(COptions.FrmNazwa, 0, y);
                     ptr.DrawText(customerName, 52, y);
-                    y = y + width;
+                    y = y + lineHeight;
                     ptr.DrawText(COptions.FrmAdres1, 0, y);
                     ptr.DrawText(customerName2, 52, y);
-                    y = y + width;
+                    y = y + lineHeight;
                     ptr.DrawText(COptions.FrmAdres2, 0, y);
                     ptr.DrawText(customerKod + " " + customerCity, 52, y);
-                    y = y + width;
+                    y = y + lineHeight;
                     ptr.DrawText(COptions.FrmNip, 0, y);
                     ptr.DrawText(customerAdres, 52, y);
-                    y = y + width;
+                    y = y + lineHeight;
                     ptr.DrawText(COptions.FrmInfo1, 0, y);
                     ptr.DrawText("NIP: " + customerNIP, 52, y);
-                    y = y + width;
+                    y = y + lineHeight;
                     ptr.DrawText(COptions.FrmInfo2, 0, y);
                     ptr.DrawText("Forma płatności: " + Pay, 52, y);
-                    y = y + width;
+                    y = y + lineHeight;
                     ptr.DrawText(COptions.FrmInfo3, 0, y);
                     ptr.DrawText("Termin płatności: " + Date_plan, 52, y);
-                    y = y + width;
+                    y = y + lineHeight;
                     // The empty seller line keeps both columns on the same rows.
                     ptr.DrawText("", 0, y);
                     ptr.DrawText("Data sprzedaży: " + Date, 52, y);
 
-                    y = y + 3 * width;
+                    y = y + 3 * lineHeight;
                     // CNetto is the unit net price after the line discount, rounded to 2 places.
                     // WNetto is CNetto times quantity, rounded. WVat applies the rate from
                     // CTools.GetVat(), and WBrutto is WNetto plus WVat. Example: Netto 10.00,
@@ -220,34 +220,34 @@ namespace Pocket_Seller
                                 + " FROM Pos WHERE DocNr='" + nrDocSql + "' ORDER BY Nazwa ASC ";
                     r = CBase.GetReader(query);
 
-                    y += width;
+                    y += lineHeight;
                     // The header box spans 0 to 94 and is two lines tall. The separators at 4, 31,
                     // 40, 45, 55, 66, 71 and 82 must match the row lines drawn inside the loop.
-                    ptr.DrawRect(0, y, 94, 2 * width + y);
+                    ptr.DrawRect(0, y, 94, 2 * lineHeight + y);
                     ptr.DrawText("Lp.", 1, y);
                     ptr.DrawText("Nazwa towaru", 5, y);
-                    ptr.DrawText("lub usługi", 5, y + width);
+                    ptr.DrawText("lub usługi", 5, y + lineHeight);
                     ptr.DrawText("Ilość", 33, y);
                     ptr.DrawText("Jm", 41, y);
                     ptr.DrawText("Cena", 46, y);
-                    ptr.DrawText("PLN", 46, y + width);
+                    ptr.DrawText("PLN", 46, y + lineHeight);
                     ptr.DrawText("Wartość", 56, y);
-                    ptr.DrawText("Netto", 56, y + width);
+                    ptr.DrawText("Netto", 56, y + lineHeight);
                     ptr.DrawText("St.", 67, y);
-                    ptr.DrawText("vat", 67, y + width);
+                    ptr.DrawText("vat", 67, y + lineHeight);
                     ptr.DrawText("Kwota", 72, y);
-                    ptr.DrawText("VAT", 72, y + width);
+                    ptr.DrawText("VAT", 72, y + lineHeight);
                     ptr.DrawText("Wartość", 83, y);
-                    ptr.DrawText("Brutto", 83, y + width);
-                    y = y + 2 * width;
-                    ptr.DrawLine(4, y - 2 * width, 4, y);
-                    ptr.DrawLine(31, y - 2 * width, 31, y);
-                    ptr.DrawLine(40, y - 2 * width, 40, y);
-                    ptr.DrawLine(45, y - 2 * width, 45, y);
-                    ptr.DrawLine(55, y - 2 * width, 55, y);
-                    ptr.DrawLine(66, y - 2 * width, 66, y);
-                    ptr.DrawLine(71, y - 2 * width, 71, y);
-                    ptr.DrawLine(82, y - 2 * width, 82, y);
+                    ptr.DrawText("Brutto", 83, y + lineHeight);
+                    y = y + 2 * lineHeight;
+                    ptr.DrawLine(4, y - 2 * lineHeight, 4, y);
+                    ptr.DrawLine(31, y - 2 * lineHeight, 31, y);
+                    ptr.DrawLine(40, y - 2 * lineHeight, 40, y);
+                    ptr.DrawLine(45, y - 2 * lineHeight, 45, y);
+                    ptr.DrawLine(55, y - 2 * lineHeight, 55, y);
+                    ptr.DrawLine(66, y - 2 * lineHeight, 66, y);
+                    ptr.DrawLine(71, y - 2 * lineHeight, 71, y);
+                    ptr.DrawLine(82, y - 2 * lineHeight, 82, y);
                     text = "";
                     int nr = 0;
 
@@ -259,13 +259,13 @@ namespace Pocket_Seller
                         if (y >= (120 - COptions.PrintPage * 20) && COptions.PrintPage == 0)
                         {
                             pageNu = NewPageSipix(pageNu);
-                            y = width;
+                            y = lineHeight;
                             ptr.DrawLine(0, y, 94, y);
                         }
 
                         // Each row is 1.04 line heights tall. Text is drawn at the row top (y -
-                        // width) and the bottom rule at y.
-                        y = y + 1.04 * width;
+                        // lineHeight) and the bottom rule at y.
+                        y = y + 1.04 * lineHeight;
                         text = r["Nazwa"].ToString();
 
                         // Names longer than 22 characters are cut to fit the column between 5 and
@@ -273,33 +273,33 @@ namespace Pocket_Seller
                         if (text.Length > 22)
                         {
                             temptxt2 = text.Substring(0, 22);
-                            ptr.DrawText(temptxt2, 5, y - width);
+                            ptr.DrawText(temptxt2, 5, y - lineHeight);
                         }
                         else
-                            ptr.DrawText(text, 5, y - width);
+                            ptr.DrawText(text, 5, y - lineHeight);
 
                         text = nr.ToString();
 
-                        ptr.DrawText(text, 1, y - width);
+                        ptr.DrawText(text, 1, y - lineHeight);
 
 
                         // Numbers are right-justified about 1 mm inside their column's right edge.
                         // Justification goes back to LEFT before the text columns.
                         ptr.JustifyHoriz = PrinterCE_NetCF.PrinterCE.JUSTIFY_HORIZ.RIGHT;
                         text = CTools.GetDecimalFormatted(r["Ilosc"].ToString());
-                        ptr.DrawText(text, 39, y - width);
+                        ptr.DrawText(text, 39, y - lineHeight);
 
                         ptr.JustifyHoriz = PrinterCE_NetCF.PrinterCE.JUSTIFY_HORIZ.LEFT;
                         temptxt1 = r["Jm"].ToString();
-                        ptr.DrawText(temptxt1, 41, y - width);
+                        ptr.DrawText(temptxt1, 41, y - lineHeight);
 
                         ptr.JustifyHoriz = PrinterCE_NetCF.PrinterCE.JUSTIFY_HORIZ.RIGHT;
 
                         text = CTools.GetDecimalFormatted(r["CNetto"].ToString());
-                        ptr.DrawText(text, 54, y - width);
+                        ptr.DrawText(text, 54, y - lineHeight);
 
                         text = CTools.GetDecimalFormatted(r["WNetto"].ToString());
-                        ptr.DrawText(text, 65, y - width);
+                        ptr.DrawText(text, 65, y - lineHeight);
 
                         // Rate -1 prints as "zw."; every other rate prints as a whole number.
                         int tempVAT = System.Convert.ToInt32(CTools.GetDecimal(r["Vat"].ToString()));
@@ -308,25 +308,25 @@ namespace Pocket_Seller
                         else
                             text = tempVAT.ToString();
 
-                        ptr.DrawText(text, 70, y - width);
+                        ptr.DrawText(text, 70, y - lineHeight);
 
                         text = CTools.GetDecimalFormatted(r["WVat"].ToString());
-                        ptr.DrawText(text, 81, y - width);
+                        ptr.DrawText(text, 81, y - lineHeight);
 
                         text = CTools.GetDecimalFormatted(r["WBrutto"].ToString());
-                        ptr.DrawText(text, 93, y - width);
+                        ptr.DrawText(text, 93, y - lineHeight);
 
                         ptr.JustifyHoriz = PrinterCE_NetCF.PrinterCE.JUSTIFY_HORIZ.LEFT;
-                        ptr.DrawLine(0, y - width, 0, y);
-                        ptr.DrawLine(4, y - width, 4, y);
-                        ptr.DrawLine(31, y - width, 31, y);
-                        ptr.DrawLine(40, y - width, 40, y);
-                        ptr.DrawLine(45, y - width, 45, y);
-                        ptr.DrawLine(55, y - width, 55, y);
-                        ptr.DrawLine(66, y - width, 66, y);
-                        ptr.DrawLine(71, y - width, 71, y);
-                        ptr.DrawLine(82, y - width, 82, y);
-                        ptr.DrawLine(94, y - width, 94, y);
+                        ptr.DrawLine(0, y - lineHeight, 0, y);
+                        ptr.DrawLine(4, y - lineHeight, 4, y);
+                        ptr.DrawLine(31, y - lineHeight, 31, y);
+                        ptr.DrawLine(40, y - lineHeight, 40, y);
+                        ptr.DrawLine(45, y - lineHeight, 45, y);
+                        ptr.DrawLine(55, y - lineHeight, 55, y);
+                        ptr.DrawLine(66, y - lineHeight, 66, y);
+                        ptr.DrawLine(71, y - lineHeight, 71, y);
+                        ptr.DrawLine(82, y - lineHeight, 82, y);
+                        ptr.DrawLine(94, y - lineHeight, 94, y);
                         ptr.DrawLine(0, y, 94, y);
                     }
 
@@ -336,19 +336,19 @@ namespace Pocket_Seller
                     if (y >= (100 - COptions.PrintPage * 20) && COptions.PrintPage == 0)
                     {
                         pageNu = NewPageSipix(pageNu);
-                        y = width;
+                        y = lineHeight;
                     }
-                    y = y + 3 * width;
+                    y = y + 3 * lineHeight;
                     ptr.DrawText("Pozycji towarowych:" + nr.ToString(), 1, y);
-                    ptr.DrawRect(47, y, 93, width + y);
+                    ptr.DrawRect(47, y, 93, lineHeight + y);
                     ptr.DrawText("Netto", 48, y);
                     ptr.DrawText("%", 61, y);
                     ptr.DrawText("VAT", 67, y);
                     ptr.DrawText("Brutto", 81, y);
 
-                    ptr.DrawLine(60, y, 60, y + width);
-                    ptr.DrawLine(66, y, 66, y + width);
-                    ptr.DrawLine(80, y, 80, y + width);
+                    ptr.DrawLine(60, y, 60, y + lineHeight);
+                    ptr.DrawLine(66, y, 66, y + lineHeight);
+                    ptr.DrawLine(80, y, 80, y + lineHeight);
 
                     decimal SUM_WNetto = 0.0m;
                     decimal SUM_WVat = 0.0m;
@@ -368,7 +368,7 @@ namespace Pocket_Seller
                     // The grand totals add up the group rows and start from zero on every pass.
                     while (r.Read())
                     {
-                        y = y + width;
+                        y = y + lineHeight;
 
                         SUM_WNetto = SUM_WNetto + CTools.GetDecimal(r["WNetto"].ToString());
                         SUM_WVat = SUM_WVat + CTools.GetDecimal(r["WVat"].ToString());
@@ -393,16 +393,16 @@ namespace Pocket_Seller
 
                         text = "";
 
-                        ptr.DrawLine(47, y, 47, y + width);
-                        ptr.DrawLine(60, y, 60, y + width);
-                        ptr.DrawLine(66, y, 66, y + width);
-                        ptr.DrawLine(80, y, 80, y + width);
-                        ptr.DrawLine(93, y, 93, y + width);
-                        ptr.DrawLine(47, y + width, 93, y + width);
+                        ptr.DrawLine(47, y, 47, y + lineHeight);
+                        ptr.DrawLine(60, y, 60, y + lineHeight);
+                        ptr.DrawLine(66, y, 66, y + lineHeight);
+                        ptr.DrawLine(80, y, 80, y + lineHeight);
+                        ptr.DrawLine(93, y, 93, y + lineHeight);
+                        ptr.DrawLine(47, y + lineHeight, 93, y + lineHeight);
                     }
                     r.Close();
 
-                    y = y + width;
+                    y = y + lineHeight;
                     text = "Razem:";
                     ptr.DrawText(text, 46, y);
 
@@ -421,14 +421,14 @@ namespace Pocket_Seller
 
                     ptr.JustifyHoriz = PrinterCE_NetCF.PrinterCE.JUSTIFY_HORIZ.LEFT;
 
-                    ptr.DrawLine(47, y, 47, y + width);
-                    ptr.DrawLine(60, y, 60, y + width);
-                    ptr.DrawLine(66, y, 66, y + width);
-                    ptr.DrawLine(80, y, 80, y + width);
-                    ptr.DrawLine(93, y, 93, y + width);
-                    ptr.DrawLine(47, y + width, 93, y + width);
+                    ptr.DrawLine(47, y, 47, y + lineHeight);
+                    ptr.DrawLine(60, y, 60, y + lineHeight);
+                    ptr.DrawLine(66, y, 66, y + lineHeight);
+                    ptr.DrawLine(80, y, 80, y + lineHeight);
+                    ptr.DrawLine(93, y, 93, y + lineHeight);
+                    ptr.DrawLine(47, y + lineHeight, 93, y + lineHeight);
 
-                    y = y + 3 * width;
+                    y = y + 3 * lineHeight;
                     ptr.FontSize = 10;
                     temptxt1 = "Do zapłaty: " + CTools.GetDecimalFormatted(SUM_WBrutto.ToString()) + " zł";
                     ptr.DrawText(temptxt1, 0, y);
@@ -436,25 +436,25 @@ namespace Pocket_Seller
                     // next line, and y moves down so the signatures move with it.
                     if (CTools.CenaSlownie(SUM_WBrutto).Length < 70)
                     {
-                        ptr.DrawText("Słownie:" + CTools.CenaSlownie(SUM_WBrutto), 0, y + width);
+                        ptr.DrawText("Słownie:" + CTools.CenaSlownie(SUM_WBrutto), 0, y + lineHeight);
                     }
                     else
                     {
-                        ptr.DrawText("Słownie:" + CTools.CenaSlownie(SUM_WBrutto).Substring(0, 70), 0, y + width);
-                        y = y + width;
-                        ptr.DrawText(CTools.CenaSlownie(SUM_WBrutto).Remove(0, 70), 0, y + width);
+                        ptr.DrawText("Słownie:" + CTools.CenaSlownie(SUM_WBrutto).Substring(0, 70), 0, y + lineHeight);
+                        y = y + lineHeight;
+                        ptr.DrawText(CTools.CenaSlownie(SUM_WBrutto).Remove(0, 70), 0, y + lineHeight);
                     }
 
 
                     // The issuing user's name is printed above the issuer's signature line.
-                    ptr.DrawText(COptions.UsrName, 0, y + 3 * width);
+                    ptr.DrawText(COptions.UsrName, 0, y + 3 * lineHeight);
 
-                    ptr.DrawLine(0, y + 4 * width, 34, y + 4 * width);
-                    ptr.DrawLine(55, y + 4 * width, 84, y + 4 * width);
-                    ptr.DrawText("Podpis osoby uprawnionej", 0, y + 4 * width);
-                    ptr.DrawText("do wystawienia dokumentu", 0, y + 5 * width);
-                    ptr.DrawText("Podpis osoby uprawnionej", 55, y + 4 * width);
-                    ptr.DrawText("do otrzymania dokumentu", 55, y + 5 * width);
+                    ptr.DrawLine(0, y + 4 * lineHeight, 34, y + 4 * lineHeight);
+                    ptr.DrawLine(55, y + 4 * lineHeight, 84, y + 4 * lineHeight);
+                    ptr.DrawText("Podpis osoby uprawnionej", 0, y + 4 * lineHeight);
+                    ptr.DrawText("do wystawienia dokumentu", 0, y + 5 * lineHeight);
+                    ptr.DrawText("Podpis osoby uprawnionej", 55, y + 4 * lineHeight);
+                    ptr.DrawText("do otrzymania dokumentu", 55, y + 5 * lineHeight);
                     ptr.NewPage();
                 }
                 // EndDoc is called once, after all passes, so the original and copies form a
