@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Data.SqlServerCe;
-using FieldSoftware;
 using PrinterCE_NetCF = FieldSoftware.PrinterCE_NetCF;
 
 namespace Pocket_Seller

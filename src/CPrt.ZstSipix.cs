@@ -1,11 +1,6 @@
 using System;
 using System.Data.SqlServerCe;
 using FieldSoftware.PrinterCE_NetCF;
-using Resco.Controls.AdvancedList;
-using Resco.Controls.CommonControls;
-using Resco.Controls.DetailView;
-using Resco.Controls.OutlookControls;
-using Resco.Controls.SmartGrid;
 
 namespace Pocket_Seller {
     public partial class CPrt {
