@@ -74,8 +74,8 @@ namespace Pocket_Seller
             pr.ScaleMode = PrinterCE_Base.MEASUREMENT_UNITS.CM;
 
             pr.NewPage();
-            // The counter is incremented before drawing, so the first page printed is labelled
-            // "Strona 1".
+            // The counter is incremented before drawing, so the new page gets the number after
+            // the caller's: called with 1, it is labelled "Strona 2".
             licznik++;
             pr.FontSize = 9;
             pr.DrawText(" ", 3.81, 0.3175);

@@ -141,7 +141,7 @@ namespace Pocket_Seller
                     printer.FontSize = 10;
                     printer.DrawText("Data wystawienia: " + txtDataWystawienia, 5 + 9.5, 0);
 
-                    // The footer line and the line of text under it sit at fixed positions on the
+                    // The footer line and the line of text above it sit at fixed positions on the
                     // first page of each copy, 26.4 cm and 26.1 cm from the top margin.
                     printer.DrawLine(0, 10.4 + 16, 19, 10.4 + 16);
 
@@ -585,13 +585,13 @@ namespace Pocket_Seller
                     rdr = CBase.ExecuteReader(SQL0);
                     printer.JustifyHoriz = PrinterCE_NetCF.PrinterCE_Base.JUSTIFY_HORIZ.CENTER;
 
-                    // Together with the +0.6 in the loop, the first group row is placed 0.254 cm
-                    // below where the header box starts.
+                    // Together with the +0.6 in the loop, the first group row's DrawHeight lies
+                    // 0.254 cm below the one the header box was drawn from.
                     DrawHeight = DrawHeight - 0.6 + 0.254;
                     while (rdr.Read())
                     {
-                        // Rows are 0.6 cm apart; the border lines run from 1.32 cm below the
-                        // previous row to 1.6 cm below this one.
+                        // Rows are 0.6 cm apart; the border lines run from ShrinkHeight + 1.32
+                        // (1.066 cm below the previous row) to 1.6 cm below this one.
                         ShrinkHeight = DrawHeight - 0.254;
                         DrawHeight = DrawHeight + 0.6;
 

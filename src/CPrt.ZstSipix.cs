@@ -334,8 +334,8 @@ namespace Pocket_Seller {
                             "FROM Pos INNER JOIN Doc ON Pos.DocNr = Doc.DocNr" + a_where);
                         txtDrukuj = "";
                         a_Lp = 0;
-                        // aLineBack starts at the bottom of the header box, which is where the row
-                        // borders are drawn from.
+                        // aLineBack starts at the top of the header box; each row sets it again
+                        // before drawing its borders.
                         aLineBack = 5.08;
                         printer.FontSize = 11;
                         printer.DrawRect(0, 5.08, 19.304, 5.6642);

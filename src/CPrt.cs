@@ -9,8 +9,9 @@ using System.Threading;
 namespace Pocket_Seller
 {
     /// <summary>
-    /// Prints KP/KW cash vouchers either as raw text commands through AsciiCE or drawn on a graphic
-    /// printer, and can mirror the text output into an RTF document held in sbExport.
+    /// Prints documents, reports and KP/KW cash vouchers either as raw text commands through AsciiCE
+    /// or drawn on a graphic printer, and can mirror the text output into an RTF document held in
+    /// sbExport.
     /// </summary>
     public partial class CPrt
     {
@@ -26,16 +27,16 @@ namespace Pocket_Seller
         /// <summary>
         /// When flg is false or printType is 1, the object is in export mode: flgExport is set and
         /// sbExport is opened with an RTF header using code page 1250 and a Courier New CE font, so
-        /// the text written later needs no further conversion. Any other printType with flg true
-        /// leaves no port selected.
+        /// the text written later needs no further conversion. printType 0 selects the port set in
+        /// COptions.PrintPort; any other printType with flg true leaves no port selected.
         /// </summary>
         public CPrt(bool flg, int printType)
         {
             try
             {
                 // The AsciiCE object is created before any branch, so even export mode sends its
-                // commands to a port; in export mode that port is USB, which WriteLine, LineFeed
-                // and FormFeed never delay for.
+                // commands to a port; in export mode that port is USB, and WriteLine, LineFeed
+                // and FormFeed skip their delay.
                 prt = new AsciiCE(License);
                 if (flg)
                 {
@@ -100,8 +101,8 @@ namespace Pocket_Seller
         #endregion
         #region CheckPrt() -------------------------------------------------------
         /// <summary>
-        /// PrintKpw checks this before printing. The other public writers call prt directly and do
-        /// not check.
+        /// The printouts (PrintKpw, PrintDocTxt, PrintZst, ...) check this before printing. The
+        /// public writers call prt directly and do not check.
         /// </summary>
         private bool CheckPrt()
         {
@@ -127,8 +128,8 @@ namespace Pocket_Seller
         #endregion
         #region ShutDown
         /// <summary>
-        /// Only closes the RTF group; the printer port is closed separately in PrintKpw. Each call
-        /// appends another closing brace, so a second call unbalances the export text.
+        /// Only closes the RTF group; the printer port is closed separately by the text printouts.
+        /// Each call appends another closing brace, so a second call unbalances the export text.
         /// </summary>
         public void ShutDown()
         {
@@ -447,8 +448,8 @@ namespace Pocket_Seller
         #region ConvertChars
         /// <summary>
         /// Turns the text into Windows-1250 bytes, remaps the Polish letters for the target code
-        /// page, then decodes the bytes with the system default code page. The result only reaches
-        /// the printer unchanged if each byte keeps its value through that decode.
+        /// page, then decodes the bytes with code page 1250 again. The result only reaches the
+        /// printer unchanged if each byte keeps its value through that decode.
         /// </summary>
         private string ConvertChars(string str, int codePage)
         {
@@ -589,7 +590,7 @@ namespace Pocket_Seller
                     break;
                 // Case 5 does not map bytes. Each Polish letter is printed as a base letter, a
                 // backspace and an accent mark struck over it, e.g. ą prints as a, backspace,
-                // comma. The string is returned at once without the default-code-page decode. The
+                // comma. The string is returned at once without the code page decode. The
                 // upper-case forms use lower-case base letters except Ł and Ż, and ż uses an
                 // upper-case Z.
                 case 5:
@@ -670,8 +671,8 @@ namespace Pocket_Seller
                 string Miasto = "";
                 string Nip2 = "";
                 // The customer code is passed through CTools.GetProperString, not SqlText. When no
-                // customer row is found, the recipient block prints only separators and an address
-                // made of a comma.
+                // customer row is found, the recipient block prints only separators and a blank
+                // address line.
                 CBase.rdr = CBase.ExecuteReader("SELECT * FROM Cst WHERE Kod='" + CTools.GetProperString(CstKod) + "'");
                 if (CBase.rdr.Read())
                     {
@@ -1125,8 +1126,7 @@ namespace Pocket_Seller
                 double ypos = 0;
                 prtCE.FontSize = 8;
                 prtCE.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.RIGHT;
-                // With right justification, the x value 19.4 is the right edge of the text. That
-                // is about the page width left after the 1.27 cm margins on A4.
+                // With right justification, the x value 19.4 is the right edge of the text.
                 prtCE.DrawText("Data wystawienia: " + Data, 19.4, 0);
                 prtCE.FontSize = 10;
                 // One line height is measured at 10 pt and reused for every step of ypos,
@@ -1202,7 +1202,7 @@ namespace Pocket_Seller
                 }
             catch (PrinterCEException)
                 {
-                // On error the printer is shut down and the field is set to null, so the finally
+                // On error the printer is shut down and prtCE is set to null, so the finally
                 // block does not call ShutDown a second time; the user is told, as PrintKpw does.
                 if (prtCE != null) prtCE.ShutDown();
                 prtCE = null;
