@@ -14,14 +14,14 @@ namespace Pocket_Seller
 		{
 			DateTime date;
 			string strDate;
-			string strAdres;
+			string strUwagi;
 			string strCst;
 			string strZaplata;
 
 			if (!CheckPrt()) return;
 		
 			strDate = "";
-			strAdres = "";
+			strUwagi = "";
 			strCst = "";
 			strZaplata = "";
 			// nrDoc goes through CTools.GetProperString before it is placed inside the quoted SQL
@@ -42,7 +42,7 @@ namespace Pocket_Seller
 				}
 				// The "Tytułem" (purpose) line is taken from the Uwagi column, not from an address
 				// column.
-				strAdres = CBase.rdr["Uwagi"].ToString();
+				strUwagi = CBase.rdr["Uwagi"].ToString();
 				strCst = CBase.rdr["Cst"].ToString();
 				strZaplata = CBase.rdr["Zaplata"].ToString();
 			}
@@ -140,7 +140,7 @@ namespace Pocket_Seller
 						prt.DrawText(strCstPKOD + " " + strCstMiasto + ", " + strCstAdres, 0, y);y += lineHeight;
 					prt.DrawLine(0 ,y, 101, y);
 					y += 2 * lineHeight;
-					prt.DrawText("Tytułem: " + strAdres , 0, y);
+					prt.DrawText("Tytułem: " + strUwagi , 0, y);
 
 					y += 2 * lineHeight;
 					decimal val = CTools.GetDecimal(strZaplata);

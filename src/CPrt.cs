@@ -694,10 +694,9 @@ namespace Pocket_Seller
                     {
                     //data
                     FontCondensed(true);
-                    string aa = "Data wystawienia: " + Data;
                     // Pads to 120 columns, the width of the condensed line, so the date ends at
                     // the right margin.
-                    WriteLine(aa.PadLeft(120));
+                    WriteLine(("Data wystawienia: " + Data).PadLeft(120));
                     LineFeed();
                     //sprzedawca
                     FontCondensed(false);
@@ -893,8 +892,7 @@ namespace Pocket_Seller
                     {
                     //data
                     FontCondensed(true);
-                    string aa = "Data wystawienia: " + Data;
-                    WriteLine(aa.PadLeft(120));
+                    WriteLine(("Data wystawienia: " + Data).PadLeft(120));
                     LineFeed();
                     //sprzedawca
                     FontCondensed(false);
