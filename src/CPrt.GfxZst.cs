@@ -26,7 +26,7 @@ namespace Pocket_Seller
             double ypos;
             int counter;
             string Strings;
-            double x1, x2;
+            double ytop, x2;
             string Field;
             int PageNr=1;
             string SqlWhere = "";
@@ -101,7 +101,7 @@ namespace Pocket_Seller
             Strings = "";
             counter = 0;
 
-            x1 = 5.08;
+            ytop = 5.08;
             x2 = 10.668;
 
             try
@@ -129,7 +129,7 @@ namespace Pocket_Seller
                         Field = "";
                         counter = 0;
                         x2 = 10.668;
-                        x1 = 5.08;
+                        ytop = 5.08;
                         // The header box is drawn before the data, at a fixed 5.08 to 5.6642 cm,
                         // above the first row.
                         printer.FontSize = 11;
@@ -148,9 +148,9 @@ namespace Pocket_Seller
                             printer.FontSize = 11;
                             counter++;
 
-                            // x1 is reused as the top y of the row's vertical lines, so each row's
+                            // ytop is the top of the row's vertical lines, so each row's
                             // grid reaches 0.254 cm above the previous baseline.
-                            x1 = ypos - 0.254;
+                            ytop = ypos - 0.254;
                             ypos = ypos + 0.508;
 
 
@@ -161,7 +161,7 @@ namespace Pocket_Seller
                             {
                                 PageNr = NewPage(PageNr);
                                 ypos = 1.524;
-                                x1 = ypos - 0.254;
+                                ytop = ypos - 0.254;
                                 printer.DrawLine(0, ypos + 0.2413, 19.304, ypos + 0.2413);
                             }
                             int l1, l2, l3, l4, l21;
@@ -199,12 +199,12 @@ namespace Pocket_Seller
                             // The whole row string is drawn at x2 = 10.668, the page centre,
                             // because justification is still centred from the title.
                             printer.DrawText(Strings, x2, ypos);
-                            printer.DrawLine(0, x1, 0, ypos + 0.2794);
-                            printer.DrawLine(2.032, x1, 2.032, ypos + 0.2794);
-                            printer.DrawLine(5.08, x1, 5.08, ypos + 0.2794);
-                            printer.DrawLine(7.874, x1, 7.874, ypos + 0.2794);
-                            printer.DrawLine(13.716, x1, 13.716, ypos + 0.2794);
-                            printer.DrawLine(19.304, x1, 19.304, ypos + 0.2794);
+                            printer.DrawLine(0, ytop, 0, ypos + 0.2794);
+                            printer.DrawLine(2.032, ytop, 2.032, ypos + 0.2794);
+                            printer.DrawLine(5.08, ytop, 5.08, ypos + 0.2794);
+                            printer.DrawLine(7.874, ytop, 7.874, ypos + 0.2794);
+                            printer.DrawLine(13.716, ytop, 13.716, ypos + 0.2794);
+                            printer.DrawLine(19.304, ytop, 19.304, ypos + 0.2794);
                             printer.DrawLine(0, ypos + 0.2794, 19.304, ypos + 0.2794);
                         }
                         CBase.rdr.Close();
@@ -225,7 +225,7 @@ namespace Pocket_Seller
                         Strings = "";
                         Field = "";
                         counter = 0;
-                        x1 = 5.08;
+                        ytop = 5.08;
 
                         // DrawText with one argument continues from the current print position;
                         // here it only emits two line breaks and does not change ypos.
@@ -245,14 +245,14 @@ namespace Pocket_Seller
                             x2 = 0.0;
                             counter++;
 
-                            x1 = ypos - 0.254;
+                            ytop = ypos - 0.254;
                             ypos = ypos + 0.508;
 
                             if (ypos >= 20.828)
                             {
                                 PageNr = NewPage(PageNr);
                                 ypos = 1.524;
-                                x1 = ypos - 0.254;
+                                ytop = ypos - 0.254;
                                 printer.DrawLine(0, ypos + 0.2413, 19.304, ypos + 0.2413);
                             }
                             int l2;
@@ -275,12 +275,12 @@ namespace Pocket_Seller
                             Field = CTools.GetDecimalFormatted(CBase.rdr["S2"].ToString());
                             printer.DrawText(Field, x2 + 17.018, ypos);
 
-                            printer.DrawLine(0, x1, 0, ypos + 0.2794);
-                            printer.DrawLine(1.524, x1, 1.524, ypos + 0.2794);
-                            printer.DrawLine(5.842, x1, 5.842, ypos + 0.2794);
-                            printer.DrawLine(9.906, x1, 9.906, ypos + 0.2794);
-                            printer.DrawLine(14.986, x1, 14.986, ypos + 0.2794);
-                            printer.DrawLine(19.304, x1, 19.304, ypos + 0.2794);
+                            printer.DrawLine(0, ytop, 0, ypos + 0.2794);
+                            printer.DrawLine(1.524, ytop, 1.524, ypos + 0.2794);
+                            printer.DrawLine(5.842, ytop, 5.842, ypos + 0.2794);
+                            printer.DrawLine(9.906, ytop, 9.906, ypos + 0.2794);
+                            printer.DrawLine(14.986, ytop, 14.986, ypos + 0.2794);
+                            printer.DrawLine(19.304, ytop, 19.304, ypos + 0.2794);
                             printer.DrawLine(0, ypos + 0.2794, 19.304, ypos + 0.2794);
                         }
                         CBase.rdr.Close();
@@ -304,12 +304,12 @@ namespace Pocket_Seller
                         Field = "";
                         counter = 0;
                         x2 = 10.668;
-                        x1 = 5.08;
+                        ytop = 5.08;
                         while (CBase.rdr.Read())
                         {
                             printer.FontSize = 11;
                             counter++;
-                            x1 = ypos - 0.254;
+                            ytop = ypos - 0.254;
                             // This loop has no page-break check, so years continue past the bottom
                             // limit used elsewhere.
                             ypos = ypos + 0.508;
@@ -340,12 +340,12 @@ namespace Pocket_Seller
                             Strings = Strings + Field.PadRight(50);
 
                             printer.DrawText(Strings, x2, ypos);
-                            printer.DrawLine(0, x1, 0, ypos + 0.2794);
-                            printer.DrawLine(2.032, x1, 2.032, ypos + 0.2794);
-                            printer.DrawLine(5.08, x1, 5.08, ypos + 0.2794);
-                            printer.DrawLine(7.874, x1, 7.874, ypos + 0.2794);
-                            printer.DrawLine(13.716, x1, 13.716, ypos + 0.2794);
-                            printer.DrawLine(19.304, x1, 19.304, ypos + 0.2794);
+                            printer.DrawLine(0, ytop, 0, ypos + 0.2794);
+                            printer.DrawLine(2.032, ytop, 2.032, ypos + 0.2794);
+                            printer.DrawLine(5.08, ytop, 5.08, ypos + 0.2794);
+                            printer.DrawLine(7.874, ytop, 7.874, ypos + 0.2794);
+                            printer.DrawLine(13.716, ytop, 13.716, ypos + 0.2794);
+                            printer.DrawLine(19.304, ytop, 19.304, ypos + 0.2794);
                             printer.DrawLine(0, ypos + 0.2794, 19.304, ypos + 0.2794);
                         }
                         CBase.rdr.Close();
@@ -379,12 +379,12 @@ namespace Pocket_Seller
                         Field = "";
                         counter = 0;
                         x2 = 10.668;
-                        x1 = 5.08;
+                        ytop = 5.08;
                         while (CBase.rdr.Read())
                         {
                             printer.FontSize = 11;
                             counter++;
-                            x1 = ypos - 0.254;
+                            ytop = ypos - 0.254;
                             ypos = ypos + 0.508;
 
                             Field = counter.ToString();
@@ -410,12 +410,12 @@ namespace Pocket_Seller
 
                             // Strings is still empty here, so this draws nothing.
                             printer.DrawText(Strings, x2, ypos);
-                            printer.DrawLine(0, x1, 0, ypos + 0.2794);
-                            printer.DrawLine(1.27, x1, 1.27, ypos + 0.2794);
-                            printer.DrawLine(5.08, x1, 5.08, ypos + 0.2794);
-                            printer.DrawLine(7.874, x1, 7.874, ypos + 0.2794);
-                            printer.DrawLine(13.716, x1, 13.716, ypos + 0.2794);
-                            printer.DrawLine(19.304, x1, 19.304, ypos + 0.2794);
+                            printer.DrawLine(0, ytop, 0, ypos + 0.2794);
+                            printer.DrawLine(1.27, ytop, 1.27, ypos + 0.2794);
+                            printer.DrawLine(5.08, ytop, 5.08, ypos + 0.2794);
+                            printer.DrawLine(7.874, ytop, 7.874, ypos + 0.2794);
+                            printer.DrawLine(13.716, ytop, 13.716, ypos + 0.2794);
+                            printer.DrawLine(19.304, ytop, 19.304, ypos + 0.2794);
                             printer.DrawLine(0, ypos + 0.2794, 19.304, ypos + 0.2794);
                         }
                         CBase.rdr.Close();
@@ -448,7 +448,7 @@ namespace Pocket_Seller
                         Strings = "";
                         Field = "";
                         counter = 0;
-                        x1 = 5.08;
+                        ytop = 5.08;
                         printer.FontSize = 11;
                         printer.DrawRect(0, 5.08, 19.304, 5.6642);
                         printer.DrawText("Lp.", 0.508, 5.334);
@@ -461,14 +461,14 @@ namespace Pocket_Seller
                             printer.FontSize = 11;
                             x2 = 0.0;
                             counter++;
-                            x1 = ypos - 0.254;
+                            ytop = ypos - 0.254;
                             ypos = ypos + 0.508;
 
                             if (ypos >= 20.828)
                             {
                                 PageNr = NewPage(PageNr);
                                 ypos = 1.524;
-                                x1 = ypos - 0.254;
+                                ytop = ypos - 0.254;
                                 printer.DrawLine(0, ypos + 0.2413, 19.304, ypos + 0.2413);
                             }
                             Field = counter.ToString();
@@ -488,12 +488,12 @@ namespace Pocket_Seller
                             Field = CTools.GetDecimalFormatted(CBase.rdr["S2"].ToString());
                             printer.DrawText(Field, x2 + 17.018, ypos);
 
-                            printer.DrawLine(0, x1, 0, ypos + 0.2794);
-                            printer.DrawLine(1.016, x1, 1.016, ypos + 0.2794);
-                            printer.DrawLine(8.382, x1, 8.382, ypos + 0.2794);
-                            printer.DrawLine(11.176, x1, 11.176, ypos + 0.2794);
-                            printer.DrawLine(14.986, x1, 14.986, ypos + 0.2794);
-                            printer.DrawLine(19.304, x1, 19.304, ypos + 0.2794);
+                            printer.DrawLine(0, ytop, 0, ypos + 0.2794);
+                            printer.DrawLine(1.016, ytop, 1.016, ypos + 0.2794);
+                            printer.DrawLine(8.382, ytop, 8.382, ypos + 0.2794);
+                            printer.DrawLine(11.176, ytop, 11.176, ypos + 0.2794);
+                            printer.DrawLine(14.986, ytop, 14.986, ypos + 0.2794);
+                            printer.DrawLine(19.304, ytop, 19.304, ypos + 0.2794);
                             printer.DrawLine(0, ypos + 0.2794, 19.304, ypos + 0.2794);
                         }
                         CBase.rdr.Close();
@@ -520,7 +520,7 @@ namespace Pocket_Seller
                         Strings = "";
                         Field = "";
                         counter = 0;
-                        x1 = 5.08;
+                        ytop = 5.08;
 
                         printer.FontSize = 11;
                         printer.DrawRect(0, 5.08, 19.304, 5.6642);
@@ -551,7 +551,7 @@ namespace Pocket_Seller
                             // Here the vertical lines start 0.2032 cm below the previous baseline,
                             // so they meet the previous row's bottom rule at +0.2794 with a small
                             // gap.
-                            x1 = ypos + 0.2032;
+                            ytop = ypos + 0.2032;
                             ypos = ypos + 0.508;
 
                             Field = counter.ToString();
@@ -577,12 +577,12 @@ namespace Pocket_Seller
 
                             printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.LEFT;
 
-                            printer.DrawLine(0, x1, 0, ypos + 0.2794);
-                            printer.DrawLine(1.016, x1, 1.016, ypos + 0.2794);
-                            printer.DrawLine(8.382, x1, 8.382, ypos + 0.2794);
-                            printer.DrawLine(11.176, x1, 11.176, ypos + 0.2794);
-                            printer.DrawLine(14.986, x1, 14.986, ypos + 0.2794);
-                            printer.DrawLine(19.304, x1, 19.304, ypos + 0.2794);
+                            printer.DrawLine(0, ytop, 0, ypos + 0.2794);
+                            printer.DrawLine(1.016, ytop, 1.016, ypos + 0.2794);
+                            printer.DrawLine(8.382, ytop, 8.382, ypos + 0.2794);
+                            printer.DrawLine(11.176, ytop, 11.176, ypos + 0.2794);
+                            printer.DrawLine(14.986, ytop, 14.986, ypos + 0.2794);
+                            printer.DrawLine(19.304, ytop, 19.304, ypos + 0.2794);
                             printer.DrawLine(0, ypos + 0.2794, 19.304, ypos + 0.2794);
                         }
                         CBase.rdr.Close();
@@ -601,7 +601,7 @@ namespace Pocket_Seller
                         Strings = "";
                         Field = "";
                         counter = 0;
-                        x1 = 5.08;
+                        ytop = 5.08;
 
                         printer.FontSize = 11;
                         printer.DrawRect(0, 5.08, 19.304, 5.6642);
@@ -625,7 +625,7 @@ namespace Pocket_Seller
                                 printer.DrawText("Strona " + PageNr, 0, 0.3175);
                                 printer.DrawLine(0, ypos + 0.2413, 19.304, ypos + 0.2413);
                             }
-                            x1 = ypos + 0.2032;
+                            ytop = ypos + 0.2032;
                             ypos = ypos + 0.508;
 
                             int l2;
@@ -644,10 +644,10 @@ namespace Pocket_Seller
 
                             printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.LEFT;
 
-                            printer.DrawLine(0, x1, 0, ypos + 0.2794);
-                            printer.DrawLine(1.016, x1, 1.016, ypos + 0.2794);
-                            printer.DrawLine(5.842, x1, 5.842, ypos + 0.2794);
-                            printer.DrawLine(19.304, x1, 19.304, ypos + 0.2794);
+                            printer.DrawLine(0, ytop, 0, ypos + 0.2794);
+                            printer.DrawLine(1.016, ytop, 1.016, ypos + 0.2794);
+                            printer.DrawLine(5.842, ytop, 5.842, ypos + 0.2794);
+                            printer.DrawLine(19.304, ytop, 19.304, ypos + 0.2794);
                             printer.DrawLine(0, ypos + 0.2794, 19.304, ypos + 0.2794);
                         }
                         CBase.rdr.Close();
@@ -665,7 +665,7 @@ namespace Pocket_Seller
                         Strings = "";
                         Field = "";
                         counter = 0;
-                        x1 = 5.08;
+                        ytop = 5.08;
 
                         printer.FontSize = 11;
                         printer.DrawRect(0, 5.08, 19.304, 5.6642);
@@ -690,7 +690,7 @@ namespace Pocket_Seller
                                 ypos = 1.524;
                                 printer.DrawLine(0, ypos + 0.2413, 19.304, ypos + 0.2413);
                             }
-                            x1 = ypos + 0.2032;
+                            ytop = ypos + 0.2032;
                             ypos = ypos + 0.508;
 
                             Field = counter.ToString();
@@ -714,12 +714,12 @@ namespace Pocket_Seller
 
                             printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.LEFT;
 
-                            printer.DrawLine(0, x1, 0, ypos + 0.2794);
-                            printer.DrawLine(1.016, x1, 1.016, ypos + 0.2794);
-                            printer.DrawLine(8.382, x1, 8.382, ypos + 0.2794);
-                            printer.DrawLine(11.176, x1, 11.176, ypos + 0.2794);
-                            printer.DrawLine(14.986, x1, 14.986, ypos + 0.2794);
-                            printer.DrawLine(19.304, x1, 19.304, ypos + 0.2794);
+                            printer.DrawLine(0, ytop, 0, ypos + 0.2794);
+                            printer.DrawLine(1.016, ytop, 1.016, ypos + 0.2794);
+                            printer.DrawLine(8.382, ytop, 8.382, ypos + 0.2794);
+                            printer.DrawLine(11.176, ytop, 11.176, ypos + 0.2794);
+                            printer.DrawLine(14.986, ytop, 14.986, ypos + 0.2794);
+                            printer.DrawLine(19.304, ytop, 19.304, ypos + 0.2794);
                             printer.DrawLine(0, ypos + 0.2794, 19.304, ypos + 0.2794);
                         }
                         CBase.rdr.Close();
@@ -746,7 +746,7 @@ namespace Pocket_Seller
                         Strings = "";
                         Field = "";
                         counter = 0;
-                        x1 = 5.08;
+                        ytop = 5.08;
 
                         printer.FontSize = 11;
                         printer.DrawRect(0, 5.08, 19.304, 5.6642);
@@ -771,7 +771,7 @@ namespace Pocket_Seller
                                 ypos = 1.524;
                                 printer.DrawLine(0, ypos + 0.2413, 19.304, ypos + 0.2413);
                             }
-                            x1 = ypos + 0.2032;
+                            ytop = ypos + 0.2032;
                             ypos = ypos + 0.508;
 
                             Field = counter.ToString();
@@ -795,12 +795,12 @@ namespace Pocket_Seller
 
                             printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.LEFT;
 
-                            printer.DrawLine(0, x1, 0, ypos + 0.2794);
-                            printer.DrawLine(1.016, x1, 1.016, ypos + 0.2794);
-                            printer.DrawLine(8.382, x1, 8.382, ypos + 0.2794);
-                            printer.DrawLine(11.176, x1, 11.176, ypos + 0.2794);
-                            printer.DrawLine(14.986, x1, 14.986, ypos + 0.2794);
-                            printer.DrawLine(19.304, x1, 19.304, ypos + 0.2794);
+                            printer.DrawLine(0, ytop, 0, ypos + 0.2794);
+                            printer.DrawLine(1.016, ytop, 1.016, ypos + 0.2794);
+                            printer.DrawLine(8.382, ytop, 8.382, ypos + 0.2794);
+                            printer.DrawLine(11.176, ytop, 11.176, ypos + 0.2794);
+                            printer.DrawLine(14.986, ytop, 14.986, ypos + 0.2794);
+                            printer.DrawLine(19.304, ytop, 19.304, ypos + 0.2794);
                             printer.DrawLine(0, ypos + 0.2794, 19.304, ypos + 0.2794);
                         }
                         CBase.rdr.Close();
@@ -859,7 +859,7 @@ namespace Pocket_Seller
                                 Strings = "";
                                 Field = "";
                                 counter = 0;
-                                x1 = 5.08;
+                                ytop = 5.08;
 
                                 printer.FontSize = 11;
                                 printer.DrawRect(0, 5.08, 19.304, 5.6642);
@@ -878,7 +878,7 @@ namespace Pocket_Seller
                                     x2 = 0.0;
                                     counter++;
 
-                                    x1 = ypos + 0.2032;
+                                    ytop = ypos + 0.2032;
                                     ypos = ypos + 0.508;
 
                                     Field = counter.ToString();
@@ -902,12 +902,12 @@ namespace Pocket_Seller
 
                                     printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.LEFT;
 
-                                    printer.DrawLine(0, x1, 0, ypos + 0.2794);
-                                    printer.DrawLine(1.016, x1, 1.016, ypos + 0.2794);
-                                    printer.DrawLine(8.382, x1, 8.382, ypos + 0.2794);
-                                    printer.DrawLine(11.176, x1, 11.176, ypos + 0.2794);
-                                    printer.DrawLine(14.986, x1, 14.986, ypos + 0.2794);
-                                    printer.DrawLine(19.304, x1, 19.304, ypos + 0.2794);
+                                    printer.DrawLine(0, ytop, 0, ypos + 0.2794);
+                                    printer.DrawLine(1.016, ytop, 1.016, ypos + 0.2794);
+                                    printer.DrawLine(8.382, ytop, 8.382, ypos + 0.2794);
+                                    printer.DrawLine(11.176, ytop, 11.176, ypos + 0.2794);
+                                    printer.DrawLine(14.986, ytop, 14.986, ypos + 0.2794);
+                                    printer.DrawLine(19.304, ytop, 19.304, ypos + 0.2794);
                                     printer.DrawLine(0, ypos + 0.2794, 19.304, ypos + 0.2794);
                                 }
                                 CBase.rdr.Close();
@@ -943,7 +943,7 @@ namespace Pocket_Seller
                                 Strings = "";
                                 Field = "";
                                 counter = 0;
-                                x1 = 1.008;
+                                ytop = 1.008;
                                 ypos = 1.0334;
 
                                 printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.CENTER;
@@ -962,13 +962,13 @@ namespace Pocket_Seller
 
                                 // Starts the vertical separator before the NIP column, from the
                                 // header down.
-                                printer.DrawLine(17.004, x1, 17.004, ypos - 0.254);
+                                printer.DrawLine(17.004, ytop, 17.004, ypos - 0.254);
                                 while (CBase.rdr.Read())
                                 {
                                     x2 = 0.0;
                                     counter++;
 
-                                    x1 = ypos - 0.254;
+                                    ytop = ypos - 0.254;
                                     ypos = ypos + 0.508;
 
                                     // This report uses the full page height down to 25.5 cm,
@@ -977,7 +977,7 @@ namespace Pocket_Seller
                                     {
                                         PageNr = NewPage(PageNr);
                                         ypos = 1.524;
-                                        x1 = ypos - 0.254;
+                                        ytop = ypos - 0.254;
                                         printer.DrawLine(0, ypos + 0.2413, 19.304, ypos + 0.2413);
                                     }
 
@@ -1078,7 +1078,7 @@ namespace Pocket_Seller
                                         {
                                             PageNr = NewPage(PageNr);
                                             ypos = 1.524;
-                                            x1 = ypos - 0.254;
+                                            ytop = ypos - 0.254;
 
 
                                             printer.DrawLine(0, ypos + 0.2413, 19.000, ypos + 0.2413);
@@ -1125,19 +1125,19 @@ namespace Pocket_Seller
 
                                         printer.DrawText("", x2 + 17.1, ypos);
 
-                                        // x1 still holds the top from the document row, so on the
+                                        // ytop still holds the top from the document row, so on the
                                         // first rate line the verticals span both rows, and later
-                                        // lines overlap them. After a page break, x1 is 0.254 cm
+                                        // lines overlap them. After a page break, ytop is 0.254 cm
                                         // above the new page's first line.
-                                        printer.DrawLine(0, x1, 0, ypos + 0.2794);
-                                        printer.DrawLine(0.616, x1, 0.616, ypos + 0.2794);
-                                        printer.DrawLine(3.162, x1, 3.162, ypos + 0.2800);
-                                        printer.DrawLine(4.700, x1, 4.700, ypos + 0.2794);
-                                        printer.DrawLine(6.386, x1, 6.386, ypos + 0.2794);
-                                        printer.DrawLine(7.186, x1, 7.186, ypos + 0.2794);
-                                        printer.DrawLine(8.586, x1, 8.586, ypos + 0.2794);
-                                        printer.DrawLine(10.316, x1, 10.316, ypos + 0.2794);
-                                        printer.DrawLine(19.000, x1, 19.000, ypos + 0.2794);
+                                        printer.DrawLine(0, ytop, 0, ypos + 0.2794);
+                                        printer.DrawLine(0.616, ytop, 0.616, ypos + 0.2794);
+                                        printer.DrawLine(3.162, ytop, 3.162, ypos + 0.2800);
+                                        printer.DrawLine(4.700, ytop, 4.700, ypos + 0.2794);
+                                        printer.DrawLine(6.386, ytop, 6.386, ypos + 0.2794);
+                                        printer.DrawLine(7.186, ytop, 7.186, ypos + 0.2794);
+                                        printer.DrawLine(8.586, ytop, 8.586, ypos + 0.2794);
+                                        printer.DrawLine(10.316, ytop, 10.316, ypos + 0.2794);
+                                        printer.DrawLine(19.000, ytop, 19.000, ypos + 0.2794);
                                         Field = "";
                                         i++;
                                     }
@@ -1196,7 +1196,7 @@ namespace Pocket_Seller
 
                     while (rdrSum.Read())
                     {
-                        x1 = ypos - 0.254;
+                        ytop = ypos - 0.254;
                         ypos = ypos + 0.508;
 
                         // These sums feed the Razem row. A rate group whose sum is NULL would make
@@ -1223,12 +1223,12 @@ namespace Pocket_Seller
                         printer.DrawText(Field, 18.90, ypos + 1.1938);
 
                         Field = "";
-                        printer.DrawLine(11.1252, x1 + 1.12, 11.1252, ypos + 1.4002);
-                        printer.DrawLine(12.8000, x1 + 1.12, 12.8000, ypos + 1.4002);
-                        printer.DrawLine(13.5000, x1 + 1.12, 13.5000, ypos + 1.4002);
-                        printer.DrawLine(15.5000, x1 + 1.12, 15.5000, ypos + 1.4002);
-                        printer.DrawLine(17.2000, x1 + 1.12, 17.2000, ypos + 1.4002);
-                        printer.DrawLine(19.000, x1 + 1.12, 19.000, ypos + 1.4002);
+                        printer.DrawLine(11.1252, ytop + 1.12, 11.1252, ypos + 1.4002);
+                        printer.DrawLine(12.8000, ytop + 1.12, 12.8000, ypos + 1.4002);
+                        printer.DrawLine(13.5000, ytop + 1.12, 13.5000, ypos + 1.4002);
+                        printer.DrawLine(15.5000, ytop + 1.12, 15.5000, ypos + 1.4002);
+                        printer.DrawLine(17.2000, ytop + 1.12, 17.2000, ypos + 1.4002);
+                        printer.DrawLine(19.000, ytop + 1.12, 19.000, ypos + 1.4002);
                         printer.DrawLine(11.1252, ypos + 1.4002, 19.000, ypos + 1.4002);
                     }
                     rdrSum.Close();
@@ -1254,12 +1254,12 @@ namespace Pocket_Seller
                     printer.DrawText(Field, 18.90, ypos + 1.6256);
 
                     printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.LEFT;
-                    printer.DrawLine(11.1252, x1 + 1.5002, 11.1252, ypos + 1.8320);
-                    printer.DrawLine(12.8000, x1 + 1.5002, 12.8000, ypos + 1.8320);
-                    printer.DrawLine(13.5000, x1 + 1.5002, 13.5000, ypos + 1.8320);
-                    printer.DrawLine(15.5000, x1 + 1.5002, 15.5000, ypos + 1.8320);
-                    printer.DrawLine(17.2000, x1 + 1.5002, 17.2000, ypos + 1.8320);
-                    printer.DrawLine(19.000, x1 + 1.5002, 19.000, ypos + 1.8320);
+                    printer.DrawLine(11.1252, ytop + 1.5002, 11.1252, ypos + 1.8320);
+                    printer.DrawLine(12.8000, ytop + 1.5002, 12.8000, ypos + 1.8320);
+                    printer.DrawLine(13.5000, ytop + 1.5002, 13.5000, ypos + 1.8320);
+                    printer.DrawLine(15.5000, ytop + 1.5002, 15.5000, ypos + 1.8320);
+                    printer.DrawLine(17.2000, ytop + 1.5002, 17.2000, ypos + 1.8320);
+                    printer.DrawLine(19.000, ytop + 1.5002, 19.000, ypos + 1.8320);
                     printer.DrawLine(11.1252, ypos + 1.8320, 19.000, ypos + 1.8320);
 
                 }
