@@ -9,8 +9,9 @@ using System.Threading;
 namespace Pocket_Seller
 {
     /// <summary>
-    /// Prints KP/KW cash vouchers either as raw text commands through AsciiCE or drawn on a graphic
-    /// printer, and can mirror the text output into an RTF document held in sbExport.
+    /// Prints documents, reports and KP/KW cash vouchers either as raw text commands through AsciiCE
+    /// or drawn on a graphic printer, and can mirror the text output into an RTF document held in
+    /// sbExport.
     /// </summary>
     public partial class CPrt
     {
@@ -26,16 +27,16 @@ namespace Pocket_Seller
         /// <summary>
         /// When flg is false or printType is 1, the object is in export mode: flgExport is set and
         /// sbExport is opened with an RTF header using code page 1250 and a Courier New CE font, so
-        /// the text written later needs no further conversion. Any other printType with flg true
-        /// leaves no port selected.
+        /// the text written later needs no further conversion. printType 0 selects the port set in
+        /// COptions.PrintPort; any other printType with flg true leaves no port selected.
         /// </summary>
         public CPrt(bool flg, int printType)
         {
             try
             {
                 // The AsciiCE object is created before any branch, so even export mode sends its
-                // commands to a port; in export mode that port is USB, which WriteLine, LineFeed
-                // and FormFeed never delay for.
+                // commands to a port; in export mode that port is USB, and WriteLine, LineFeed
+                // and FormFeed skip their delay.
                 prt = new AsciiCE(License);
                 if (flg)
                 {
@@ -100,8 +101,8 @@ namespace Pocket_Seller
         #endregion
         #region CheckPrt() -------------------------------------------------------
         /// <summary>
-        /// PrintKpw checks this before printing. The other public writers call prt directly and do
-        /// not check.
+        /// The printouts (PrintKpw, PrintDocTxt, PrintZst, ...) check this before printing. The
+        /// public writers call prt directly and do not check.
         /// </summary>
         private bool CheckPrt()
         {
@@ -127,8 +128,8 @@ namespace Pocket_Seller
         #endregion
         #region ShutDown
         /// <summary>
-        /// Only closes the RTF group; the printer port is closed separately in PrintKpw. Each call
-        /// appends another closing brace, so a second call unbalances the export text.
+        /// Only closes the RTF group; the printer port is closed separately by the text printouts.
+        /// Each call appends another closing brace, so a second call unbalances the export text.
         /// </summary>
         public void ShutDown()
         {
@@ -447,8 +448,8 @@ namespace Pocket_Seller
         #region ConvertChars
         /// <summary>
         /// Turns the text into Windows-1250 bytes, remaps the Polish letters for the target code
-        /// page, then decodes the bytes with the system default code page. The result only reaches
-        /// the printer unchanged if each byte keeps its value through that decode.
+        /// page, then decodes the bytes with code page 1250 again. The result only reaches the
+        /// printer unchanged if each byte keeps its value through that decode.
         /// </summary>
         private string ConvertChars(string str, int codePage)
         {
@@ -502,24 +503,24 @@ namespace Pocket_Seller
                     {
                         switch (inter[i])
                         {
-                            case 165: inter[i] = (byte)0x8F; break; // Ą
-                            case 198: inter[i] = (byte)0x95; break; // Ć
-                            case 140: inter[i] = (byte)0x98; break; // Ś
-                            case 143: inter[i] = (byte)0xA0; break; // Ź
-                            case 202: inter[i] = (byte)0x90; break; // Ę
-                            case 163: inter[i] = (byte)0x9C; break; // Ł
-                            case 209: inter[i] = (byte)0xA5; break; // Ń
-                            case 211: inter[i] = (byte)0xA3; break; // Ó
-                            case 175: inter[i] = (byte)0xA1; break; // Ż
-                            case 185: inter[i] = (byte)0x86; break; // ą - zamienione
-                            case 230: inter[i] = (byte)0x8D; break; // ć - zamienione
-                            case 156: inter[i] = (byte)0x9E; break; // ś - zamienione
-                            case 159: inter[i] = (byte)0xA6; break; // ź - zamienione
-                            case 191: inter[i] = (byte)0xA7; break; // ż - zamienione
-                            case 234: inter[i] = (byte)0x91; break; // ę - zamienione
-                            case 179: inter[i] = (byte)0x92; break; // ł - zamienione
-                            case 241: inter[i] = (byte)0xA4; break; // ń - zamienione
-                            case 243: inter[i] = (byte)0xA2; break; // ó - zamienione
+                            case 165: inter[i] = 0x8F; break; // Ą
+                            case 198: inter[i] = 0x95; break; // Ć
+                            case 140: inter[i] = 0x98; break; // Ś
+                            case 143: inter[i] = 0xA0; break; // Ź
+                            case 202: inter[i] = 0x90; break; // Ę
+                            case 163: inter[i] = 0x9C; break; // Ł
+                            case 209: inter[i] = 0xA5; break; // Ń
+                            case 211: inter[i] = 0xA3; break; // Ó
+                            case 175: inter[i] = 0xA1; break; // Ż
+                            case 185: inter[i] = 0x86; break; // ą - zamienione
+                            case 230: inter[i] = 0x8D; break; // ć - zamienione
+                            case 156: inter[i] = 0x9E; break; // ś - zamienione
+                            case 159: inter[i] = 0xA6; break; // ź - zamienione
+                            case 191: inter[i] = 0xA7; break; // ż - zamienione
+                            case 234: inter[i] = 0x91; break; // ę - zamienione
+                            case 179: inter[i] = 0x92; break; // ł - zamienione
+                            case 241: inter[i] = 0xA4; break; // ń - zamienione
+                            case 243: inter[i] = 0xA2; break; // ó - zamienione
                             case 210: break; // " - brak
                             case 164: break; // ' - brak
                             case 242: break; // - brak
@@ -562,24 +563,24 @@ namespace Pocket_Seller
                     {
                         switch (inter[i])
                         {
-                            case 165: inter[i] = (byte)0xA4; break; // Ą
-                            case 198: inter[i] = (byte)0x8F; break; // Ć
-                            case 140: inter[i] = (byte)0x97; break; // Ś
-                            case 143: inter[i] = (byte)0x8D; break; // Ź
-                            case 202: inter[i] = (byte)0xA8; break; // Ę
-                            case 163: inter[i] = (byte)0x9D; break; // Ł
-                            case 209: inter[i] = (byte)0xE3; break; // Ń
-                            case 211: inter[i] = (byte)0xE0; break; // Ó
-                            case 175: inter[i] = (byte)0xBD; break; // Ż
-                            case 185: inter[i] = (byte)0xA5; break; // ą - zamienione
-                            case 230: inter[i] = (byte)0x86; break; // ć - zamienione
-                            case 156: inter[i] = (byte)0x98; break; // ś - zamienione
-                            case 159: inter[i] = (byte)0xAB; break; // ź - zamienione
-                            case 191: inter[i] = (byte)0xBE; break; // ż - zamienione
-                            case 234: inter[i] = (byte)0xA9; break; // ę - brak
-                            case 179: inter[i] = (byte)0x88; break; // ł - brak
-                            case 241: inter[i] = (byte)0xE4; break; // ń - brak
-                            case 243: inter[i] = (byte)0xA2; break; // ó - brak
+                            case 165: inter[i] = 0xA4; break; // Ą
+                            case 198: inter[i] = 0x8F; break; // Ć
+                            case 140: inter[i] = 0x97; break; // Ś
+                            case 143: inter[i] = 0x8D; break; // Ź
+                            case 202: inter[i] = 0xA8; break; // Ę
+                            case 163: inter[i] = 0x9D; break; // Ł
+                            case 209: inter[i] = 0xE3; break; // Ń
+                            case 211: inter[i] = 0xE0; break; // Ó
+                            case 175: inter[i] = 0xBD; break; // Ż
+                            case 185: inter[i] = 0xA5; break; // ą - zamienione
+                            case 230: inter[i] = 0x86; break; // ć - zamienione
+                            case 156: inter[i] = 0x98; break; // ś - zamienione
+                            case 159: inter[i] = 0xAB; break; // ź - zamienione
+                            case 191: inter[i] = 0xBE; break; // ż - zamienione
+                            case 234: inter[i] = 0xA9; break; // ę - brak
+                            case 179: inter[i] = 0x88; break; // ł - brak
+                            case 241: inter[i] = 0xE4; break; // ń - brak
+                            case 243: inter[i] = 0xA2; break; // ó - brak
                             case 210: break; // " - brak
                             case 164: break; // ' - brak
                             case 242: break; // - brak
@@ -589,7 +590,7 @@ namespace Pocket_Seller
                     break;
                 // Case 5 does not map bytes. Each Polish letter is printed as a base letter, a
                 // backspace and an accent mark struck over it, e.g. ą prints as a, backspace,
-                // comma. The string is returned at once without the default-code-page decode. The
+                // comma. The string is returned at once without the code page decode. The
                 // upper-case forms use lower-case base letters except Ł and Ż, and ż uses an
                 // upper-case Z.
                 case 5:
@@ -612,7 +613,7 @@ namespace Pocket_Seller
                     str = str.Replace("ź", "z\x08'");
                     str = str.Replace("ż", "Z\x08-");
                     // Returns early, so the inter bytes computed above are not used for this case.
-                    return str.ToString();
+                    return str;
                 default: break;
             }
             bu = new StringBuilder();
@@ -652,8 +653,8 @@ namespace Pocket_Seller
                     // title before "nr".
                     switch(int.Parse(CBase.rdr["DocTyp"].ToString()))
                         {
-                        case 5: Tytul = "DOWÓD WPŁATY"; break;
-                        case 6: Tytul = "DOWÓD WYPŁATY"; break;
+                        case (int)CBase.DOCUMENT_TYPE.DT_WKP: Tytul = "DOWÓD WPŁATY"; break;
+                        case (int)CBase.DOCUMENT_TYPE.DT_RKP: Tytul = "DOWÓD WYPŁATY"; break;
                         }
                     Uwagi = CBase.rdr["Uwagi"].ToString();
                     CstKod = CBase.rdr["Cst"].ToString();
@@ -670,8 +671,8 @@ namespace Pocket_Seller
                 string Miasto = "";
                 string Nip2 = "";
                 // The customer code is passed through CTools.GetProperString, not SqlText. When no
-                // customer row is found, the recipient block prints only separators and an address
-                // made of a comma.
+                // customer row is found, the recipient block prints only separators and a blank
+                // address line.
                 CBase.rdr = CBase.ExecuteReader("SELECT * FROM Cst WHERE Kod='" + CTools.GetProperString(CstKod) + "'");
                 if (CBase.rdr.Read())
                     {
@@ -693,10 +694,9 @@ namespace Pocket_Seller
                     {
                     //data
                     FontCondensed(true);
-                    string aa = "Data wystawienia: " + Data;
                     // Pads to 120 columns, the width of the condensed line, so the date ends at
                     // the right margin.
-                    WriteLine(aa.PadLeft(120));
+                    WriteLine(("Data wystawienia: " + Data).PadLeft(120));
                     LineFeed();
                     //sprzedawca
                     FontCondensed(false);
@@ -892,8 +892,7 @@ namespace Pocket_Seller
                     {
                     //data
                     FontCondensed(true);
-                    string aa = "Data wystawienia: " + Data;
-                    WriteLine(aa.PadLeft(120));
+                    WriteLine(("Data wystawienia: " + Data).PadLeft(120));
                     LineFeed();
                     //sprzedawca
                     FontCondensed(false);
@@ -1078,8 +1077,8 @@ namespace Pocket_Seller
                 Data = dta.ToString("dd-MM-yyyy");
                 switch (int.Parse(CBase.rdr["DocTyp"].ToString()))
                 {
-                    case 5: Tytul = "DOWÓD WPŁATY"; break;
-                    case 6: Tytul = "DOWÓD WYPŁATY"; break;
+                    case (int)CBase.DOCUMENT_TYPE.DT_WKP: Tytul = "DOWÓD WPŁATY"; break;
+                    case (int)CBase.DOCUMENT_TYPE.DT_RKP: Tytul = "DOWÓD WYPŁATY"; break;
                 }
                 Uwagi = CBase.rdr["Uwagi"].ToString();
                 CstKod = CBase.rdr["Cst"].ToString();
@@ -1113,7 +1112,7 @@ namespace Pocket_Seller
                 prtCE = new PrinterCE(License);
                 prtCE.PrDialogBoxText("Trwa drukowanie", "Drukowanie...", "Anuluj");
                 prtCE.SelectPrinter(true);
-                prtCE.PrOrientation = PrinterCE.ORIENTATION.VERTICAL;
+                prtCE.PrOrientation = PrinterCE.ORIENTATION.PORTRAIT;
                 prtCE.ScaleMode = PrinterCE.MEASUREMENT_UNITS.CM;
                 prtCE.PrLeftMargin = 1.27;
                 prtCE.PrTopMargin = 1.27;
@@ -1124,15 +1123,14 @@ namespace Pocket_Seller
 
                 double ypos = 0;
                 prtCE.FontSize = 8;
-                prtCE.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_RIGHT;
-                // With right justification, the x value 19.4 is the right edge of the text. That
-                // is about the page width left after the 1.27 cm margins on A4.
+                prtCE.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.RIGHT;
+                // With right justification, the x value 19.4 is the right edge of the text.
                 prtCE.DrawText("Data wystawienia: " + Data, 19.4, 0);
                 prtCE.FontSize = 10;
                 // One line height is measured at 10 pt and reused for every step of ypos,
                 // including the 13 pt number line, so the lines keep even spacing.
                 double stringheight = prtCE.GetStringHeight;
-                prtCE.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_LEFT;
+                prtCE.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.LEFT;
                 ypos = ypos + stringheight;
                 prtCE.DrawText(COptions.FrmNazwa, 0, ypos);
                 ypos = ypos + stringheight;
@@ -1141,7 +1139,7 @@ namespace Pocket_Seller
                 prtCE.DrawText(COptions.FrmAdres2, 0, ypos);
                 ypos = ypos + stringheight;
                 prtCE.DrawText(COptions.FrmNip, 0, ypos);
-                prtCE.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_CENTER;
+                prtCE.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.CENTER;
 
                 ypos = ypos + stringheight;
                 prtCE.FontSize = 13;
@@ -1151,7 +1149,7 @@ namespace Pocket_Seller
                 prtCE.FontBold = false;
                 prtCE.FontSize = 10;
 
-                prtCE.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_LEFT;
+                prtCE.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.LEFT;
                 ypos = ypos + stringheight;
                 prtCE.DrawText("DLA:", 0, ypos);
                 
@@ -1202,7 +1200,7 @@ namespace Pocket_Seller
                 }
             catch (PrinterCEException)
                 {
-                // On error the printer is shut down and the field is set to null, so the finally
+                // On error the printer is shut down and prtCE is set to null, so the finally
                 // block does not call ShutDown a second time; the user is told, as PrintKpw does.
                 if (prtCE != null) prtCE.ShutDown();
                 prtCE = null;

@@ -23,15 +23,15 @@ namespace Pocket_Seller
         {
             StringBuilder sbBody, sbHead;
             string Netto, Brutto, Vat, Ilosc, Nazwa, Miasto, Adres, NIP, Text, NrDokumentu, kod_klienta;
-            int czu, pzycja_peczatkowa, il_pozycji, wys_druku;
+            int lp, pozycja_poczatkowa, il_pozycji, wys_druku;
             decimal TotNetto, TotBrutto, TotVat, wartosc_zap, wplaty, wplaty1lub2, TotIlosc, TotZysk, TotZyskBrutto;
             DateTime DtaDocDo, DtaWyst;
             SqlCeDataReader rdrKl;
             sbHead = new StringBuilder("");
             sbBody = new StringBuilder("");
             Text = "";
-            czu = 0;
-            pzycja_peczatkowa = 0;
+            lp = 0;
+            pozycja_poczatkowa = 0;
             wys_druku = 44;
             DtaDocDo = DateTime.Today;
 
@@ -47,10 +47,10 @@ namespace Pocket_Seller
 
             // idx 12 is a price list and does not depend on the date range, so it gets no period
             // line.
-            if (idx != 12) WriteLine("W okresie od  " + Begin.ToString("dd-MM-yyyy") + " do " + End.ToString("dd-MM-yyyy"));
+            if (idx != (int)CBase.STATISTIC.ST_CENNIK) WriteLine("W okresie od  " + Begin.ToString("dd-MM-yyyy") + " do " + End.ToString("dd-MM-yyyy"));
             switch (idx)
             {
-                case 0:
+                case (int)CBase.STATISTIC.ST_DAY:
                     // -------------------------------------------
                     // Ewidencja Transakcji Wg Pozyc
                     // -------------------------------------------
@@ -59,7 +59,7 @@ namespace Pocket_Seller
                     // documents stamped during the last day still fall inside. DtaDocDo is also
                     // used by the VAT summary after the switch, so every case that prints that
                     // summary sets it first.
-                    DtaDocDo = Convert.ToDateTime(End).AddHours(23).AddMinutes(59);
+                    DtaDocDo = End.AddHours(23).AddMinutes(59);
                     WriteLine("+---+-----------------+---------+----------+----------+");
                     WriteLine("|   |                 |         |  Cena    |  Cena    |");
                     WriteLine("|Lp.|     Pozycja     |  Ilość  |  netto   |  brutto  |");
@@ -73,15 +73,15 @@ namespace Pocket_Seller
                     CBase.rdr = CBase.ExecuteReader(CBase.sqlZst);
                     while (CBase.rdr.Read())
                     {
-                        // Paging window: a row is printed only while czu lies in
-                        // [pzycja_peczatkowa*wys_druku, (pzycja_peczatkowa+1)*wys_druku). With 0
-                        // and 44 that means rows 1-44 are printed, and from the 45th row on czu is
+                        // Paging window: a row is printed only while lp lies in
+                        // [pozycja_poczatkowa*wys_druku, (pozycja_poczatkowa+1)*wys_druku). With 0
+                        // and 44 that means rows 1-44 are printed, and from the 45th row on lp is
                         // only counted. The same test is repeated in cases 1, 2, 4, 5, 6, 9 and
-                        // 10, so changing wys_druku or pzycja_peczatkowa changes all of them.
-                        if (czu >= pzycja_peczatkowa * wys_druku && czu < (pzycja_peczatkowa + 1) * wys_druku)
+                        // 10, so changing wys_druku or pozycja_poczatkowa changes all of them.
+                        if (lp >= pozycja_poczatkowa * wys_druku && lp < (pozycja_poczatkowa + 1) * wys_druku)
                         {
-                            czu++;
-                            Text = czu.ToString();
+                            lp++;
+                            Text = lp.ToString();
                             sbBody = new StringBuilder();
                             sbBody.Append("|" + Text.PadLeft(3));
                             Text = CBase.rdr["Pozycja"].ToString();
@@ -100,17 +100,17 @@ namespace Pocket_Seller
                             // check after the loop relies on this.
                             sbHead = new StringBuilder("+---+-----------------+---------+----------+----------+");
                         }
-                        else czu++;
+                        else lp++;
                     }
                     CBase.rdr.Close();
                     if (sbHead.ToString().Length > 0) WriteLine(sbHead.ToString());
                     break;
-                case 1:
+                case (int)CBase.STATISTIC.ST_MONTH:
                     // -------------------------------------------
                     // Ewidencja Transakcji Wg Pozyc Miesiace
                     // -------------------------------------------
                     FontCondensed(false);
-                    DtaDocDo = Convert.ToDateTime(End).AddHours(23).AddMinutes(59);
+                    DtaDocDo = End.AddHours(23).AddMinutes(59);
                     WriteLine("+---+-----------------+---------+----------+----------+");
                     WriteLine("|   |                 |         |  Cena    |  Cena    |");
                     WriteLine("|Lp.|     Pozycja     |  Ilość  |  netto   |  brutto  |");
@@ -119,10 +119,10 @@ namespace Pocket_Seller
                     CBase.rdr = CBase.ExecuteReader(CBase.sqlZst);
                     while (CBase.rdr.Read())
                     {
-                        if (czu >= pzycja_peczatkowa * wys_druku && czu < (pzycja_peczatkowa + 1) * wys_druku)
+                        if (lp >= pozycja_poczatkowa * wys_druku && lp < (pozycja_poczatkowa + 1) * wys_druku)
                         {
-                            czu++;
-                            Text = czu.ToString();
+                            lp++;
+                            Text = lp.ToString();
                             sbBody = new StringBuilder();
                             sbBody.Append("|" + Text.PadLeft(3));
                             Text = CBase.rdr["Pozycja"].ToString();
@@ -138,17 +138,17 @@ namespace Pocket_Seller
                             WriteLine(sbBody.ToString());
                             sbHead = new StringBuilder("+---+-----------------+---------+----------+----------+");
                         }
-                        else czu++;
+                        else lp++;
                     }
                     CBase.rdr.Close();
                     if (sbHead.Length > 0) WriteLine(sbHead.ToString());
                     break;
-                case 2:
+                case (int)CBase.STATISTIC.ST_YEAR:
                     // -------------------------------------------
                     // Ewidencja Transakcji Wg Pozyc Roki
                     // -------------------------------------------
                     FontCondensed(false);
-                    DtaDocDo = Convert.ToDateTime(End).AddHours(23).AddMinutes(59);
+                    DtaDocDo = End.AddHours(23).AddMinutes(59);
                     WriteLine("+---+-----------------+---------+----------+----------+");
                     WriteLine("|   |                 |         |  Cena    |  Cena    |");
                     WriteLine("|Lp.|     Pozycja     |  Ilość  |  netto   |  brutto  |");
@@ -157,10 +157,10 @@ namespace Pocket_Seller
                     CBase.rdr = CBase.ExecuteReader(CBase.sqlZst);
                     while (CBase.rdr.Read())
                     {
-                        if (czu >= pzycja_peczatkowa * wys_druku && czu < (pzycja_peczatkowa + 1) * wys_druku)
+                        if (lp >= pozycja_poczatkowa * wys_druku && lp < (pozycja_poczatkowa + 1) * wys_druku)
                         {
-                            czu++;
-                            Text = czu.ToString();
+                            lp++;
+                            Text = lp.ToString();
                             sbBody = new StringBuilder();
                             sbBody.Append("|" + Text.PadLeft(3));
                             Text = CBase.rdr["Pozycja"].ToString();
@@ -176,12 +176,12 @@ namespace Pocket_Seller
                             WriteLine(sbBody.ToString());
                             sbHead = new StringBuilder("+---+-----------------+---------+----------+----------+");
                         }
-                        else czu++;
+                        else lp++;
                     }
                     CBase.rdr.Close();
                     if (sbHead.Length > 0) WriteLine(sbHead.ToString());
                     break;
-                case 3:
+                case (int)CBase.STATISTIC.ST_PERIOD:
                     // -------------------------------------------
                     // Ewidencja Transakcji Skrot
                     // -------------------------------------------
@@ -217,12 +217,12 @@ namespace Pocket_Seller
                     WriteLine("Sprzedana ilość: " + CTools.GetDecimalFormatted(TotIlosc.ToString()));
                     WriteLine("-----------------------------------------------------");
                     break;
-                case 4:
+                case (int)CBase.STATISTIC.ST_CST:
                     // --------------------------------------------
                     // Ewidencja Transakcji Wg Kontrahentow
                     // --------------------------------------------
                     FontCondensed(true);
-                    DtaDocDo = Convert.ToDateTime(End).AddHours(23).AddMinutes(59);
+                    DtaDocDo = End.AddHours(23).AddMinutes(59);
                     WriteLine("+---+--------------------------------------------------------------------------------------+---------+--------------+--------------+");
                     WriteLine("|Lp.|                                        Klient                                        |  Ilość  |  Cene netto  |  Cena brutto |");
                     WriteLine("+---+--------------------------------------------------------------------------------------+---------+--------------+--------------+");
@@ -230,10 +230,10 @@ namespace Pocket_Seller
                     CBase.rdr = CBase.ExecuteReader(CBase.sqlZst);
                     while (CBase.rdr.Read())
                     {
-                        if (czu >= pzycja_peczatkowa * wys_druku && czu < (pzycja_peczatkowa + 1) * wys_druku)
+                        if (lp >= pozycja_poczatkowa * wys_druku && lp < (pozycja_poczatkowa + 1) * wys_druku)
                         {
-                            czu++;
-                            Text = czu.ToString();
+                            lp++;
+                            Text = lp.ToString();
                             sbBody = new StringBuilder();
                             sbBody.Append("|" + Text.PadLeft(3));
                             Text = CBase.rdr["Pozycja"].ToString();
@@ -248,17 +248,17 @@ namespace Pocket_Seller
                             WriteLine(sbBody.ToString());
                             sbHead = new StringBuilder("+---+--------------------------------------------------------------------------------------+---------+--------------+--------------+");
                         }
-                        else czu++;
+                        else lp++;
                     }
                     CBase.rdr.Close();
                     if (sbHead.Length > 0) WriteLine(sbHead.ToString());
                     break;
-                case 5:
+                case (int)CBase.STATISTIC.ST_ART:
                     // --------------------------------------------
                     // Ewidencja Transakcji Wg Towaru
                     // --------------------------------------------
                     FontCondensed(false);
-                    DtaDocDo = Convert.ToDateTime(End).AddHours(23).AddMinutes(59);
+                    DtaDocDo = End.AddHours(23).AddMinutes(59);
                     WriteLine("+---+-----------------+---------+----------+----------+");
                     WriteLine("|   |                 |         |  Cena    |  Cena    |");
                     WriteLine("|Lp.|     Pozycja     |  Ilość  |  netto   |  brutto  |");
@@ -267,10 +267,10 @@ namespace Pocket_Seller
                     CBase.rdr = CBase.ExecuteReader(CBase.sqlZst);
                     while (CBase.rdr.Read())
                     {
-                        if (czu >= pzycja_peczatkowa * wys_druku && czu < (pzycja_peczatkowa + 1) * wys_druku)
+                        if (lp >= pozycja_poczatkowa * wys_druku && lp < (pozycja_poczatkowa + 1) * wys_druku)
                         {
-                            czu++;
-                            Text = czu.ToString();
+                            lp++;
+                            Text = lp.ToString();
                             sbBody = new StringBuilder();
                             sbBody.Append("|" + Text.PadLeft(3));
                             Text = CBase.rdr["Pozycja"].ToString();
@@ -285,17 +285,17 @@ namespace Pocket_Seller
                             WriteLine(sbBody.ToString());
                             sbHead = new StringBuilder("+---+-----------------+---------+----------+----------+");
                         }
-                        else czu++;
+                        else lp++;
                     }
                     CBase.rdr.Close();
                     if (sbHead.Length > 0) WriteLine(sbHead.ToString());
                     break;
-                case 6:
+                case (int)CBase.STATISTIC.ST_ARTGRP:
                     // --------------------------------------------
                     // Ewidencja Transakcji Wg Grup
                     // --------------------------------------------
                     FontCondensed(false);
-                    DtaDocDo = Convert.ToDateTime(End).AddHours(23).AddMinutes(59);
+                    DtaDocDo = End.AddHours(23).AddMinutes(59);
                     WriteLine("+---+-----------------+---------+----------+----------+");
                     WriteLine("|   |                 |         |  Cena    |  Cena    |");
                     WriteLine("|Lp.|     Pozycja     |  Ilość  |  netto   |  brutto  |");
@@ -304,10 +304,10 @@ namespace Pocket_Seller
                     CBase.rdr = CBase.ExecuteReader(CBase.sqlZst);
                     while (CBase.rdr.Read())
                     {
-                        if (czu >= pzycja_peczatkowa * wys_druku && czu < (pzycja_peczatkowa + 1) * wys_druku)
+                        if (lp >= pozycja_poczatkowa * wys_druku && lp < (pozycja_poczatkowa + 1) * wys_druku)
                         {
-                            czu++;
-                            Text = czu.ToString();
+                            lp++;
+                            Text = lp.ToString();
                             sbBody = new StringBuilder();
                             sbBody.Append("|" + Text.PadLeft(3));
                             Text = CBase.rdr["Pozycja"].ToString();
@@ -322,12 +322,12 @@ namespace Pocket_Seller
                             WriteLine(sbBody.ToString());
                             sbHead = new StringBuilder("+---+-----------------+---------+----------+----------+");
                         }
-                        else czu++;
+                        else lp++;
                     }
                     CBase.rdr.Close();
                     if (sbHead.Length > 0) WriteLine(sbHead.ToString());
                     break;
-                case 7:
+                case (int)CBase.STATISTIC.ST_RAPORTKASOWY:
                     // --------------------------------------------
                     // Ewidencja Transakcji Wg Kasa
                     // --------------------------------------------
@@ -366,7 +366,7 @@ namespace Pocket_Seller
                     CBase.rdr.Close();
                     WriteLine("-----------------------------------------------------");
                     break;
-                case 8:
+                case (int)CBase.STATISTIC.ST_ARTMAGAZYN:
                     // -------------------------------------------
                     // Stany Magazynowe Br
                     // -------------------------------------------
@@ -378,8 +378,8 @@ namespace Pocket_Seller
                     CBase.rdr = CBase.ExecuteReader("SELECT Kod,Nazwa,Stan,Cena,ROUND(Cena*(1+" + CTools.GetVatArt() + "/100),2) AS Brutto FROM Art ORDER BY Kod");
                     while (CBase.rdr.Read())
                     {
-                        czu++;
-                        Text = czu.ToString();
+                        lp++;
+                        Text = lp.ToString();
                         sbBody = new StringBuilder();
                         sbBody.Append("|" + Text.PadLeft(3));
                         Text = CBase.rdr["Kod"].ToString();
@@ -399,12 +399,12 @@ namespace Pocket_Seller
                     CBase.rdr.Close();
                     if (sbHead.Length > 0) WriteLine(sbHead.ToString());
                     break;
-                case 9:
+                case (int)CBase.STATISTIC.ST_VAT:
                     // --------------------------------------------
                     // Ewidencja Transakcji Wg Podatke
                     // --------------------------------------------
                     FontCondensed(false);
-                    DtaDocDo = Convert.ToDateTime(End).AddHours(23).AddMinutes(59);
+                    DtaDocDo = End.AddHours(23).AddMinutes(59);
                     WriteLine("+---+-----------------+---------+----------+----------+");
                     WriteLine("|   |                 |  Cena   |  Cena    |          |");
                     WriteLine("|Lp.|   Stawka VAT    |  netto  |  brutto  |    VAT   |");
@@ -419,10 +419,10 @@ namespace Pocket_Seller
                     CBase.rdr = CBase.GetReader("SELECT " + CTools.GetVat() + " AS Stawka,SUM(ROUND(Pos.Netto*(1-Pos.Rabat/100),2)*Pos.Ilosc) AS Netto,(SUM(ROUND((ROUND(Pos.Netto*(1-Pos.Rabat/100),2)*Ilosc),2))*((" + CTools.GetVat() + "+100)/100)) AS Brutto,SUM(ROUND(ROUND(Pos.Netto*(1-Pos.Rabat/100),2)*(" + CTools.GetVat() + "/100),2)*Pos.Ilosc) AS Vat FROM Pos INNER JOIN Doc ON Pos.DocNr=Doc.DocNr " + Text + " GROUP BY " + CTools.GetVat() + ",Vat ORDER BY " + CTools.GetVat());
                     while (CBase.rdr.Read())
                     {
-                        if (czu >= pzycja_peczatkowa * wys_druku && czu < (pzycja_peczatkowa + 1) * wys_druku)
+                        if (lp >= pozycja_poczatkowa * wys_druku && lp < (pozycja_poczatkowa + 1) * wys_druku)
                         {
-                            czu++;
-                            Text = czu.ToString();
+                            lp++;
+                            Text = lp.ToString();
                             sbBody = new StringBuilder();
                             sbBody.Append("|" + Text.PadLeft(3));
                             Text = CBase.rdr["Stawka"].ToString();
@@ -437,17 +437,17 @@ namespace Pocket_Seller
                             WriteLine(sbBody.ToString());
                             sbHead = new StringBuilder("+---+-----------------+---------+----------+----------+");
                         }
-                        else czu++;
+                        else lp++;
                     }
                     CBase.rdr.Close();
                     if (sbHead.Length > 0) WriteLine(sbHead.ToString());
                     break;
-                case 10:
+                case (int)CBase.STATISTIC.ST_DOC:
                     // ---------------------------------------------
                     // Ewidencja Transakcji Wg Rodzaju Dokumentu
                     // ---------------------------------------------
                     FontCondensed(false);
-                    DtaDocDo = Convert.ToDateTime(End).AddHours(23).AddMinutes(59);
+                    DtaDocDo = End.AddHours(23).AddMinutes(59);
                     WriteLine("+---+-------------------+---------+----------+----------+");
                     WriteLine("|   |                   |         |  Cena    |  Cena    |");
                     WriteLine("|Lp.|      Dokument     |  Ilość  |  netto   |  brutto  |");
@@ -475,10 +475,10 @@ namespace Pocket_Seller
                     CBase.rdr = CBase.ExecuteReader(CBase.sqlZst);
                     while (CBase.rdr.Read())
                     {
-                        if (czu >= pzycja_peczatkowa * wys_druku && czu < (pzycja_peczatkowa + 1) * wys_druku)
+                        if (lp >= pozycja_poczatkowa * wys_druku && lp < (pozycja_poczatkowa + 1) * wys_druku)
                         {
-                            czu++;
-                            Text = czu.ToString();
+                            lp++;
+                            Text = lp.ToString();
                             sbBody = new StringBuilder();
                             sbBody.Append("|" + Text.PadLeft(3));
                             Text = CBase.rdr["Pozycja"].ToString();
@@ -493,12 +493,12 @@ namespace Pocket_Seller
                             WriteLine(sbBody.ToString());
                             sbHead = new StringBuilder("+---+-------------------+---------+----------+----------+");
                         }
-                        else czu++;
+                        else lp++;
                     }
                     CBase.rdr.Close();
                     if (sbHead.Length > 0) WriteLine(sbHead.ToString());
                     break;
-                case 11:
+                case (int)CBase.STATISTIC.ST_DOCKSIEGOWY:
                     // -------------------------------------------
                     // Ewidencja dokumentów
                     // -------------------------------------------
@@ -535,7 +535,7 @@ namespace Pocket_Seller
                         rdrKl.Close();
 
                         // właściwa pętla zbierająca dane do wyliczeń
-                        czu++;
+                        lp++;
                         // il_pozycji counts the rate lines printed for the current document and
                         // picks their layout. The first line carries number, date, name and NIP,
                         // the second the postcode, city and address, and any further lines leave
@@ -562,7 +562,7 @@ namespace Pocket_Seller
                             switch (il_pozycji)
                             {
                                 case 0:
-                                    Text = czu.ToString();
+                                    Text = lp.ToString();
                                     sbBody = new StringBuilder();
                                     sbBody.Append("|" + Text.PadLeft(3)); //1
                                     Text = NrDokumentu;
@@ -663,7 +663,7 @@ namespace Pocket_Seller
                     CBase.rdr.Close();
                     if (sbHead.Length > 0) WriteLine(sbHead.ToString());
                     break;
-                case 12:
+                case (int)CBase.STATISTIC.ST_CENNIK:
                     // -------------------------------------------
                     // Stany Magazynowe Nt
                     // -------------------------------------------
@@ -676,8 +676,8 @@ namespace Pocket_Seller
                     CBase.rdr = CBase.ExecuteReader("SELECT Kod,Nazwa,Vat,Cena,ROUND(Cena*(1+" + CTools.GetVatArt() + "/100),2) AS Brutto FROM Art ORDER BY Kod");
                     while (CBase.rdr.Read())
                     {
-                        czu++;
-                        Text = czu.ToString();
+                        lp++;
+                        Text = lp.ToString();
                         sbBody = new StringBuilder();
                         sbBody.Append("|" + Text.PadLeft(3));
                         Text = CBase.rdr["Kod"].ToString();
@@ -697,7 +697,7 @@ namespace Pocket_Seller
                     CBase.rdr.Close();
                     if (sbHead.Length > 0) WriteLine(sbHead.ToString());
                     break;
-                case 13:
+                case (int)CBase.STATISTIC.ST_NALEZNOSCI:
                     // -------------------------------------------
                     // Rozliczenie Płatności Bez Vat
                     // -------------------------------------------
@@ -711,8 +711,8 @@ namespace Pocket_Seller
                     CBase.rdr = CBase.ExecuteReader("SELECT Cst.Nazwa AS [Klient],CASE WHEN (Roz.Saldo > Roz.Rozl) THEN 'Wn' ELSE 'Ma' END AS [WM],DocNr,CONVERT(NVARCHAR(10),DtaWyst,120) AS [Data wyst.],CONVERT(NVARCHAR(10),DtaTerm,120) AS [Termin],Roz.Saldo AS [Kwota],Roz.Saldo-Roz.Rozl AS [Rozl] FROM Roz INNER JOIN Cst ON Roz.Kod=Cst.Kod WHERE (Roz.Saldo-Roz.Rozl)<> 0 AND NrOdw ='' ORDER BY Cst.Nazwa,DtaTerm");
                     while (CBase.rdr.Read())
                     {
-                        czu++;
-                        Text = czu.ToString();
+                        lp++;
+                        Text = lp.ToString();
                         sbBody = new StringBuilder();
                         sbBody.Append("|" + Text.PadLeft(3));
                         Text = CBase.rdr["Klient"].ToString();
@@ -733,7 +733,7 @@ namespace Pocket_Seller
                     CBase.rdr.Close();
                     if (sbHead.Length > 0) WriteLine(sbHead.ToString());
                     break;
-                case 14:
+                case (int)CBase.STATISTIC.ST_REMANENT:
                     // -------------------------------------------
                     // Inwentaryzacje
                     // -------------------------------------------
@@ -747,10 +747,10 @@ namespace Pocket_Seller
                     CBase.rdr = CBase.ExecuteReader("SELECT Nazwa,Jm,Stan,Cena,ROUND(Cena*Stan,2) AS WNetto FROM Art ORDER BY Nazwa");
                     while (CBase.rdr.Read())
                     {
-                        czu++;
+                        lp++;
                         // A direct cast is used; WNetto must arrive as a decimal.
                         SumaCalosc += (decimal)CBase.rdr["WNetto"];
-                        Text = czu.ToString();
+                        Text = lp.ToString();
                         sbBody = new StringBuilder();
                         sbBody.Append("|" + Text.PadLeft(3));
                         Text = CBase.rdr["Nazwa"].ToString();
@@ -769,15 +769,15 @@ namespace Pocket_Seller
                     }
                     CBase.rdr.Close();
                     if (sbHead.Length > 0) WriteLine(sbHead.ToString());
-                    // czu equals the number of items listed, so it is also the last position
+                    // lp equals the number of items listed, so it is also the last position
                     // number.
-                    WriteLine(string.Format("Remanent zakończono na pozycji: {0}", czu));
+                    WriteLine(string.Format("Remanent zakończono na pozycji: {0}", lp));
                     WriteLine(string.Format("Wartość remanentu: {0:0.00} zł", SumaCalosc));
                     WriteLine(string.Format("Słownie: {0}", CTools.CenaSlownie(SumaCalosc)));
                     break;
             }
             //Ewidencja transakcji na koniec dnia
-            if ((idx == 0) || (idx == 1) || (idx == 2) || (idx == 4) || (idx == 5) || (idx == 6) || (idx == 9) || (idx == 10))
+            if ((idx == (int)CBase.STATISTIC.ST_DAY) || (idx == (int)CBase.STATISTIC.ST_MONTH) || (idx == (int)CBase.STATISTIC.ST_YEAR) || (idx == (int)CBase.STATISTIC.ST_CST) || (idx == (int)CBase.STATISTIC.ST_ART) || (idx == (int)CBase.STATISTIC.ST_ARTGRP) || (idx == (int)CBase.STATISTIC.ST_VAT) || (idx == (int)CBase.STATISTIC.ST_DOC))
             {
                 FontCondensed(true);
                 WriteLine("".PadLeft(32) + "|  NETTO   | % |   VAT   |  BRUTTO  |");

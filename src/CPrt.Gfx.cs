@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Data.SqlServerCe;
-using FieldSoftware;
 using PrinterCE_NetCF = FieldSoftware.PrinterCE_NetCF;
 
 namespace Pocket_Seller
@@ -119,10 +118,10 @@ namespace Pocket_Seller
                 printer.SelectPrinter(true);
 
                 // set paper layout
-                printer.PrOrientation = PrinterCE_NetCF.PrinterCE_Base.ORIENTATION.ORIENTATION_PORTRAIT;
+                printer.PrOrientation = PrinterCE_NetCF.PrinterCE_Base.ORIENTATION.PORTRAIT;
 
                 // Set all units in centimeters
-                printer.ScaleMode = PrinterCE_NetCF.PrinterCE_Base.MEASUREMENT_UNITS.cmm_cm;
+                printer.ScaleMode = PrinterCE_NetCF.PrinterCE_Base.MEASUREMENT_UNITS.CM;
 
                 // Set margin values
                 printer.PrLeftMargin = 1.27;
@@ -142,7 +141,7 @@ namespace Pocket_Seller
                     printer.FontSize = 10;
                     printer.DrawText("Data wystawienia: " + txtDataWystawienia, 5 + 9.5, 0);
 
-                    // The footer line and the line of text under it sit at fixed positions on the
+                    // The footer line and the line of text above it sit at fixed positions on the
                     // first page of each copy, 26.4 cm and 26.1 cm from the top margin.
                     printer.DrawLine(0, 10.4 + 16, 19, 10.4 + 16);
 
@@ -152,7 +151,7 @@ namespace Pocket_Seller
                     // From here X is the right edge of the text, so the title and marker end at
                     // about 9.5 cm and 9 cm. Justification is reset to left before the body is
                     // drawn.
-                    printer.JustifyHoriz = PrinterCE_NetCF.PrinterCE_Base.JUSTIFY_HORIZ.JUSTIFY_RIGHT;
+                    printer.JustifyHoriz = PrinterCE_NetCF.PrinterCE_Base.JUSTIFY_HORIZ.RIGHT;
 
                     printer.FontSize = 20;
                     printer.DrawText(nazwaDokumentu + " nr " + nrDoc, 9.5, 0.4);
@@ -180,7 +179,7 @@ namespace Pocket_Seller
                         printer.DrawText("DEMO ", 9, 1.2);
                     }
 
-                    printer.JustifyHoriz = PrinterCE_NetCF.PrinterCE_Base.JUSTIFY_HORIZ.JUSTIFY_LEFT;
+                    printer.JustifyHoriz = PrinterCE_NetCF.PrinterCE_Base.JUSTIFY_HORIZ.LEFT;
 
                     printer.FontSize = 10;
 
@@ -195,22 +194,22 @@ namespace Pocket_Seller
                     // The leading space after each line break indents the lines under the
                     // SPRZEDAWCA: heading. The second address line is added only when it is not
                     // empty.
-                    string strsss = "\nSPRZEDAWCA:\n " + COptions.FrmNazwa + "\n " + COptions.FrmAdres1 + "\n ";
+                    string txtSprzedawca = "\nSPRZEDAWCA:\n " + COptions.FrmNazwa + "\n " + COptions.FrmAdres1 + "\n ";
                     if (COptions.FrmAdres2.Length > 0)
                     {
-                        strsss = strsss + COptions.FrmAdres2 + "\n ";
+                        txtSprzedawca = txtSprzedawca + COptions.FrmAdres2 + "\n ";
                     }
-                    strsss = strsss + COptions.FrmNip + "\n " + COptions.FrmInfo1 + "\n " + COptions.FrmInfo2 + "\n " + COptions.FrmInfo3;
+                    txtSprzedawca = txtSprzedawca + COptions.FrmNip + "\n " + COptions.FrmInfo1 + "\n " + COptions.FrmInfo2 + "\n " + COptions.FrmInfo3;
                     // DrawTextFlow returns how many characters it placed. The loop stops when
                     // nothing fits or everything fits; otherwise it drops the printed part and
                     // flows the rest again with the same arguments.
-                    while (strsss.Length > 0)
+                    while (txtSprzedawca.Length > 0)
                     {
-                        draw = printer.DrawTextFlow(strsss, 0, 1.4, top, -1, width_r, -1,  -1, PrinterCE_NetCF.PrinterCE.FLOW_OPTIONS.FLOW_CLIP);
-                        if (draw == 0 || draw >= strsss.Length)
+                        draw = printer.DrawTextFlow(txtSprzedawca, 0, 1.4, top, -1, width_r, -1,  -1, PrinterCE_NetCF.PrinterCE.FLOW_OPTIONS.FLOW_CLIP);
+                        if (draw == 0 || draw >= txtSprzedawca.Length)
                             break;
 
-                        strsss = strsss.Remove(0, draw);
+                        txtSprzedawca = txtSprzedawca.Remove(0, draw);
                     }
 
                     // DANE NABYWCY
@@ -218,15 +217,15 @@ namespace Pocket_Seller
 
                     // The payment term line shows both the computed due date and the raw day
                     // count, e.g. "15-03-2024 (14 dni)".
-                    string strzz = "\nNABYWCA:\n " + payerName1 + "\n " + payerName2 + "\n " + payerZipCode + " " + payerCity + ", " + payerAddress + "\n NIP:" + payerNIP + " \nSPRZEDAŻ:\n Data sprzedaży: " + txtDataWystawienia + "\n Płatność: " + txtFormaPlatnosci + "\n Termin płatności: " + txtTerminPlatnosci + " (" + PlTrm + " dni)";
+                    string txtNabywca = "\nNABYWCA:\n " + payerName1 + "\n " + payerName2 + "\n " + payerZipCode + " " + payerCity + ", " + payerAddress + "\n NIP:" + payerNIP + " \nSPRZEDAŻ:\n Data sprzedaży: " + txtDataWystawienia + "\n Płatność: " + txtFormaPlatnosci + "\n Termin płatności: " + txtTerminPlatnosci + " (" + PlTrm + " dni)";
 
-                    while (strzz.Length > 0)
+                    while (txtNabywca.Length > 0)
                     {
-                        draw = printer.DrawTextFlow(strzz, 0, 1.4, top, -1, width_r, -1, -1, PrinterCE_NetCF.PrinterCE.FLOW_OPTIONS.FLOW_CLIP);
-                        if (draw == 0 || draw >= strzz.Length)
+                        draw = printer.DrawTextFlow(txtNabywca, 0, 1.4, top, -1, width_r, -1, -1, PrinterCE_NetCF.PrinterCE.FLOW_OPTIONS.FLOW_CLIP);
+                        if (draw == 0 || draw >= txtNabywca.Length)
                             break;
 
-                        strzz = strzz.Remove(0, draw);
+                        txtNabywca = txtNabywca.Remove(0, draw);
                     }
 
                     // Each line price is the net price after its discount, rounded to 2 places,
@@ -458,7 +457,7 @@ namespace Pocket_Seller
                         {
                             // From here X is the center of each number, so values stay centered in
                             // their columns whatever their width.
-                            printer.JustifyHoriz = PrinterCE_NetCF.PrinterCE_Base.JUSTIFY_HORIZ.JUSTIFY_CENTER;
+                            printer.JustifyHoriz = PrinterCE_NetCF.PrinterCE_Base.JUSTIFY_HORIZ.CENTER;
 
                             ss = CTools.GetDecimalFormatted(rdr["Ilosc"].ToString() );
                             printer.DrawText(ss, ShrinkKod + 9.91, DrawHeight - 0.1524 - height0 - height2);
@@ -484,7 +483,7 @@ namespace Pocket_Seller
                             ss = CTools.GetDecimalFormatted(rdr["WBrutto"].ToString());
                             printer.DrawText(ss, ShrinkKod + 19, DrawHeight - 0.1524 - height0 - height2);
 
-                            printer.JustifyHoriz = PrinterCE_NetCF.PrinterCE_Base.JUSTIFY_HORIZ.JUSTIFY_LEFT;
+                            printer.JustifyHoriz = PrinterCE_NetCF.PrinterCE_Base.JUSTIFY_HORIZ.LEFT;
 
                             printer.DrawLine(0, ShrinkHeight, 0, DrawHeight + 0.2794);
                             printer.DrawLine(0.8, ShrinkHeight, 0.8, DrawHeight + 0.2794);
@@ -507,7 +506,7 @@ namespace Pocket_Seller
                             ss = rdr["Jm"].ToString();
                             printer.DrawText(ss, ShrinkKod + 8.6 - 0.05, DrawHeight - 0.1524 - height0 - height2);
 
-                            printer.JustifyHoriz = PrinterCE_NetCF.PrinterCE_Base.JUSTIFY_HORIZ.JUSTIFY_CENTER;
+                            printer.JustifyHoriz = PrinterCE_NetCF.PrinterCE_Base.JUSTIFY_HORIZ.CENTER;
 
                             ss = CTools.GetDecimalFormatted(rdr["CRabat"].ToString());
                             printer.DrawText(ss, ShrinkKod + 10.7, DrawHeight - 0.1524 - height0 - height2);
@@ -528,7 +527,7 @@ namespace Pocket_Seller
                             ss = CTools.GetDecimalFormatted(rdr["WBrutto"].ToString());
                             printer.DrawText(ss, ShrinkKod + 18.6 + 0.2, DrawHeight - 0.1524 - height0 - height2);
 
-                            printer.JustifyHoriz = PrinterCE_NetCF.PrinterCE_Base.JUSTIFY_HORIZ.JUSTIFY_LEFT;
+                            printer.JustifyHoriz = PrinterCE_NetCF.PrinterCE_Base.JUSTIFY_HORIZ.LEFT;
 
                             printer.DrawLine(0, ShrinkHeight, 0, DrawHeight + 0.2794);
                             printer.DrawLine(0.8, ShrinkHeight, 0.8, DrawHeight + 0.2794);
@@ -584,15 +583,15 @@ namespace Pocket_Seller
                     // The totals are added up from the rounded group values, so Razem is always
                     // the sum of the printed rows.
                     rdr = CBase.ExecuteReader(SQL0);
-                    printer.JustifyHoriz = PrinterCE_NetCF.PrinterCE_Base.JUSTIFY_HORIZ.JUSTIFY_CENTER;
+                    printer.JustifyHoriz = PrinterCE_NetCF.PrinterCE_Base.JUSTIFY_HORIZ.CENTER;
 
-                    // Together with the +0.6 in the loop, the first group row is placed 0.254 cm
-                    // below where the header box starts.
+                    // Together with the +0.6 in the loop, the first group row's DrawHeight lies
+                    // 0.254 cm below the one the header box was drawn from.
                     DrawHeight = DrawHeight - 0.6 + 0.254;
                     while (rdr.Read())
                     {
-                        // Rows are 0.6 cm apart; the border lines run from 1.32 cm below the
-                        // previous row to 1.6 cm below this one.
+                        // Rows are 0.6 cm apart; the border lines run from ShrinkHeight + 1.32
+                        // (1.066 cm below the previous row) to 1.6 cm below this one.
                         ShrinkHeight = DrawHeight - 0.254;
                         DrawHeight = DrawHeight + 0.6;
 
@@ -640,7 +639,7 @@ namespace Pocket_Seller
                     ss = CTools.GetDecimalFormatted(SumaBrutto.ToString());
                     printer.DrawText(ss, 18.9, DrawHeight + 1.6256);
 
-                    printer.JustifyHoriz = PrinterCE_NetCF.PrinterCE_Base.JUSTIFY_HORIZ.JUSTIFY_LEFT;
+                    printer.JustifyHoriz = PrinterCE_NetCF.PrinterCE_Base.JUSTIFY_HORIZ.LEFT;
                     printer.DrawLine(11, ShrinkHeight + 1.6002, 11, DrawHeight + 2.032);
                     printer.DrawLine(13.335, ShrinkHeight + 1.6002, 13.335, DrawHeight + 2.032);
                     printer.DrawLine(14.224, ShrinkHeight + 1.6002, 14.224, DrawHeight + 2.032);

@@ -19,16 +19,14 @@ namespace Pocket_Seller
         {
             DateTime DateNow;
             string sDateNow;
-            DateTime DateAccount;
             string sDateEnd;
-            DateTime DateBeg;
             string sDateBeg;
 
             PrinterCE printer;
             double ypos;
             int counter;
             string Strings;
-            double x1, x2;
+            double ytop, x2;
             string Field;
             int PageNr=1;
             string SqlWhere = "";
@@ -39,19 +37,14 @@ namespace Pocket_Seller
                        DateNow.Month.ToString("00") + "-" +
                        DateNow.Year.ToString("0000");
 
-            // DateStart and DateEnd are already DateTime values, so these conversions only copy
-            // them. DateAccount holds the start and DateBeg holds the end, despite the names.
-            // Every query that uses GetBetweenDate receives them in that order.
-            DateAccount = System.Convert.ToDateTime(DateStart);
             // The start date as yyyy-MM-dd, for example 2024-03-05. Cases 3 and 11 print it.
-            sDateBeg = DateAccount.Year.ToString("0000") + "-" +
-                        DateAccount.Month.ToString("00") + "-" +
-                        DateAccount.Day.ToString("00");
+            sDateBeg = DateStart.Year.ToString("0000") + "-" +
+                        DateStart.Month.ToString("00") + "-" +
+                        DateStart.Day.ToString("00");
 
-            DateBeg = System.Convert.ToDateTime(DateEnd);
-            sDateEnd = DateBeg.Year.ToString("0000") + "-" +
-                        DateBeg.Month.ToString("00") + "-" +
-                        DateBeg.Day.ToString("00");
+            sDateEnd = DateEnd.Year.ToString("0000") + "-" +
+                        DateEnd.Month.ToString("00") + "-" +
+                        DateEnd.Day.ToString("00");
 
             printer = null;
             // A new printer object is created for each report. The finally block shuts it down on
@@ -61,17 +54,17 @@ namespace Pocket_Seller
             // Lets the user choose the printer. The page setup below assumes portrait with margins
             // of 1.27 cm on the sides and 1.778 cm at top and bottom.
             printer.SelectPrinter(true);
-            printer.PrOrientation = PrinterCE.ORIENTATION.Portrait;
+            printer.PrOrientation = PrinterCE.ORIENTATION.PORTRAIT;
             // Centimetres are set before any coordinate is used. Every number passed to DrawLine
             // and DrawText below depends on this unit.
-            printer.ScaleMode = PrinterCE.MEASUREMENT_UNITS.Centimeters;
+            printer.ScaleMode = PrinterCE.MEASUREMENT_UNITS.CM;
             printer.PrLeftMargin = 1.27;
             printer.PrTopMargin = 1.778;
             printer.PrRightMargin = 1.27;
             printer.PrBottomMargin = 1.778;
             printer.DrawWidth = 0.02032;
 
-            printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_LEFT;
+            printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.LEFT;
 
             // Footer line and text for the first page only. Later pages get whatever NewPage
             // draws.
@@ -87,11 +80,11 @@ namespace Pocket_Seller
 
 
             /////////// TYTUL ///////////////
-            printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_CENTER;
+            printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.CENTER;
             // Titles are centred both ways, so each report's title x (9.144 or 10.16) is the
             // centre of the text. Cases that do not reset justification also draw their rows
             // centred.
-            printer.JustifyVert = PrinterCE.JUSTIFY_VERT.JUSTIFY_CENTER;
+            printer.JustifyVert = PrinterCE.JUSTIFY_VERT.CENTER;
 
             printer.FontSize = 16;
 
@@ -108,14 +101,14 @@ namespace Pocket_Seller
             Strings = "";
             counter = 0;
 
-            x1 = 5.08;
+            ytop = 5.08;
             x2 = 10.668;
 
             try
             {
                 switch (WhoDoc)
                 {
-                    case 0:    /// Sprzedarz dzienna
+                    case (int)CBase.STATISTIC.ST_DAY:    /// Sprzedarz dzienna
                         printer.DrawText("Sprzedaż dzienna", 9.144, 1.778);
                         // Net value per position is the unit net price less the discount percent,
                         // rounded to 2 places, times quantity. Gross applies the VAT percent to
@@ -130,13 +123,13 @@ namespace Pocket_Seller
                                                     "SUM(Pos.Ilosc) AS S3 " +
                                                     "FROM Pos INNER JOIN Doc ON Pos.DocNr=Doc.DocNr " +
                                                     "WHERE DocTyp<4 AND DocDta " +
-                                                    CTools.GetBetweenDate(DateAccount, DateBeg) +
+                                                    CTools.GetBetweenDate(DateStart, DateEnd) +
                                                     " GROUP BY CONVERT(NVARCHAR(10),Doc.DocDta,120)");
                         Strings = "";
                         Field = "";
                         counter = 0;
                         x2 = 10.668;
-                        x1 = 5.08;
+                        ytop = 5.08;
                         // The header box is drawn before the data, at a fixed 5.08 to 5.6642 cm,
                         // above the first row.
                         printer.FontSize = 11;
@@ -155,9 +148,9 @@ namespace Pocket_Seller
                             printer.FontSize = 11;
                             counter++;
 
-                            // x1 is reused as the top y of the row's vertical lines, so each row's
+                            // ytop is the top of the row's vertical lines, so each row's
                             // grid reaches 0.254 cm above the previous baseline.
-                            x1 = ypos - 0.254;
+                            ytop = ypos - 0.254;
                             ypos = ypos + 0.508;
 
 
@@ -168,7 +161,7 @@ namespace Pocket_Seller
                             {
                                 PageNr = NewPage(PageNr);
                                 ypos = 1.524;
-                                x1 = ypos - 0.254;
+                                ytop = ypos - 0.254;
                                 printer.DrawLine(0, ypos + 0.2413, 19.304, ypos + 0.2413);
                             }
                             int l1, l2, l3, l4, l21;
@@ -206,18 +199,18 @@ namespace Pocket_Seller
                             // The whole row string is drawn at x2 = 10.668, the page centre,
                             // because justification is still centred from the title.
                             printer.DrawText(Strings, x2, ypos);
-                            printer.DrawLine(0, x1, 0, ypos + 0.2794);
-                            printer.DrawLine(2.032, x1, 2.032, ypos + 0.2794);
-                            printer.DrawLine(5.08, x1, 5.08, ypos + 0.2794);
-                            printer.DrawLine(7.874, x1, 7.874, ypos + 0.2794);
-                            printer.DrawLine(13.716, x1, 13.716, ypos + 0.2794);
-                            printer.DrawLine(19.304, x1, 19.304, ypos + 0.2794);
+                            printer.DrawLine(0, ytop, 0, ypos + 0.2794);
+                            printer.DrawLine(2.032, ytop, 2.032, ypos + 0.2794);
+                            printer.DrawLine(5.08, ytop, 5.08, ypos + 0.2794);
+                            printer.DrawLine(7.874, ytop, 7.874, ypos + 0.2794);
+                            printer.DrawLine(13.716, ytop, 13.716, ypos + 0.2794);
+                            printer.DrawLine(19.304, ytop, 19.304, ypos + 0.2794);
                             printer.DrawLine(0, ypos + 0.2794, 19.304, ypos + 0.2794);
                         }
                         CBase.rdr.Close();
                         break;
 
-                    case 1:    /// Sprzedarz miesieczna
+                    case (int)CBase.STATISTIC.ST_MONTH:    /// Sprzedarz miesieczna
                         printer.DrawText("Sprzedaż miesięczna", 9.144, 1.778);
                         // Same totals as case 0, but NVARCHAR(7) cuts style 120 to yyyy-mm, so
                         // rows group by month.
@@ -227,12 +220,12 @@ namespace Pocket_Seller
                                                     "SUM(Pos.Ilosc) AS S3 " +
                                                     "FROM Pos INNER JOIN Doc ON Pos.DocNr=Doc.DocNr " +
                                                     "WHERE DocTyp<4 AND DocDta " +
-                                                    CTools.GetBetweenDate(DateAccount, DateBeg) +
+                                                    CTools.GetBetweenDate(DateStart, DateEnd) +
                                                     " GROUP BY CONVERT(NVARCHAR(7),Doc.DocDta,120)");
                         Strings = "";
                         Field = "";
                         counter = 0;
-                        x1 = 5.08;
+                        ytop = 5.08;
 
                         // DrawText with one argument continues from the current print position;
                         // here it only emits two line breaks and does not change ypos.
@@ -252,14 +245,14 @@ namespace Pocket_Seller
                             x2 = 0.0;
                             counter++;
 
-                            x1 = ypos - 0.254;
+                            ytop = ypos - 0.254;
                             ypos = ypos + 0.508;
 
                             if (ypos >= 20.828)
                             {
                                 PageNr = NewPage(PageNr);
                                 ypos = 1.524;
-                                x1 = ypos - 0.254;
+                                ytop = ypos - 0.254;
                                 printer.DrawLine(0, ypos + 0.2413, 19.304, ypos + 0.2413);
                             }
                             int l2;
@@ -282,18 +275,18 @@ namespace Pocket_Seller
                             Field = CTools.GetDecimalFormatted(CBase.rdr["S2"].ToString());
                             printer.DrawText(Field, x2 + 17.018, ypos);
 
-                            printer.DrawLine(0, x1, 0, ypos + 0.2794);
-                            printer.DrawLine(1.524, x1, 1.524, ypos + 0.2794);
-                            printer.DrawLine(5.842, x1, 5.842, ypos + 0.2794);
-                            printer.DrawLine(9.906, x1, 9.906, ypos + 0.2794);
-                            printer.DrawLine(14.986, x1, 14.986, ypos + 0.2794);
-                            printer.DrawLine(19.304, x1, 19.304, ypos + 0.2794);
+                            printer.DrawLine(0, ytop, 0, ypos + 0.2794);
+                            printer.DrawLine(1.524, ytop, 1.524, ypos + 0.2794);
+                            printer.DrawLine(5.842, ytop, 5.842, ypos + 0.2794);
+                            printer.DrawLine(9.906, ytop, 9.906, ypos + 0.2794);
+                            printer.DrawLine(14.986, ytop, 14.986, ypos + 0.2794);
+                            printer.DrawLine(19.304, ytop, 19.304, ypos + 0.2794);
                             printer.DrawLine(0, ypos + 0.2794, 19.304, ypos + 0.2794);
                         }
                         CBase.rdr.Close();
                         break;
 
-                    case 2:    /// Sprzedarz roczna
+                    case (int)CBase.STATISTIC.ST_YEAR:    /// Sprzedarz roczna
                         printer.DrawText("Sprzedaż roczna", 9.144, 1.778);
                         // Unlike the other cases, the range is written inline with full times
                         // taken from DateStart and DateEnd. A time part on DateEnd therefore
@@ -311,12 +304,12 @@ namespace Pocket_Seller
                         Field = "";
                         counter = 0;
                         x2 = 10.668;
-                        x1 = 5.08;
+                        ytop = 5.08;
                         while (CBase.rdr.Read())
                         {
                             printer.FontSize = 11;
                             counter++;
-                            x1 = ypos - 0.254;
+                            ytop = ypos - 0.254;
                             // This loop has no page-break check, so years continue past the bottom
                             // limit used elsewhere.
                             ypos = ypos + 0.508;
@@ -347,12 +340,12 @@ namespace Pocket_Seller
                             Strings = Strings + Field.PadRight(50);
 
                             printer.DrawText(Strings, x2, ypos);
-                            printer.DrawLine(0, x1, 0, ypos + 0.2794);
-                            printer.DrawLine(2.032, x1, 2.032, ypos + 0.2794);
-                            printer.DrawLine(5.08, x1, 5.08, ypos + 0.2794);
-                            printer.DrawLine(7.874, x1, 7.874, ypos + 0.2794);
-                            printer.DrawLine(13.716, x1, 13.716, ypos + 0.2794);
-                            printer.DrawLine(19.304, x1, 19.304, ypos + 0.2794);
+                            printer.DrawLine(0, ytop, 0, ypos + 0.2794);
+                            printer.DrawLine(2.032, ytop, 2.032, ypos + 0.2794);
+                            printer.DrawLine(5.08, ytop, 5.08, ypos + 0.2794);
+                            printer.DrawLine(7.874, ytop, 7.874, ypos + 0.2794);
+                            printer.DrawLine(13.716, ytop, 13.716, ypos + 0.2794);
+                            printer.DrawLine(19.304, ytop, 19.304, ypos + 0.2794);
                             printer.DrawLine(0, ypos + 0.2794, 19.304, ypos + 0.2794);
                         }
                         CBase.rdr.Close();
@@ -370,7 +363,7 @@ namespace Pocket_Seller
                         printer.DrawText("Cena brutto", 16.002, 5.334);
                         break;
 
-                    case 3:    /// Sprzedarz okresowa
+                    case (int)CBase.STATISTIC.ST_PERIOD:    /// Sprzedarz okresowa
                         printer.DrawText("Sprzedaż w okresie", 9.144, 1.778);
                         // No GROUP BY, so the aggregate query returns exactly one row, even when
                         // no sales match. In that case the sums are NULL and the row still prints.
@@ -381,17 +374,17 @@ namespace Pocket_Seller
                                                     "SUM(Pos.Ilosc) AS S3 " +
                                                     "FROM Pos INNER JOIN Doc ON Pos.DocNr=Doc.DocNr " +
                                                     "WHERE DocTyp<4 AND DocDta " +
-                                                    CTools.GetBetweenDate(DateAccount, DateBeg));
+                                                    CTools.GetBetweenDate(DateStart, DateEnd));
                         Strings = "";
                         Field = "";
                         counter = 0;
                         x2 = 10.668;
-                        x1 = 5.08;
+                        ytop = 5.08;
                         while (CBase.rdr.Read())
                         {
                             printer.FontSize = 11;
                             counter++;
-                            x1 = ypos - 0.254;
+                            ytop = ypos - 0.254;
                             ypos = ypos + 0.508;
 
                             Field = counter.ToString();
@@ -399,13 +392,13 @@ namespace Pocket_Seller
 
                             // The period column always shows the requested range as yyyy-MM-dd,
                             // not dates found in the data.
-                            Field = sDateBeg.ToString() + " do " + sDateEnd.ToString();
+                            Field = sDateBeg + " do " + sDateEnd;
                             printer.DrawText(Field, 3.0988, ypos);
 
                             // Amounts are right-justified at 7.6, 13.5 and 19 cm, so those x
                             // values are the right edges of their columns. Justification stays
                             // right for the header labels drawn after the loop.
-                            printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_RIGHT;
+                            printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.RIGHT;
                             Field = CTools.GetDecimalFormatted(CBase.rdr["S3"].ToString());
                             printer.DrawText(Field, 7.6, ypos);
 
@@ -417,12 +410,12 @@ namespace Pocket_Seller
 
                             // Strings is still empty here, so this draws nothing.
                             printer.DrawText(Strings, x2, ypos);
-                            printer.DrawLine(0, x1, 0, ypos + 0.2794);
-                            printer.DrawLine(1.27, x1, 1.27, ypos + 0.2794);
-                            printer.DrawLine(5.08, x1, 5.08, ypos + 0.2794);
-                            printer.DrawLine(7.874, x1, 7.874, ypos + 0.2794);
-                            printer.DrawLine(13.716, x1, 13.716, ypos + 0.2794);
-                            printer.DrawLine(19.304, x1, 19.304, ypos + 0.2794);
+                            printer.DrawLine(0, ytop, 0, ypos + 0.2794);
+                            printer.DrawLine(1.27, ytop, 1.27, ypos + 0.2794);
+                            printer.DrawLine(5.08, ytop, 5.08, ypos + 0.2794);
+                            printer.DrawLine(7.874, ytop, 7.874, ypos + 0.2794);
+                            printer.DrawLine(13.716, ytop, 13.716, ypos + 0.2794);
+                            printer.DrawLine(19.304, ytop, 19.304, ypos + 0.2794);
                             printer.DrawLine(0, ypos + 0.2794, 19.304, ypos + 0.2794);
                         }
                         CBase.rdr.Close();
@@ -440,7 +433,7 @@ namespace Pocket_Seller
                         printer.DrawText("Cena brutto", 17.0, 5.334);
                         break;
 
-                    case 4:    /// Sprzedarz wg kontrachentów
+                    case (int)CBase.STATISTIC.ST_CST:    /// Sprzedarz wg kontrachentów
                         printer.DrawText("Sprzedaż wg kontrahentów", 9.144, 1.778);
                         // Groups by the customer name stored on the document, not by the customer
                         // code.
@@ -450,12 +443,12 @@ namespace Pocket_Seller
                                                     "SUM(Pos.Ilosc) AS S3 " +
                                                     "FROM Pos INNER JOIN Doc ON Pos.DocNr=Doc.DocNr " +
                                                     "WHERE DocTyp<4 AND DocDta " +
-                                                    CTools.GetBetweenDate(DateAccount, DateBeg)+
+                                                    CTools.GetBetweenDate(DateStart, DateEnd)+
                                                     " GROUP BY CstName");
                         Strings = "";
                         Field = "";
                         counter = 0;
-                        x1 = 5.08;
+                        ytop = 5.08;
                         printer.FontSize = 11;
                         printer.DrawRect(0, 5.08, 19.304, 5.6642);
                         printer.DrawText("Lp.", 0.508, 5.334);
@@ -468,14 +461,14 @@ namespace Pocket_Seller
                             printer.FontSize = 11;
                             x2 = 0.0;
                             counter++;
-                            x1 = ypos - 0.254;
+                            ytop = ypos - 0.254;
                             ypos = ypos + 0.508;
 
                             if (ypos >= 20.828)
                             {
                                 PageNr = NewPage(PageNr);
                                 ypos = 1.524;
-                                x1 = ypos - 0.254;
+                                ytop = ypos - 0.254;
                                 printer.DrawLine(0, ypos + 0.2413, 19.304, ypos + 0.2413);
                             }
                             Field = counter.ToString();
@@ -495,28 +488,28 @@ namespace Pocket_Seller
                             Field = CTools.GetDecimalFormatted(CBase.rdr["S2"].ToString());
                             printer.DrawText(Field, x2 + 17.018, ypos);
 
-                            printer.DrawLine(0, x1, 0, ypos + 0.2794);
-                            printer.DrawLine(1.016, x1, 1.016, ypos + 0.2794);
-                            printer.DrawLine(8.382, x1, 8.382, ypos + 0.2794);
-                            printer.DrawLine(11.176, x1, 11.176, ypos + 0.2794);
-                            printer.DrawLine(14.986, x1, 14.986, ypos + 0.2794);
-                            printer.DrawLine(19.304, x1, 19.304, ypos + 0.2794);
+                            printer.DrawLine(0, ytop, 0, ypos + 0.2794);
+                            printer.DrawLine(1.016, ytop, 1.016, ypos + 0.2794);
+                            printer.DrawLine(8.382, ytop, 8.382, ypos + 0.2794);
+                            printer.DrawLine(11.176, ytop, 11.176, ypos + 0.2794);
+                            printer.DrawLine(14.986, ytop, 14.986, ypos + 0.2794);
+                            printer.DrawLine(19.304, ytop, 19.304, ypos + 0.2794);
                             printer.DrawLine(0, ypos + 0.2794, 19.304, ypos + 0.2794);
                         }
                         CBase.rdr.Close();
                         break;
 
-                    case 5:    /// Sprzedarz wg towarów
+                    case (int)CBase.STATISTIC.ST_ART:    /// Sprzedarz wg towarów
                         // Case 5 and the cases after it also draw their header before the rows,
                         // then reset ypos on each new page. Rows start at 5.893 cm, under the fixed
                         // header position at 5.08 cm.
                         printer.DrawText("Sprzedaż wg Towarów", 10.16, 1.778);
 
-                        printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_LEFT;
+                        printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.LEFT;
 
                         // No space comes before GROUP BY. The SQL stays valid only if
                         // GetBetweenDate's text ends in a way that allows direct concatenation.
-                        SqlWhere = " WHERE DocTyp<4 AND DocDta " + CTools.GetBetweenDate(DateAccount, DateBeg) + "GROUP BY Nazwa";
+                        SqlWhere = " WHERE DocTyp<4 AND DocDta " + CTools.GetBetweenDate(DateStart, DateEnd) + "GROUP BY Nazwa";
 
                         CBase.rdr = CBase.GetReader("SELECT Nazwa AS D1," +
                                             "SUM(ROUND(Pos.Netto*(1-Pos.Rabat/100),2)*Pos.Ilosc) AS S1," +
@@ -527,7 +520,7 @@ namespace Pocket_Seller
                         Strings = "";
                         Field = "";
                         counter = 0;
-                        x1 = 5.08;
+                        ytop = 5.08;
 
                         printer.FontSize = 11;
                         printer.DrawRect(0, 5.08, 19.304, 5.6642);
@@ -558,7 +551,7 @@ namespace Pocket_Seller
                             // Here the vertical lines start 0.2032 cm below the previous baseline,
                             // so they meet the previous row's bottom rule at +0.2794 with a small
                             // gap.
-                            x1 = ypos + 0.2032;
+                            ytop = ypos + 0.2032;
                             ypos = ypos + 0.508;
 
                             Field = counter.ToString();
@@ -573,7 +566,7 @@ namespace Pocket_Seller
 
                             // Name is left-aligned. The three amounts are centred on their x, then
                             // left justification is restored for the grid lines and the next row.
-                            printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_CENTER;
+                            printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.CENTER;
 
                             Field = CTools.GetDecimalFormatted(CBase.rdr["S3"].ToString());
                             printer.DrawText(Field, x2 + 9.652, ypos);
@@ -582,33 +575,33 @@ namespace Pocket_Seller
                             Field = CTools.GetDecimalFormatted(CBase.rdr["S2"].ToString());
                             printer.DrawText(Field, x2 + 17.018, ypos);
 
-                            printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_LEFT;
+                            printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.LEFT;
 
-                            printer.DrawLine(0, x1, 0, ypos + 0.2794);
-                            printer.DrawLine(1.016, x1, 1.016, ypos + 0.2794);
-                            printer.DrawLine(8.382, x1, 8.382, ypos + 0.2794);
-                            printer.DrawLine(11.176, x1, 11.176, ypos + 0.2794);
-                            printer.DrawLine(14.986, x1, 14.986, ypos + 0.2794);
-                            printer.DrawLine(19.304, x1, 19.304, ypos + 0.2794);
+                            printer.DrawLine(0, ytop, 0, ypos + 0.2794);
+                            printer.DrawLine(1.016, ytop, 1.016, ypos + 0.2794);
+                            printer.DrawLine(8.382, ytop, 8.382, ypos + 0.2794);
+                            printer.DrawLine(11.176, ytop, 11.176, ypos + 0.2794);
+                            printer.DrawLine(14.986, ytop, 14.986, ypos + 0.2794);
+                            printer.DrawLine(19.304, ytop, 19.304, ypos + 0.2794);
                             printer.DrawLine(0, ypos + 0.2794, 19.304, ypos + 0.2794);
                         }
                         CBase.rdr.Close();
                         break;
 
-                    case 7:    // raport kasowy
+                    case (int)CBase.STATISTIC.ST_RAPORTKASOWY:    // raport kasowy
                         printer.DrawText("Raport kasowy", 9.906, 1.778);
 
-                        printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_LEFT;
+                        printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.LEFT;
                         // Only DocTyp 5 documents count toward the cash report. The query sums
                         // Zaplata into one row with the single column S1.
-                        SqlWhere = " WHERE DocTyp=5 AND DocDta " + CTools.GetBetweenDate(DateAccount, DateBeg) + "";
+                        SqlWhere = " WHERE DocTyp=5 AND DocDta " + CTools.GetBetweenDate(DateStart, DateEnd) + "";
 
                         CBase.rdr = CBase.GetReader("SELECT SUM(Zaplata) AS S1 " +
                                                     "FROM Doc" + SqlWhere);
                         Strings = "";
                         Field = "";
                         counter = 0;
-                        x1 = 5.08;
+                        ytop = 5.08;
 
                         printer.FontSize = 11;
                         printer.DrawRect(0, 5.08, 19.304, 5.6642);
@@ -632,7 +625,7 @@ namespace Pocket_Seller
                                 printer.DrawText("Strona " + PageNr, 0, 0.3175);
                                 printer.DrawLine(0, ypos + 0.2413, 19.304, ypos + 0.2413);
                             }
-                            x1 = ypos + 0.2032;
+                            ytop = ypos + 0.2032;
                             ypos = ypos + 0.508;
 
                             int l2;
@@ -641,7 +634,7 @@ namespace Pocket_Seller
                             Field = counter.ToString();
                             printer.DrawText(Field, x2 + 0.381, ypos);
 
-                            printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_CENTER;
+                            printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.CENTER;
                             // The query's one row is the cash taken on DocTyp 5 documents, in S1.
                             Field = "Gotówka";
                             printer.DrawText(Field, x2 + 2.921, ypos);
@@ -649,21 +642,21 @@ namespace Pocket_Seller
                             Field = CTools.GetDecimalFormatted(CBase.rdr["S1"].ToString());
                             printer.DrawText(Field, x2 + 8.382, ypos);
 
-                            printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_LEFT;
+                            printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.LEFT;
 
-                            printer.DrawLine(0, x1, 0, ypos + 0.2794);
-                            printer.DrawLine(1.016, x1, 1.016, ypos + 0.2794);
-                            printer.DrawLine(5.842, x1, 5.842, ypos + 0.2794);
-                            printer.DrawLine(19.304, x1, 19.304, ypos + 0.2794);
+                            printer.DrawLine(0, ytop, 0, ypos + 0.2794);
+                            printer.DrawLine(1.016, ytop, 1.016, ypos + 0.2794);
+                            printer.DrawLine(5.842, ytop, 5.842, ypos + 0.2794);
+                            printer.DrawLine(19.304, ytop, 19.304, ypos + 0.2794);
                             printer.DrawLine(0, ypos + 0.2794, 19.304, ypos + 0.2794);
                         }
                         CBase.rdr.Close();
                         break;
 
-                    case 8:    /// Stan magazynowy
+                    case (int)CBase.STATISTIC.ST_ARTMAGAZYN:    /// Stan magazynowy
                         printer.DrawText("Stan magazynowy", 10.16, 1.778);
 
-                        printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_LEFT;
+                        printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.LEFT;
 
                         // Lists every article regardless of the date range, ordered by code.
                         // Brutto uses the article's rate from GetVatArt but is not printed; the
@@ -672,7 +665,7 @@ namespace Pocket_Seller
                         Strings = "";
                         Field = "";
                         counter = 0;
-                        x1 = 5.08;
+                        ytop = 5.08;
 
                         printer.FontSize = 11;
                         printer.DrawRect(0, 5.08, 19.304, 5.6642);
@@ -697,7 +690,7 @@ namespace Pocket_Seller
                                 ypos = 1.524;
                                 printer.DrawLine(0, ypos + 0.2413, 19.304, ypos + 0.2413);
                             }
-                            x1 = ypos + 0.2032;
+                            ytop = ypos + 0.2032;
                             ypos = ypos + 0.508;
 
                             Field = counter.ToString();
@@ -710,7 +703,7 @@ namespace Pocket_Seller
                             }
                             printer.DrawText(Field, x2 + 1.2192, ypos);
 
-                            printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_CENTER;
+                            printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.CENTER;
 
                             Field = CBase.rdr["Nazwa"].ToString();
                             printer.DrawText(Field, x2 + 9.652, ypos);
@@ -719,24 +712,24 @@ namespace Pocket_Seller
                             Field = CTools.GetDecimalFormatted(CBase.rdr["Cena"].ToString());
                             printer.DrawText(Field, x2 + 17.018, ypos);
 
-                            printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_LEFT;
+                            printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.LEFT;
 
-                            printer.DrawLine(0, x1, 0, ypos + 0.2794);
-                            printer.DrawLine(1.016, x1, 1.016, ypos + 0.2794);
-                            printer.DrawLine(8.382, x1, 8.382, ypos + 0.2794);
-                            printer.DrawLine(11.176, x1, 11.176, ypos + 0.2794);
-                            printer.DrawLine(14.986, x1, 14.986, ypos + 0.2794);
-                            printer.DrawLine(19.304, x1, 19.304, ypos + 0.2794);
+                            printer.DrawLine(0, ytop, 0, ypos + 0.2794);
+                            printer.DrawLine(1.016, ytop, 1.016, ypos + 0.2794);
+                            printer.DrawLine(8.382, ytop, 8.382, ypos + 0.2794);
+                            printer.DrawLine(11.176, ytop, 11.176, ypos + 0.2794);
+                            printer.DrawLine(14.986, ytop, 14.986, ypos + 0.2794);
+                            printer.DrawLine(19.304, ytop, 19.304, ypos + 0.2794);
                             printer.DrawLine(0, ypos + 0.2794, 19.304, ypos + 0.2794);
                         }
                         CBase.rdr.Close();
                         break;
 
-                    case 9:    /// Stawki Vat
+                    case (int)CBase.STATISTIC.ST_VAT:    /// Stawki Vat
 
                         printer.DrawText("Sprzedaż wg stawek vat", 10.16, 1.778);
 
-                        printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_LEFT;
+                        printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.LEFT;
 
                         // GetVat() is spliced into the select list, the GROUP BY and the ORDER BY,
                         // so it must be one SQL expression valid in all three places. Brutto is
@@ -748,12 +741,12 @@ namespace Pocket_Seller
                                                     "SUM(ROUND(ROUND(Pos.Netto*(1-Pos.Rabat/100),2)*(" + CTools.GetVat() + "/100),2)*Pos.Ilosc) AS Brutto," +
                                                     "SUM(ROUND(ROUND(Pos.Netto*(1-Pos.Rabat/100),2)*(" + CTools.GetVat() + "/100),2)*Pos.Ilosc) AS Vat " +
                                                     "FROM Pos INNER JOIN Doc ON Pos.DocNr=Doc.DocNr WHERE DocTyp<4 AND DocDta " +
-                                                    CTools.GetBetweenDate(DateAccount, DateBeg) +
+                                                    CTools.GetBetweenDate(DateStart, DateEnd) +
                                                     " GROUP BY " + CTools.GetVat() + " ORDER BY " + CTools.GetVat());
                         Strings = "";
                         Field = "";
                         counter = 0;
-                        x1 = 5.08;
+                        ytop = 5.08;
 
                         printer.FontSize = 11;
                         printer.DrawRect(0, 5.08, 19.304, 5.6642);
@@ -778,7 +771,7 @@ namespace Pocket_Seller
                                 ypos = 1.524;
                                 printer.DrawLine(0, ypos + 0.2413, 19.304, ypos + 0.2413);
                             }
-                            x1 = ypos + 0.2032;
+                            ytop = ypos + 0.2032;
                             ypos = ypos + 0.508;
 
                             Field = counter.ToString();
@@ -791,7 +784,7 @@ namespace Pocket_Seller
                             }
                             printer.DrawText(Field, x2 + 1.2192, ypos);
 
-                            printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_CENTER;
+                            printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.CENTER;
 
                             Field = CTools.GetDecimalFormatted(CBase.rdr["Netto"].ToString());
                             printer.DrawText(Field, x2 + 9.652, ypos);
@@ -800,23 +793,23 @@ namespace Pocket_Seller
                             Field = CTools.GetDecimalFormatted(CBase.rdr["Vat"].ToString());
                             printer.DrawText(Field, x2 + 17.018, ypos);
 
-                            printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_LEFT;
+                            printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.LEFT;
 
-                            printer.DrawLine(0, x1, 0, ypos + 0.2794);
-                            printer.DrawLine(1.016, x1, 1.016, ypos + 0.2794);
-                            printer.DrawLine(8.382, x1, 8.382, ypos + 0.2794);
-                            printer.DrawLine(11.176, x1, 11.176, ypos + 0.2794);
-                            printer.DrawLine(14.986, x1, 14.986, ypos + 0.2794);
-                            printer.DrawLine(19.304, x1, 19.304, ypos + 0.2794);
+                            printer.DrawLine(0, ytop, 0, ypos + 0.2794);
+                            printer.DrawLine(1.016, ytop, 1.016, ypos + 0.2794);
+                            printer.DrawLine(8.382, ytop, 8.382, ypos + 0.2794);
+                            printer.DrawLine(11.176, ytop, 11.176, ypos + 0.2794);
+                            printer.DrawLine(14.986, ytop, 14.986, ypos + 0.2794);
+                            printer.DrawLine(19.304, ytop, 19.304, ypos + 0.2794);
                             printer.DrawLine(0, ypos + 0.2794, 19.304, ypos + 0.2794);
                         }
                         CBase.rdr.Close();
                         break;
 
-                    case 10:   /// sprzedarz wg dokumentow
+                    case (int)CBase.STATISTIC.ST_DOC:   /// sprzedarz wg dokumentow
                         printer.DrawText("Sprzedaż wg dokumentów", 10.16, 1.778);
 
-                        printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_LEFT;
+                        printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.LEFT;
 
                         // Document counts per type 0–3, filled first and then spliced as literals
                         // into the next query. SQL Server Compact is given the counts as constants
@@ -830,7 +823,7 @@ namespace Pocket_Seller
                             // No space comes before AND. This relies on the SQL parser accepting
                             // "=0AND". Each loop iteration replaces CBase.rdr without closing the
                             // previous reader; only the last one is closed below.
-                            CBase.rdr = CBase.ExecuteReader("SELECT Count(DocTyp) From Doc Where DocTyp =" + i + "AND DocDta " + CTools.GetBetweenDate(DateAccount, DateBeg));
+                            CBase.rdr = CBase.ExecuteReader("SELECT Count(DocTyp) From Doc Where DocTyp =" + i + "AND DocDta " + CTools.GetBetweenDate(DateStart, DateEnd));
 
                             if (CBase.rdr.Read())
                             {
@@ -861,12 +854,12 @@ namespace Pocket_Seller
                                                 " WHEN 1 Then " + DocCount[1] + " WHEN 2 Then " + DocCount[2] +
                                                 " WHEN 3 Then " + DocCount[3] + " END) AS S3 FROM Doc " +
                                                 "Left JOIN Pos ON Doc.DocNr=Pos.DocNr " +
-                                                "Where DocTyp<4 AND DocDta " + CTools.GetBetweenDate(DateAccount, DateBeg) + " GROUP BY DocTyp ORDER BY DocTyp");
+                                                "Where DocTyp<4 AND DocDta " + CTools.GetBetweenDate(DateStart, DateEnd) + " GROUP BY DocTyp ORDER BY DocTyp");
 
                                 Strings = "";
                                 Field = "";
                                 counter = 0;
-                                x1 = 5.08;
+                                ytop = 5.08;
 
                                 printer.FontSize = 11;
                                 printer.DrawRect(0, 5.08, 19.304, 5.6642);
@@ -885,7 +878,7 @@ namespace Pocket_Seller
                                     x2 = 0.0;
                                     counter++;
 
-                                    x1 = ypos + 0.2032;
+                                    ytop = ypos + 0.2032;
                                     ypos = ypos + 0.508;
 
                                     Field = counter.ToString();
@@ -898,7 +891,7 @@ namespace Pocket_Seller
                                     }
                                     printer.DrawText(Field, x2 + 1.2192, ypos);
 
-                                    printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_CENTER;
+                                    printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.CENTER;
 
                                     Field = CTools.GetDecimalFormatted(CBase.rdr["S3"].ToString());
                                     printer.DrawText(Field, x2 + 9.652, ypos);
@@ -907,21 +900,21 @@ namespace Pocket_Seller
                                     Field = CTools.GetDecimalFormatted(CBase.rdr["S2"].ToString());
                                     printer.DrawText(Field, x2 + 17.018, ypos);
 
-                                    printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_LEFT;
+                                    printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.LEFT;
 
-                                    printer.DrawLine(0, x1, 0, ypos + 0.2794);
-                                    printer.DrawLine(1.016, x1, 1.016, ypos + 0.2794);
-                                    printer.DrawLine(8.382, x1, 8.382, ypos + 0.2794);
-                                    printer.DrawLine(11.176, x1, 11.176, ypos + 0.2794);
-                                    printer.DrawLine(14.986, x1, 14.986, ypos + 0.2794);
-                                    printer.DrawLine(19.304, x1, 19.304, ypos + 0.2794);
+                                    printer.DrawLine(0, ytop, 0, ypos + 0.2794);
+                                    printer.DrawLine(1.016, ytop, 1.016, ypos + 0.2794);
+                                    printer.DrawLine(8.382, ytop, 8.382, ypos + 0.2794);
+                                    printer.DrawLine(11.176, ytop, 11.176, ypos + 0.2794);
+                                    printer.DrawLine(14.986, ytop, 14.986, ypos + 0.2794);
+                                    printer.DrawLine(19.304, ytop, 19.304, ypos + 0.2794);
                                     printer.DrawLine(0, ypos + 0.2794, 19.304, ypos + 0.2794);
                                 }
                                 CBase.rdr.Close();
                                 break;
 
                     ///// raport dla księgowosci. /////////
-                    case 11:
+                    case (int)CBase.STATISTIC.ST_DOCKSIEGOWY:
                                 // Title at y 0 and the period line at 0.5 both sit above the
                                 // table. ypos is then restarted at 1.0334 so the table header sits
                                 // just under them.
@@ -932,7 +925,7 @@ namespace Pocket_Seller
                                 printer.DrawText(string.Format("w okresie od {0:dd-MM-yyyy} do {1:dd-MM-yyyy}",
                                     sDateBeg, sDateEnd), 9.144, 0.5);
 
-                                printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_LEFT;
+                                printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.LEFT;
 
                                 // One row per document. Here VAT is computed from the net position
                                 // total rounded per line, not from the rounded unit gross price
@@ -944,16 +937,16 @@ namespace Pocket_Seller
                                         "ROUND((SUM(ROUND((ROUND(Netto*(1-Pos.Rabat/100),2)*Ilosc),2)*((CASE Vat WHEN -1 THEN 0 ELSE Vat END)/100))),2) AS Vat, " +
                                         "ROUND(SUM(ROUND((ROUND(Netto*(1-Pos.Rabat/100),2)*Ilosc),2)*(((CASE Vat WHEN -1 THEN 0 ELSE Vat END)+100)/100)),2) AS Brutto, " +
                                         "Cst AS Kod_Klienta FROM Doc Left JOIN Pos ON Doc.DocNr=Pos.DocNr " +
-                                        "WHERE DocTyp<4 AND DocDta " + CTools.GetBetweenDate(DateAccount, DateBeg) +
+                                        "WHERE DocTyp<4 AND DocDta " + CTools.GetBetweenDate(DateStart, DateEnd) +
                                         " GROUP BY Doc.DocDta,Doc.DocNr,Cst ORDER BY Doc.DocDta";
                                 CBase.rdr = CBase.GetReader(Field);
                                 Strings = "";
                                 Field = "";
                                 counter = 0;
-                                x1 = 1.008;
+                                ytop = 1.008;
                                 ypos = 1.0334;
 
-                                printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_CENTER;
+                                printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.CENTER;
 
                                 printer.FontSize = 9;
                                 printer.DrawRect(0, ypos - 0.286, 19.304, ypos + 0.302);
@@ -969,13 +962,13 @@ namespace Pocket_Seller
 
                                 // Starts the vertical separator before the NIP column, from the
                                 // header down.
-                                printer.DrawLine(17.004, x1, 17.004, ypos - 0.254);
+                                printer.DrawLine(17.004, ytop, 17.004, ypos - 0.254);
                                 while (CBase.rdr.Read())
                                 {
                                     x2 = 0.0;
                                     counter++;
 
-                                    x1 = ypos - 0.254;
+                                    ytop = ypos - 0.254;
                                     ypos = ypos + 0.508;
 
                                     // This report uses the full page height down to 25.5 cm,
@@ -984,7 +977,7 @@ namespace Pocket_Seller
                                     {
                                         PageNr = NewPage(PageNr);
                                         ypos = 1.524;
-                                        x1 = ypos - 0.254;
+                                        ytop = ypos - 0.254;
                                         printer.DrawLine(0, ypos + 0.2413, 19.304, ypos + 0.2413);
                                     }
 
@@ -1008,7 +1001,7 @@ namespace Pocket_Seller
                                         Nip = rdr_Cst[3].ToString();
                                     }
 
-                                    printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_CENTER;
+                                    printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.CENTER;
 
                                     Field = counter.ToString();
                                     printer.DrawText(Field, x2 + 0.4, ypos);
@@ -1033,7 +1026,7 @@ namespace Pocket_Seller
                                     Field = CTools.GetDecimalFormatted(CBase.rdr["Brutto"].ToString());
                                     printer.DrawText(Field, x2 + 9.45, ypos);
 
-                                    printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_LEFT;
+                                    printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.LEFT;
 
                                     Field = Nazwa;
                                     if (Field.Length > 50)
@@ -1085,7 +1078,7 @@ namespace Pocket_Seller
                                         {
                                             PageNr = NewPage(PageNr);
                                             ypos = 1.524;
-                                            x1 = ypos - 0.254;
+                                            ytop = ypos - 0.254;
 
 
                                             printer.DrawLine(0, ypos + 0.2413, 19.000, ypos + 0.2413);
@@ -1104,7 +1097,7 @@ namespace Pocket_Seller
                                         printer.DrawText("", x2 + 1.891, ypos);
                                         printer.DrawText("", x2 + 3.9, ypos);
 
-                                        printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_CENTER;
+                                        printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.CENTER;
 
                                         Field = CTools.GetDecimalFormatted(drv["WNetto"].ToString());
                                         printer.DrawText(Field, x2 + 5.55, ypos);
@@ -1121,7 +1114,7 @@ namespace Pocket_Seller
                                         Field = CTools.GetDecimalFormatted(drv["WBrutto"].ToString());
                                         printer.DrawText(Field, x2 + 9.45, ypos);
 
-                                        printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_LEFT;
+                                        printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.LEFT;
 
                                         Field = (i == 1 ? Adres + ", " + Miasto : "");
                                         if (Field.Length > 62)
@@ -1132,19 +1125,19 @@ namespace Pocket_Seller
 
                                         printer.DrawText("", x2 + 17.1, ypos);
 
-                                        // x1 still holds the top from the document row, so on the
+                                        // ytop still holds the top from the document row, so on the
                                         // first rate line the verticals span both rows, and later
-                                        // lines overlap them. After a page break, x1 is 0.254 cm
+                                        // lines overlap them. After a page break, ytop is 0.254 cm
                                         // above the new page's first line.
-                                        printer.DrawLine(0, x1, 0, ypos + 0.2794);
-                                        printer.DrawLine(0.616, x1, 0.616, ypos + 0.2794);
-                                        printer.DrawLine(3.162, x1, 3.162, ypos + 0.2800);
-                                        printer.DrawLine(4.700, x1, 4.700, ypos + 0.2794);
-                                        printer.DrawLine(6.386, x1, 6.386, ypos + 0.2794);
-                                        printer.DrawLine(7.186, x1, 7.186, ypos + 0.2794);
-                                        printer.DrawLine(8.586, x1, 8.586, ypos + 0.2794);
-                                        printer.DrawLine(10.316, x1, 10.316, ypos + 0.2794);
-                                        printer.DrawLine(19.000, x1, 19.000, ypos + 0.2794);
+                                        printer.DrawLine(0, ytop, 0, ypos + 0.2794);
+                                        printer.DrawLine(0.616, ytop, 0.616, ypos + 0.2794);
+                                        printer.DrawLine(3.162, ytop, 3.162, ypos + 0.2800);
+                                        printer.DrawLine(4.700, ytop, 4.700, ypos + 0.2794);
+                                        printer.DrawLine(6.386, ytop, 6.386, ypos + 0.2794);
+                                        printer.DrawLine(7.186, ytop, 7.186, ypos + 0.2794);
+                                        printer.DrawLine(8.586, ytop, 8.586, ypos + 0.2794);
+                                        printer.DrawLine(10.316, ytop, 10.316, ypos + 0.2794);
+                                        printer.DrawLine(19.000, ytop, 19.000, ypos + 0.2794);
                                         Field = "";
                                         i++;
                                     }
@@ -1168,7 +1161,7 @@ namespace Pocket_Seller
                 // The accounting report ends with a rate summary in place of signatures. It is
                 // placed relative to the last ypos, with no page-break check, so near the bottom
                 // it can run off the page.
-                if (WhoDoc == 11)
+                if (WhoDoc == (int)CBase.STATISTIC.ST_DOCKSIEGOWY)
                 {
                     // Moves 0.5 cm up so the summary box sits close under the last document block.
                     ypos -= 0.5;
@@ -1195,15 +1188,15 @@ namespace Pocket_Seller
                     rdrSum = CBase.GetReader("SELECT " + WNetto + " AS WNetto,Vat," + WVat + " AS WVat," +
                                                WBrutto + " AS WBrutto," + WIlosc + " AS WIlosc FROM Pos " +
                                                "INNER JOIN Doc ON Pos.DocNr=Doc.DocNr INNER JOIN Cst ON Doc.Cst=Cst.Kod " +
-                                               "WHERE DocTyp<4 AND DocDta " + CTools.GetBetweenDate(DateAccount, DateBeg) + " GROUP BY Vat");
+                                               "WHERE DocTyp<4 AND DocDta " + CTools.GetBetweenDate(DateStart, DateEnd) + " GROUP BY Vat");
 
                     // Summary figures are right-justified, so each x is the right edge of its
                     // cell.
-                    printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_RIGHT;
+                    printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.RIGHT;
 
                     while (rdrSum.Read())
                     {
-                        x1 = ypos - 0.254;
+                        ytop = ypos - 0.254;
                         ypos = ypos + 0.508;
 
                         // These sums feed the Razem row. A rate group whose sum is NULL would make
@@ -1230,12 +1223,12 @@ namespace Pocket_Seller
                         printer.DrawText(Field, 18.90, ypos + 1.1938);
 
                         Field = "";
-                        printer.DrawLine(11.1252, x1 + 1.12, 11.1252, ypos + 1.4002);
-                        printer.DrawLine(12.8000, x1 + 1.12, 12.8000, ypos + 1.4002);
-                        printer.DrawLine(13.5000, x1 + 1.12, 13.5000, ypos + 1.4002);
-                        printer.DrawLine(15.5000, x1 + 1.12, 15.5000, ypos + 1.4002);
-                        printer.DrawLine(17.2000, x1 + 1.12, 17.2000, ypos + 1.4002);
-                        printer.DrawLine(19.000, x1 + 1.12, 19.000, ypos + 1.4002);
+                        printer.DrawLine(11.1252, ytop + 1.12, 11.1252, ypos + 1.4002);
+                        printer.DrawLine(12.8000, ytop + 1.12, 12.8000, ypos + 1.4002);
+                        printer.DrawLine(13.5000, ytop + 1.12, 13.5000, ypos + 1.4002);
+                        printer.DrawLine(15.5000, ytop + 1.12, 15.5000, ypos + 1.4002);
+                        printer.DrawLine(17.2000, ytop + 1.12, 17.2000, ypos + 1.4002);
+                        printer.DrawLine(19.000, ytop + 1.12, 19.000, ypos + 1.4002);
                         printer.DrawLine(11.1252, ypos + 1.4002, 19.000, ypos + 1.4002);
                     }
                     rdrSum.Close();
@@ -1260,13 +1253,13 @@ namespace Pocket_Seller
                     Field = CTools.GetDecimalFormatted(y4.ToString());
                     printer.DrawText(Field, 18.90, ypos + 1.6256);
 
-                    printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_LEFT;
-                    printer.DrawLine(11.1252, x1 + 1.5002, 11.1252, ypos + 1.8320);
-                    printer.DrawLine(12.8000, x1 + 1.5002, 12.8000, ypos + 1.8320);
-                    printer.DrawLine(13.5000, x1 + 1.5002, 13.5000, ypos + 1.8320);
-                    printer.DrawLine(15.5000, x1 + 1.5002, 15.5000, ypos + 1.8320);
-                    printer.DrawLine(17.2000, x1 + 1.5002, 17.2000, ypos + 1.8320);
-                    printer.DrawLine(19.000, x1 + 1.5002, 19.000, ypos + 1.8320);
+                    printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.LEFT;
+                    printer.DrawLine(11.1252, ytop + 1.5002, 11.1252, ypos + 1.8320);
+                    printer.DrawLine(12.8000, ytop + 1.5002, 12.8000, ypos + 1.8320);
+                    printer.DrawLine(13.5000, ytop + 1.5002, 13.5000, ypos + 1.8320);
+                    printer.DrawLine(15.5000, ytop + 1.5002, 15.5000, ypos + 1.8320);
+                    printer.DrawLine(17.2000, ytop + 1.5002, 17.2000, ypos + 1.8320);
+                    printer.DrawLine(19.000, ytop + 1.5002, 19.000, ypos + 1.8320);
                     printer.DrawLine(11.1252, ypos + 1.8320, 19.000, ypos + 1.8320);
 
                 }
@@ -1276,7 +1269,7 @@ namespace Pocket_Seller
                     // row, again with no page-break check.
                     printer.FontSize = 9;
 
-                    printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.JUSTIFY_LEFT;
+                    printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.LEFT;
 
                     printer.DrawLine(0.0, ypos + 3.048, 7.366, ypos + 3.048);
 

@@ -11,7 +11,7 @@ namespace Pocket_Seller
             // falls back to the text layout.
             switch (COptions.PrintType)
             {
-                case 2:
+                case (int)CBase.PRINT_TYPE.PT_BITMAP:
                     this.PrintKpwGfx(dokId);
                     break;
 
@@ -50,7 +50,7 @@ namespace Pocket_Seller
                 // printout.
                 switch (printType)
                 {
-                    case 2:
+                    case (int)CBase.PRINT_TYPE.PT_BITMAP:
                         this.PrintGfx(dokId);
                         return;
 
@@ -70,19 +70,19 @@ namespace Pocket_Seller
         private int NewPage(int licznik)
         {
             PrinterCE pr = new PrinterCE(License);
-            pr.PrOrientation = PrinterCE_Base.ORIENTATION.PRORIENT_PORTRAIT;
-            pr.ScaleMode = PrinterCE_Base.MEASUREMENT_UNITS.SCALE_CM;
+            pr.PrOrientation = PrinterCE_Base.ORIENTATION.PORTRAIT;
+            pr.ScaleMode = PrinterCE_Base.MEASUREMENT_UNITS.CM;
 
             pr.NewPage();
-            // The counter is incremented before drawing, so the first page printed is labelled
-            // "Strona 1".
+            // The counter is incremented before drawing, so the new page gets the number after
+            // the caller's: called with 1, it is labelled "Strona 2".
             licznik++;
             pr.FontSize = 9;
             pr.DrawText(" ", 3.81, 0.3175);
             pr.FontSize = 10;
             pr.DrawText("Strona " + licznik, 0, 0.3175);
 
-            // Coordinates are in centimetres because ScaleMode is SCALE_CM. The footer rule sits
+            // Coordinates are in centimetres because ScaleMode is CM. The footer rule sits
             // at 25.908 cm.
             pr.DrawLine(0, 25.908, 19, 25.908);
             pr.FontSize = 6;
@@ -94,10 +94,10 @@ namespace Pocket_Seller
         private int NewPageSipix(int licznik)
         {
             PrinterCE pr = new PrinterCE(License);
-            pr.PrOrientation = PrinterCE_Base.ORIENTATION.PRORIENT_PORTRAIT;
+            pr.PrOrientation = PrinterCE_Base.ORIENTATION.PORTRAIT;
             // Units are millimetres here, so the footer at 144 and width 93 fit the compact
             // printer's page.
-            pr.ScaleMode = PrinterCE_Base.MEASUREMENT_UNITS.SCALE_MM;
+            pr.ScaleMode = PrinterCE_Base.MEASUREMENT_UNITS.MILLIMETERS;
 
             pr.NewPage();
             licznik++;
