@@ -320,6 +320,7 @@ namespace Pocket_Seller
             // 
             // cmbMain
             // 
+            this.cmbMain.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cmbMain.Font = new System.Drawing.Font("Microsoft Sans Serif", 8F, System.Drawing.FontStyle.Regular);
             this.cmbMain.Items.Add("Kod");
             this.cmbMain.Items.Add("Nazwa");
@@ -447,6 +448,7 @@ namespace Pocket_Seller
             // 
             // cmbGrp
             // 
+            this.cmbGrp.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cmbGrp.Font = new System.Drawing.Font("Microsoft Sans Serif", 8F, System.Drawing.FontStyle.Regular);
             this.cmbGrp.Location = new System.Drawing.Point(61, 3);
             this.cmbGrp.Name = "cmbGrp";

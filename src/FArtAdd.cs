@@ -521,6 +521,7 @@ namespace Pocket_Seller
             // 
             // cmbVat
             // 
+            this.cmbVat.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cmbVat.Font = new System.Drawing.Font("Microsoft Sans Serif", 8F, System.Drawing.FontStyle.Regular);
             this.cmbVat.Location = new System.Drawing.Point(141, 138);
             this.cmbVat.Name = "cmbVat";

@@ -266,6 +266,7 @@ namespace Pocket_Seller
 			// 
 			// cmbMain
 			// 
+			this.cmbMain.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
 			this.cmbMain.Font = new System.Drawing.Font("Microsoft Sans Serif", 8F, System.Drawing.FontStyle.Regular);
 			this.cmbMain.Items.Add("Kod");
 			this.cmbMain.Items.Add("Nazwa");

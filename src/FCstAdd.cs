@@ -492,6 +492,7 @@ namespace Pocket_Seller
       // 
       // cmbDocPay
       // 
+      this.cmbDocPay.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
       this.cmbDocPay.Font = new System.Drawing.Font("Microsoft Sans Serif", 8F, System.Drawing.FontStyle.Regular);
       this.cmbDocPay.Items.Add("Gotówka");
       this.cmbDocPay.Items.Add("Przelew");
@@ -503,6 +504,7 @@ namespace Pocket_Seller
       // 
       // cmbDocTerm
       // 
+      this.cmbDocTerm.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
       this.cmbDocTerm.Font = new System.Drawing.Font("Microsoft Sans Serif", 8F, System.Drawing.FontStyle.Regular);
       this.cmbDocTerm.Location = new System.Drawing.Point(155, 30);
       this.cmbDocTerm.Name = "cmbDocTerm";
@@ -528,6 +530,7 @@ namespace Pocket_Seller
       // 
       // cmbRabat
       // 
+      this.cmbRabat.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
       this.cmbRabat.Font = new System.Drawing.Font("Microsoft Sans Serif", 8F, System.Drawing.FontStyle.Regular);
       this.cmbRabat.Location = new System.Drawing.Point(155, 52);
       this.cmbRabat.Name = "cmbRabat";

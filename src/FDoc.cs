@@ -404,6 +404,7 @@ namespace Pocket_Seller
 			// 
 			// cmbDocTyp
 			// 
+			this.cmbDocTyp.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
 			this.cmbDocTyp.Enabled = false;
 			this.cmbDocTyp.Font = new System.Drawing.Font("Microsoft Sans Serif", 8F, System.Drawing.FontStyle.Regular);
 			this.cmbDocTyp.Location = new System.Drawing.Point(61, 22);
@@ -414,6 +415,7 @@ namespace Pocket_Seller
 			// 
 			// cmbDocPay
 			// 
+			this.cmbDocPay.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
 			this.cmbDocPay.Font = new System.Drawing.Font("Microsoft Sans Serif", 8F, System.Drawing.FontStyle.Regular);
 			this.cmbDocPay.Items.Add("Gotówka");
 			this.cmbDocPay.Items.Add("Przelew");
@@ -483,6 +485,7 @@ namespace Pocket_Seller
 			// 
 			// cmbDocRabat
 			// 
+			this.cmbDocRabat.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
 			this.cmbDocRabat.Font = new System.Drawing.Font("Microsoft Sans Serif", 8F, System.Drawing.FontStyle.Regular);
 			this.cmbDocRabat.Location = new System.Drawing.Point(141, 106);
 			this.cmbDocRabat.Name = "cmbDocRabat";
@@ -492,6 +495,7 @@ namespace Pocket_Seller
 			// 
 			// cmbDocReal
 			// 
+			this.cmbDocReal.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
 			this.cmbDocReal.Font = new System.Drawing.Font("Microsoft Sans Serif", 8F, System.Drawing.FontStyle.Regular);
 			this.cmbDocReal.Location = new System.Drawing.Point(141, 127);
 			this.cmbDocReal.Name = "cmbDocReal";
@@ -501,6 +505,7 @@ namespace Pocket_Seller
 			// 
 			// cmbDocTerm
 			// 
+			this.cmbDocTerm.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
 			this.cmbDocTerm.Font = new System.Drawing.Font("Microsoft Sans Serif", 8F, System.Drawing.FontStyle.Regular);
 			this.cmbDocTerm.Location = new System.Drawing.Point(141, 85);
 			this.cmbDocTerm.Name = "cmbDocTerm";
@@ -755,6 +760,7 @@ namespace Pocket_Seller
 			// 
 			// cmbDocNa
 			// 
+			this.cmbDocNa.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
 			this.cmbDocNa.Font = new System.Drawing.Font("Microsoft Sans Serif", 8F, System.Drawing.FontStyle.Regular);
 			this.cmbDocNa.Location = new System.Drawing.Point(198, 22);
 			this.cmbDocNa.Name = "cmbDocNa";

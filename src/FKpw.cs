@@ -587,6 +587,7 @@ namespace Pocket_Seller
 			// 
 			// cmbDocTyp
 			// 
+			this.cmbDocTyp.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
 			this.cmbDocTyp.Enabled = false;
 			this.cmbDocTyp.Font = new System.Drawing.Font("Microsoft Sans Serif", 8F, System.Drawing.FontStyle.Regular);
 			this.cmbDocTyp.Location = new System.Drawing.Point(66, 26);

@@ -594,6 +594,7 @@ namespace Pocket_Seller
             // 
             // comboCst
             // 
+            this.comboCst.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.comboCst.Font = new System.Drawing.Font("Tahoma", 8F, System.Drawing.FontStyle.Regular);
             this.comboCst.Location = new System.Drawing.Point(41, 54);
             this.comboCst.Name = "comboCst";

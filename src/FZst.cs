@@ -123,6 +123,7 @@ namespace Pocket_Seller
 			// 
 			// cmbZst
 			// 
+			this.cmbZst.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
 			this.cmbZst.Font = new System.Drawing.Font("Microsoft Sans Serif", 8F, System.Drawing.FontStyle.Regular);
 			this.cmbZst.Location = new System.Drawing.Point(3, 3);
 			this.cmbZst.Name = "cmbZst";

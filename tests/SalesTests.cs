@@ -82,6 +82,13 @@ namespace Pocket_Seller.Tests
 			Field<Control>(f, box).Text = text;
 		}
 
+		// Types text as the keyboard does: a WM_CHAR a character, to the control's window procedure.
+		static void TypeKeys(Control c, string text)
+		{
+			foreach (char ch in text)
+				typeof(Control).GetMethod("WndProc", Any).Invoke(c, new object[] { Message.Create(c.Handle, 0x0102, (IntPtr)ch, IntPtr.Zero) });
+		}
+
 		static void SetNud(Form f, string nud, decimal v)
 		{
 			Field<Resco.Controls.NumericUpDown.NumericUpDown>(f, nud).Value = v;
@@ -238,6 +245,8 @@ namespace Pocket_Seller.Tests
 			AddCst("K2", "Sklep Nowak");
 			XCst.frm.LoadDoc();
 			Field<ComboBox>(XCst.frm, "cmbMain").SelectedIndex = 1;
+			// Text typed into the search-field combo leaves the picked column, as on the device.
+			TypeKeys(Field<ComboBox>(XCst.frm, "cmbMain"), "del");
 			Type(XCst.frm, "txtSelect", "Kowal");
 			Click(XCst.frm, "btnOK_Click");
 			Assert.Equal(0, Rows(XCst.frm, "advMain"));
