@@ -935,9 +935,9 @@ namespace Pocket_Seller
 			while (rdr.Read())
 			{
 				string sKpNr = rdr[0].ToString();
-				// The first 11 characters of Uwagi are dropped to leave the document number, as in
-				// the example text.
-				string sDocNr = rdr[1].ToString().Remove(0, 11);//(Zaplata do dokumentu FSS 1223/10/2012)
+				// The first 11 characters of Uwagi ("Zapłata za ", as FKpw writes it) are dropped to
+				// leave the document number; a shorter note names no document.
+				string sDocNr = (rdr[1].ToString().Length < 11) ? "" : rdr[1].ToString().Remove(0, 11);//(Zaplata do dokumentu FSS 1223/10/2012)
 				string sRefNr = GetRecordStr(string.Format("SELECT DocNr FROM Doc WHERE DocNr='{0}'", SqlStr(sDocNr)));
 				ExecuteSql(string.Format("UPDATE Doc SET DocRef='{0}' WHERE DocNr='{1}'", SqlStr(sRefNr), SqlStr(sKpNr)));
 			}

@@ -146,8 +146,11 @@ namespace Pocket_Seller.Tests
 			CBase.ExecuteSql("INSERT INTO Cst (Kod,Nazwa,Saldo) VALUES ('K1','Klient',999)");
 			Doc("FV/1", 0, 1, "K1", 100, 0, "");
 			Doc("KP/1", 5, 1, "K1", 30, 30, "Zapłata za FV/1");
+			// a KP added from Dokumenty, with no note, settles no document
+			Doc("KP/2", 5, 2, "K1", 15, 15, "");
 			Dialogs.Expect(DialogResult.Yes, DialogResult.OK);
 			Click("btnSalda_Click");
+			Assert.Equal(30m, CBase.ExecuteDecimal("SELECT Zaplata FROM Doc WHERE DocNr='FV/1'"));
 			Assert.Equal(70m, CBase.ExecuteDecimal("SELECT Saldo FROM Cst WHERE Kod='K1'"));
 			Assert.Equal(70m, CBase.ExecuteDecimal("SELECT Saldo FROM Roz WHERE DocNr='FV/1'"));
 		}
