@@ -185,14 +185,19 @@ namespace Pocket_Seller
 		}
 		
 		/// <summary>
-		/// Bitmap print mode hands the whole report to PrintGfxZst. Every other mode prints a text
-		/// title and then the report body.
+		/// Bitmap print mode hands the whole report to PrintGfxZst, and mode 3 to PrintZstSipix.
+		/// Every other mode prints a text title and then the report body.
 		/// </summary>
 		public void PrintDoc(DateTime DateStart, DateTime DateEnd, int WhoDoc)
 		{
 			if (COptions.PrintType == (int)CBase.PRINT_TYPE.PT_BITMAP)
 			{
 				PrintGfxZst(DateStart, DateEnd, WhoDoc);
+				return;
+			}
+			if (COptions.PrintType == 3)
+			{
+				PrintZstSipix(DateStart, DateEnd, WhoDoc);
 				return;
 			}
 			else

@@ -355,10 +355,10 @@ namespace Pocket_Seller
                     decimal SUM_WBrutto = 0.0m;
 
                     // One summary row per VAT rate. VAT and gross are computed from the group's
-                    // summed net, not summed from the row values above.
+                    // summed net, not summed from the row values above, and rounded to 2 places.
                     query = "SUM(ROUND((ROUND(Netto*(1-Pos.Rabat/100),2)*Ilosc),2))"; //wartosc netto
-                    string queryVat = query + "*(" + CTools.GetVat() + "/100)"; //wartosc vat
-                    string queryBrutto = query + "*((" + CTools.GetVat() + "+100)/100)"; //wartosc brutto
+                    string queryVat = "ROUND(" + query + "*(" + CTools.GetVat() + "/100),2)"; //wartosc vat
+                    string queryBrutto = "ROUND(" + query + "*((" + CTools.GetVat() + "+100)/100),2)"; //wartosc brutto
                     string query2 = "SELECT " + query + " AS WNetto,Vat,"
                         + queryVat + " AS WVat,"
                         + queryBrutto + " AS WBrutto"

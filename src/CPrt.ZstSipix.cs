@@ -6,9 +6,9 @@ namespace Pocket_Seller {
     public partial class CPrt {
         /// <summary>
         /// Prints one sales summary for the dates DateStart..DateEnd. WhoDoc picks the report: 0
-        /// daily, 1 monthly, 2 yearly, 3 whole period, 4 by customer, 5 by product, 6 cash report,
-        /// 7 stock levels, 8 by VAT rate. Any other value only shows a message, but the signature
-        /// block is still printed and the page is still sent.
+        /// daily, 1 monthly, 2 yearly, 3 whole period, 4 by customer, 5 by product, 7 cash report,
+        /// 8 stock levels, 9 by VAT rate, as CBase.STATISTIC numbers them. Any other value only
+        /// shows a message, but the signature block is still printed and the page is still sent.
         /// </summary>
         public void PrintZstSipix(DateTime DateStart, DateTime DateEnd, int WhoDoc) {
             double aStart = 0;
@@ -391,7 +391,7 @@ namespace Pocket_Seller {
                         }
                         CBase.rdr.Close();
                         break;
-                    case 6:
+                    case (int)CBase.STATISTIC.ST_RAPORTKASOWY:
                         printer.DrawText("Raport kasowy", 9.906D, 1.778D);
                         printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.LEFT;
                         // The cash report sums Zaplata over documents with DocTyp 5 only, as a
@@ -439,7 +439,7 @@ namespace Pocket_Seller {
                         }
                         CBase.rdr.Close();
                         break;
-                    case 7:
+                    case (int)CBase.STATISTIC.ST_ARTMAGAZYN:
                         printer.DrawText("Stan magazynowy", 10.16D, 1.778D);
                         printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.LEFT;
                         // The stock report ignores the date range and lists every article ordered
@@ -496,7 +496,7 @@ namespace Pocket_Seller {
                         }
                         CBase.rdr.Close();
                         break;
-                    case 8:
+                    case (int)CBase.STATISTIC.ST_VAT:
                         printer.DrawText("Sprzedaż wg stawek vat", 10.16D, 1.778D);
                         printer.JustifyHoriz = PrinterCE.JUSTIFY_HORIZ.LEFT;
                         // Rows are grouped and ordered by the expression returned by

@@ -134,6 +134,21 @@ namespace Pocket_Seller.Tests
 			Assert.InRange(Array.IndexOf(lines, "PAGE 2"), first, second);
 		}
 
+		// 71.12 net at 5% is 74.676 gross: the small printer's amount due and its words are both
+		// of the gross rounded per rate.
+		[Fact]
+		public void SmallPrinterSpellsTheAmountDueItPrints()
+		{
+			AddDoc(Fv, 0, 74.68m);
+			Sql("INSERT INTO Pos (DocNr,DocId,Kod,Nazwa,Sww,Jm,Ilosc,Vat,Netto,Rabat) VALUES (@p0,1,'MLK','Mleko','','szt',1,5,71.12,0)", Fv);
+			COptions.PrintType = 3;
+			new CPrt(true, COptions.PrintType).PrintDoc(Fv, COptions.PrintType);
+
+			string s = File.ReadAllText(Printout);
+			Assert.Contains(" Do zapłaty: " + F(74.68m) + " zł", s);
+			Assert.Contains(" Słownie:" + CTools.CenaSlownie(74.68m), s);
+		}
+
 		// The item rows start under the table's header frame, the first RECT drawn, in both layouts.
 		[Theory]
 		[InlineData(0)]

@@ -177,20 +177,19 @@ namespace Pocket_Seller.Tests
 
 		/// <summary>
 		/// Prints report <paramref name="report"/> for March 2024 on the graphic printer (with
-		/// <paramref name="compact"/>, PrintZstSipix's layout) and gives the printout's pages, each
+		/// <paramref name="compact"/>, on the small printer) and gives the printout's pages, each
 		/// the list of its lines.
 		/// </summary>
 		static List<List<string>> Print(int report, bool compact)
 		{
-			COptions.PrintType = (int)CBase.PRINT_TYPE.PT_BITMAP;
+			string printout = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "printout.txt");
+			File.Delete(printout);
+			COptions.PrintType = compact ? 3 : (int)CBase.PRINT_TYPE.PT_BITMAP;
 			CPrt prt = new CPrt(true, COptions.PrintType);
-			if (compact)
-				prt.PrintZstSipix(new DateTime(2024, 3, 1), new DateTime(2024, 3, 31), report);
-			else
-				prt.PrintDoc(new DateTime(2024, 3, 1), new DateTime(2024, 3, 31), report);
+			prt.PrintDoc(new DateTime(2024, 3, 1), new DateTime(2024, 3, 31), report);
 			prt.ShutDown();
 			List<List<string>> pages = new List<List<string>>();
-			foreach (string line in File.ReadAllLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "printout.txt")))
+			foreach (string line in File.ReadAllLines(printout))
 				if (line.StartsWith("PAGE"))
 					pages.Add(new List<string>());
 				else
@@ -213,17 +212,21 @@ namespace Pocket_Seller.Tests
 		{
 			Sql("INSERT INTO Doc (DocTyp,DocNr,RokId,DocId,Usr,DocDta,Cst,CstName,Zaplata) VALUES (5,'KP/1/2024',2024,1,'U',@p0,'K1','Klient',150)", new DateTime(2024, 3, 31, 15, 0, 0));
 
-			foreach (List<string> page in new List<string>[] { Print(7, false)[0], Print(6, true)[0] })
+			foreach (List<string> page in new List<string>[] { Print(7, false)[0], Print(7, true)[0] })
 			{
 				Assert.Contains(page, l => l.StartsWith("TEXT ") && l.EndsWith(" Gotówka"));
 				Assert.Contains(page, l => l.StartsWith("TEXT ") && l.EndsWith(" " + CTools.GetDecimalFormatted("150")));
 			}
+			// The small printer has no group report: it says so and prints no other report.
+			Dialogs.Expect(DialogResult.OK);
+			Assert.DoesNotContain(Print(6, true)[0], l => l.EndsWith(" Gotówka"));
+			Assert.Contains("Wybierz zestawienie z listy.", Dialogs.Seen);
 		}
 
 		[Fact]
 		public void PrintedStockReportsNameTheArticles()
 		{
-			foreach (List<string> page in new List<string>[] { Print(8, false)[0], Print(7, true)[0] })
+			foreach (List<string> page in new List<string>[] { Print(8, false)[0], Print(8, true)[0] })
 			{
 				Assert.Contains(page, l => l.StartsWith("TEXT ") && l.EndsWith(" Mleko"));
 				Assert.Contains(page, l => l.StartsWith("TEXT ") && l.EndsWith(" Chleb"));
